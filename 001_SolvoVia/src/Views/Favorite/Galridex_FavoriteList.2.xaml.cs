@@ -1,0 +1,73 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using SolvoVia.APIClasses;
+using SolvoVia.Services;
+using SolvoVia.Util;
+using FormsControls.Base;
+using NodaTime;
+using Plugin.Settings;
+using RestSharp;
+using Syncfusion.XForms.Buttons;
+using Syncfusion.XForms.ComboBox;
+using Syncfusion.XForms.PopupLayout;
+using Syncfusion.XForms.Shimmer;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
+using Xamarin.Forms.Xaml;
+
+namespace SolvoVia.Views.Favorite
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Galridex_FavoriteList : AnimationPage
+    {
+        public Galridex_FavoriteList()
+        {
+            // Named elements such as popUpEdit and ListCardFavorite stay null until this loads the
+            // XAML, so touch them only after this call.
+            InitializeComponent();
+        }
+
+        public class EditBoxModelClass : INotifyPropertyChanged
+        {
+            private string _FavoriteContent;
+            private string _FavoriteName;
+
+            public string FavoriteContent
+            {
+                get { return _FavoriteContent; }
+                set
+                {
+                    // Equal values, null to null included, raise no event, so re-assigning the
+                    // same text doesn't re-notify bindings. The comparison is case-sensitive.
+                    if (value != _FavoriteContent)
+                    {
+                        _FavoriteContent = value;
+                        OnPropertyChanged(nameof(FavoriteContent));
+                    }
+                }
+            }
+
+            public string FavoriteName
+            {
+                get { return _FavoriteName; }
+                set
+                {
+                    if (value != _FavoriteName)
+                    {
+                        _FavoriteName = value;
+                        OnPropertyChanged(nameof(FavoriteName));
+                    }
+                }
+            }
+
+            public event PropertyChangedEventHandler PropertyChanged;
+
+            protected void OnPropertyChanged(string propertyName)
+            {
+                // Skipped without error when nothing is subscribed.
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}

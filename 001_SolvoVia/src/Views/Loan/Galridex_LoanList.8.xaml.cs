@@ -1,0 +1,15 @@
+using FormsControls.Base;
+using Plugin.Settings;
+using Syncfusion.SfBusyIndicator.XForms;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace SolvoVia.Views.Loan
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Galridex_LoanList : AnimationPage
+    {
+
+    }
+}

@@ -1,0 +1,359 @@
+using DNTPersianUtils.Core;
+using Syncfusion.SfNumericTextBox.XForms;
+using Syncfusion.XForms.Buttons;
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Timers;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SolvoVia.Views.archive
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Galridex_Archive_ShabaReciption : FormsControls.Base.AnimationPage
+    {
+        #region Variables ...
+        private string DestinationName;
+        private string CardDestination;
+        private long Price;
+        private string Description;
+        private string Date;
+        private string RefID; //From ArchiveList
+        private long Karmozd; //From ArchiveList
+        private string BankName;
+        private string SourceId;
+        /// <summary>
+        /// The "n0" amounts are formatted with en-US so they always use comma grouping and Latin
+        /// digits, whatever the device culture is.
+        /// </summary>
+        readonly CultureInfo englishUSCulture = new CultureInfo("en-US");
+        System.Timers.Timer LogoutTimer = new System.Timers.Timer();
+        #endregion
+
+        #region Constructor ...
+        /// <summary>
+        /// Fills the labels and the fields from the archive item. The fields are what the receipt
+        /// builders send to ShowAckTransaction.
+        /// </summary>
+        public Galridex_Archive_ShabaReciption(ArchiveListItem archiveItem)
+        {
+            InitializeComponent();
+
+            LogoutTimer.Elapsed += new ElapsedEventHandler(LogoutTimer_Elapsed);
+            LogoutTimer.Interval = Config.SessionTimeOut; //initial Timer
+            // The timer fires once. It is started again on Appearing and after every receipt
+            // attempt, whether it succeeds or fails.
+            LogoutTimer.AutoReset = false;
+            LogoutTimer.Start(); //Timer Started
+            Appearing += Galridex_Archive_ShabaReciption_Appearing;
+
+            Lbl_SourceID.Text = archiveItem.SourceId; SourceId = archiveItem.SourceId;
+            Karmozd = (int)archiveItem.Charge;
+            Price = (long)archiveItem.Price;
+            Description = Lbl_Description.Text = archiveItem.Description;
+            CardDestination = Lbl_Destination.Text = archiveItem.DestinationId;
+            Lbl_Karmozd.Text = ((int)archiveItem.Charge).ToString("n0", englishUSCulture);
+            BankName = Lbl_BankName.Text = archiveItem.BankName;
+            DestinationName = Lbl_DestinationName.Text = archiveItem.DestinationName;
+            Lbl_Price.Text = ((long)archiveItem.Price).ToString("n0", englishUSCulture);
+            // The amount is divided by ten before it is turned into words, and the toman label is
+            // added. Integer division drops the last digit, so 1,250,000 is spelled as 125,000.
+            Lbl_PriceFA.Text = HumanReadableInteger.NumberToText((long)archiveItem.Price / 10, Language.Persian) + " تومان ";
+            Date = Lbl_Datetime.Text = archiveItem.PersianDate;
+            RefID = Lbl_Rahgiri.Text = archiveItem.SanadId.Value.ToString();
+            // The bank code is read from the destination IBAN: remove "ir", skip the two check
+            // digits and take the next three. For example "IR120170..." gives "120170...", then
+            // "017", which is 17 and loads "b17.png". If those five characters are missing or are
+            // not digits, the constructor throws.
+            var BankImage = UserUtility.bankImages.Where(x => x.BankCode == Convert.ToInt32(archiveItem.DestinationId.ToLower().Replace("ir", "").Substring(2, 3), englishUSCulture)).FirstOrDefault();
+
+            if (BankImage != null)
+            {
+                Img_BankImage.Source = "b" + BankImage.BankCode + ".png";
+
+            }
+        }
+        #endregion
+
+        private void Galridex_Archive_ShabaReciption_Appearing(object sender, EventArgs e)
+        {
+            LogoutTimer.Start();
+        }
+
+        private void LogoutTimer_Elapsed(object sender, ElapsedEventArgs e)
+        {
+            // Elapsed runs on a thread-pool thread, so navigation has to be marshalled to the main
+            // thread.
+            MainThread.BeginInvokeOnMainThread(new Action(async () =>
+            {
+                LogoutTimer.Stop();
+
+                //Free up some memory. set Login page as basepage
+                var controllerPage = new Galridex_LoginPage();
+                // Inserting the login page under the current root and then popping to root makes
+                // login the only page left. Every page above it, this one included, is released.
+                Navigation.InsertPageBefore(controllerPage, Navigation.NavigationStack[0]);
+                await Navigation.PopToRootAsync();
+            }));
+        }
+
+        /// <summary>
+        /// Returning false lets the default back navigation go ahead. The timer is stopped so it
+        /// cannot fire after the page has gone.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            LogoutTimer.Stop();
+            return false;
+        }
+
+        #region Events ...
+        private void Btn_Getpic_Clicked(object sender, EventArgs e)
+        {
+            // The timer is stopped while the receipt is built so that a logout cannot happen in
+            // the middle of the work. Both the success path and the error path restart it.
+            LogoutTimer.Stop();
+            Btn_GetpicIndicator.IsVisible = true; Btn_GetpicIndicator.IsBusy = true;
+            Btn_Getpic.IsEnabled = false; Btn_Getpic_LB1.IsVisible = false; Btn_Getpic_LB2.IsVisible = false;
+            Thread thread = new Thread(async () =>
+            {
+                try
+                {
+                    #region Digit
+
+                    // SourceDigitsPreference 0 selects English digits, 1 selects both and 2
+                    // selects Persian. Any other value leaves all three flags false.
+                    bool Digit_FA = UserUtility.shabaInformation.SourceDigitsPreference == 2 ? true : false;
+                    bool Digit_EN = UserUtility.shabaInformation.SourceDigitsPreference == 0 ? true : false;
+                    bool Digit_BO = UserUtility.shabaInformation.SourceDigitsPreference == 1 ? true : false;
+
+                    #endregion Digit
+
+                    #region Mask
+
+                    bool SourceMask1 = false;
+                    string Price_ = Price.ToString(); //Amount
+                    bool isFeghatAdadShow = false;
+                    bool isValueTedad = false;
+                    int digitdPosition = 0;
+
+                    // Type 0 with Amount 1 only sets the flags, and Price_ is sent unmasked.
+                    if (UserUtility.shabaInformation.SourceMask1Type == 0 && UserUtility.shabaInformation.SourceMask1Amount == 1)
+                    {
+                        isFeghatAdadShow = true; //Ta3dad 
+                        isValueTedad = false; //Tedad sefr
+                    }
+
+                    if (UserUtility.shabaInformation.SourceMask1Type == 2 && UserUtility.shabaInformation.SourceMask1Amount != 0)
+                    {
+                        isFeghatAdadShow = true; //Ent MoamelMablaghi
+                        // SourceMask3Amount is made zero-based. For example Mask3 = 3 and Mask4 =
+                        // 6 give start 2, end 6 and a width of 4. A price of 1250000 has 7
+                        // characters, which is more than 4, so it is sent as "******".
+                        int mablagh_mamniat_start = UserUtility.shabaInformation.SourceMask3Amount - 1;
+                        int mablagh_mamniat_end = UserUtility.shabaInformation.SourceMask4Amount;
+                        string nahve_namayesh = UserUtility.shabaInformation.SourceMask5Amount == 0 ? "******" : (Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : " چند 0 داره ؟ " + (mablagh_mamniat_end - mablagh_mamniat_start).ToString() + " = " + Price_.Length);
+
+                        // This decides whether digitdPosition or -1 is passed to
+                        // ShowAckTransaction.
+                        SourceMask1 = Price_.Length > 0 && Price_.Length > mablagh_mamniat_start ? true : false;
+                        digitdPosition = mablagh_mamniat_start;
+
+                        Price_ = Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : Price_.Substring(0, mablagh_mamniat_start - 1) + "*" + nahve_namayesh + "*" + Price_.Substring(mablagh_mamniat_end + 1);
+
+                        // The length is taken from Price again because Price_ has already been
+                        // replaced by the masked text.
+                        isValueTedad = Price.ToString().Length > mablagh_mamniat_end - mablagh_mamniat_start ? false : true;
+                    }
+
+                    #endregion Mask
+                    
+                    bank.PayaShaba shaba = new bank.PayaShaba(); 
+                    string result = null;
+                    
+                    await Task.Run(() => 
+                    {
+                        result = shaba.ShowAckTransaction(RefID, Description, isValueTedad, isFeghatAdadShow, CardDestination, DestinationName, BankName, Price_, (ulong) Karmozd, BankName, UserUtility.shabaInformation.SlipHeaderText, SourceId, Date,
+                   SourceMask1 ? digitdPosition : -1, true, Digit_FA, Digit_EN, Digit_BO);});
+                    
+                    // A null or non-base64 result throws here, and the catch block then shows the
+                    // error popup.
+                    var stream = Convert.FromBase64String(result);
+
+                    File.WriteAllBytes("image.jpg", stream);
+
+                    var blobImage = File.ReadAllBytes("image.jpg");
+
+                    Stream screenshotStream = new MemoryStream(blobImage);
+                    string documentsPath = FileSystem.AppDataDirectory;
+                    string localFilename = "image.png";
+                    string localPath = Path.Combine(documentsPath, localFilename);
+                    FileStream streamFile = File.Open(localPath, FileMode.OpenOrCreate);
+                    await screenshotStream.CopyToAsync(streamFile);
+                    await SaveImage();
+                    streamFile.Close();
+
+                    var ms = new MemoryStream(blobImage);
+                    // DependencyService.Get returns null when no platform implementation is
+                    // registered. The call would then throw and end up in the catch block.
+                    var filePath = DependencyService.Get<ISaveWindows>().Save("screenShot.png", "image/png", ms);
+
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        // The busy state is cleared on the main thread because this code runs on
+                        // the worker thread.
+                        Btn_GetpicIndicator.IsBusy = false;
+                        Btn_GetpicIndicator.IsVisible = false;
+                        Btn_Getpic.IsEnabled = true;
+                        Btn_Getpic_LB1.IsVisible = true;
+                        Btn_Getpic_LB2.IsVisible = true;
+                        LogoutTimer.Start();
+                        popupnotification.PopupView.HeaderTitle = "عکس فیش";
+                        popupnotification.Content.IsVisible = true;
+                        popupnotification.PopupView.IsOpen = true;
+                    });
+                }
+                catch (Exception ex)
+                {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        popupnotification.PopupView.HeaderTitle = "خطا";
+                        popupnotification.Content.IsVisible = true;
+                        popupnotification.PopupView.IsOpen = true;
+                        Btn_GetpicIndicator.IsBusy = false;
+                        Btn_GetpicIndicator.IsVisible = false;
+                        Btn_Getpic.IsEnabled = true;
+                        Btn_Getpic_LB1.IsVisible = true;
+                        Btn_Getpic_LB2.IsVisible = true;
+                        LogoutTimer.Start();
+                    });
+                }
+            });
+            thread.Start();
+
+        }
+
+        /// <summary>
+        /// This builds the same receipt image with the same masking rules as Btn_Getpic_Clicked, so
+        /// a change to one should be made in both.
+        /// </summary>
+        private void Btn_GetText_Clicked(object sender, EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Btn_GetTextIndicator.IsVisible = true ; Btn_GetTextIndicator.IsBusy = true;
+            Btn_GetText.IsEnabled = false; Btn_GetText_LB1.IsVisible = false; Btn_GetText_LB2.IsVisible = false;
+            Thread thread = new Thread(async () =>
+            {
+                try
+                {
+                    bank.PayaShaba shaba = new bank.PayaShaba();
+                    string result = null;
+
+                    bool Digit_FA = UserUtility.shabaInformation.SourceDigitsPreference == 2 ? true : false;
+                    bool Digit_EN = UserUtility.shabaInformation.SourceDigitsPreference == 0 ? true : false;
+                    bool Digit_BO = UserUtility.shabaInformation.SourceDigitsPreference == 1 ? true : false;
+
+                    bool SourceMask1 = false;
+                    string Price_ = Price.ToString(); //Amount
+                    bool isFeghatAdadShow = false;
+                    bool isValueTedad = false;
+                    int digitdPosition = 0;
+
+                    if (UserUtility.shabaInformation.SourceMask1Type == 0 && UserUtility.shabaInformation.SourceMask1Amount == 1)
+                    {
+                        isFeghatAdadShow = true; //Ta3dad 
+                        isValueTedad = false; //Tedad sefr
+                    }
+
+                    if (UserUtility.shabaInformation.SourceMask1Type == 2 && UserUtility.shabaInformation.SourceMask1Amount != 0)
+                    {
+                        isFeghatAdadShow = true; //Ent MoamelMablaghi
+                        int mablagh_mamniat_start = UserUtility.shabaInformation.SourceMask3Amount - 1;
+                        int mablagh_mamniat_end = UserUtility.shabaInformation.SourceMask4Amount;
+                        string nahve_namayesh = UserUtility.shabaInformation.SourceMask5Amount == 0 ? "******" : (Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : " چند 0 داره ؟ " + (mablagh_mamniat_end - mablagh_mamniat_start).ToString() + " = " + Price_.Length);
+
+                        SourceMask1 = Price_.Length > 0 && Price_.Length > mablagh_mamniat_start ? true : false;
+                        digitdPosition = mablagh_mamniat_start;
+
+                        Price_ = Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : Price_.Substring(0, mablagh_mamniat_start - 1) + "*" + nahve_namayesh + "*" + Price_.Substring(mablagh_mamniat_end + 1);
+
+                        isValueTedad = Price.ToString().Length > mablagh_mamniat_end - mablagh_mamniat_start ? false : true;
+                    }
+
+                    await Task.Run(() => { result = shaba.ShowAckTransaction(RefID, Description, isValueTedad, isFeghatAdadShow, CardDestination, DestinationName, BankName, Price_, (ulong)Karmozd, BankName, UserUtility.shabaInformation.SlipHeaderText,
+                    SourceId, Date, SourceMask1 ? digitdPosition : -1, true, Digit_FA, Digit_EN, Digit_BO); });
+
+                    var stream = Convert.FromBase64String(result);
+
+                    File.WriteAllBytes("image.jpg", stream);
+
+                    var blobImage = File.ReadAllBytes("image.jpg");
+
+                    Stream screenshotStream = new MemoryStream(blobImage);
+                    string documentsPath = FileSystem.AppDataDirectory;
+                    string localFilename = "image.png";
+                    string localPath = Path.Combine(documentsPath, localFilename);
+                    FileStream streamFile = File.Open(localPath, FileMode.OpenOrCreate);
+                    await screenshotStream.CopyToAsync(streamFile);
+                    await SaveImage();
+                    streamFile.Close();
+
+                    var ms = new MemoryStream(blobImage);
+                    var filePath = DependencyService.Get<ISaveWindows>().Save("screenShot.png", "image/png", ms);
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        Btn_GetTextIndicator.IsBusy = false;
+                        Btn_GetTextIndicator.IsVisible = false;
+                        Btn_GetText.IsEnabled = true;
+                        Btn_GetText_LB1.IsVisible = true;
+                        Btn_GetText_LB2.IsVisible = true;
+                        LogoutTimer.Start();
+                        popupnotification.PopupView.HeaderTitle = "عکس فیش";
+                        popupnotification.Content.IsVisible = true;
+                        popupnotification.PopupView.IsOpen = true;
+                    });
+                }
+                catch (Exception ex)
+                {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        popupnotification.PopupView.HeaderTitle = "خطا";
+                        popupnotification.Content.IsVisible = true;
+                        popupnotification.PopupView.IsOpen = true;
+                        Btn_GetTextIndicator.IsBusy = false;
+                        Btn_GetTextIndicator.IsVisible = false;
+                        Btn_GetText.IsEnabled = true;
+                        Btn_GetText_LB1.IsVisible = true;
+                        Btn_GetText_LB2.IsVisible = true;
+                        LogoutTimer.Start();
+                    });
+                }
+            });
+            thread.Start();
+        }
+
+        /// <summary>
+        /// The timer is stopped before leaving so that the pending logout does not fire after this
+        /// page is removed.
+        /// </summary>
+        private void Btn_Back_Clicked(object sender, EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Navigation.PopAsync();
+        }
+
+        private void Btn_Home_Clicked(object sender, EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Navigation.PopToRootAsync();
+        }
+        #endregion
+
+    }
+
+}
