@@ -1,6 +1,4 @@
-using SolvoVia.DependencyServices.InputText;
 using SolvoVia.Helper;
-using SolvoVia.Services.BankServises;
 using SolvoVia.SqlLiteDB;
 using SolvoVia.Views;
 using SolvoVia.Views.IPG;

@@ -303,8 +303,9 @@ namespace SolvoVia.ViewModels
         protected void OnPropertyChanged(string propertyName)
         {
             var handler = PropertyChanged;
+            // GetVams runs on a worker thread; the carousel bound to this model is told on the main thread.
             if (handler != null)
-                handler(this, new PropertyChangedEventArgs(propertyName));
+                Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(() => handler(this, new PropertyChangedEventArgs(propertyName)));
         }
 
     }

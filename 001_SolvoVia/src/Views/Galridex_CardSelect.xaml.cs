@@ -3,7 +3,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SolvoVia.Views;
-using SolvoVia.Models;
 using SolvoVia.ViewModels;
 using FormsControls.Base;
 using Xamarin.Forms.Platform;

@@ -1,6 +1,6 @@
 using System;
 using SolvoVia.ViewModels;
-using UserUtility;
+using static SolvoVia.UserUtility;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

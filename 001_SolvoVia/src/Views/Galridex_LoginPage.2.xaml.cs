@@ -3,7 +3,6 @@
 namespace SolvoVia.Views
 {
     [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Galridex_LoginPage.xaml")]
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class Galridex_LoginPage : global::FormsControls.Base.AnimationPage
     {
         /// <summary>

@@ -1,23 +1,13 @@
-using SolvoVia.Services.Classes;
-using SolvoVia.Services.Enumerations;
-using SolvoVia.Services.Server;
-using SolvoVia.Services.Utility.Classes;
-using SolvoVia.Services.Utility.Enumerations;
-using SolvoVia.Views.Custom;
 using SolvoVia.ViewModels;
 using FormsControls.Base;
 using Plugin.Fingerprint;
-using Plugin.Settings;
-using Plugin.Settings.Abstractions;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SolvoVia.Services.Tools.Linq;
 
 namespace SolvoVia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_LoginPage : AnimationPage
     {
         private DataTemplate UpdateVersionTemplate()

@@ -1,20 +1,13 @@
-using SecurePreferences;
-using Galridex_Mobile.Models;
-using Galridex_Mobile.ViewModels;
 using SolvoVia.ViewModels;
 using SolvoVia.Views;
 using FormsControls.Base;
-using NumericKeyboard;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.XForms.Border;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.WindowsSpecific;
 using Syncfusion.XForms.PopupLayout;
-using SolvoVia.Procedures;
-using SolvoVia.ViewModels.Galridex_LoginPage;
 using SolvoVia.Controls;
 
 namespace SolvoVia.Views

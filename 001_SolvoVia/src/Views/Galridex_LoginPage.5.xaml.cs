@@ -1,4 +1,3 @@
-using SolvoVia.Interface;
 
 using System;
 using System.ComponentModel;
@@ -16,7 +15,6 @@ using Syncfusion.XForms.Buttons;
 
 namespace SolvoVia.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_LoginPage : AnimationPage
     {
         public Galridex_LoginPage()
@@ -26,6 +24,49 @@ namespace SolvoVia.Views
             InitializeComponent();
         }
         private void Btn_Update_Clicked(object sender, EventArgs e)
+        {
+        }
+
+        private void Btn_Login_Clicked(object sender, EventArgs e)
+        {
+        }
+
+        private void Btn_FingerPrint_Clicked(object sender, EventArgs e)
+        {
+        }
+
+        private async void Btn_Pishkhan_Clicked(object sender, EventArgs e)
+        {
+            // The service desk (پیشخوان) is the virtual counter, opened in the browser as the
+            // dashboard opens it.
+            Btn_Pishkhan.IsEnabled = false;
+            await Browser.OpenAsync(Config.VirtualCounterUrl, BrowserLaunchMode.External);
+            Btn_Pishkhan.IsEnabled = true;
+        }
+
+        private void Btn_UpdateCheckversion_Clicked(object sender, EventArgs e)
+        {
+        }
+
+        private void Btn_CancleUpdate_Clicked(object sender, EventArgs e)
+        {
+            PopupCheckVersion.IsOpen = false;
+        }
+
+        private void Btn_NetworkErrorClose_Clicked(object sender, EventArgs e)
+        {
+            PopupNetworkError.IsOpen = false;
+        }
+
+        private void UsernameEntry_TextChanged(object sender, TextChangedEventArgs e)
+        {
+        }
+
+        private void popupAlert_Opening(object sender, Syncfusion.XForms.Core.CancelEventArgs e)
+        {
+        }
+
+        private void popupErrorLayout_Opening(object sender, Syncfusion.XForms.Core.CancelEventArgs e)
         {
         }
 

@@ -5,13 +5,11 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using SolvoVia.ViewModels;
 using Syncfusion.Licensing;
-using SolvoVia.Services;
 using SolvoVia.Helper;
 using SolvoVia.Converters;
 using SolvoVia.Controls;
 using Plugin.Fingerprint;
 using Plugin.DeviceInfo;
-using SolvoVia.Models;
 using FormsControls.Base;
 using System.Resources;
 using Syncfusion.XForms.PopupLayout;
@@ -22,6 +20,31 @@ using Syncfusion.SfBusyIndicator.XForms;
 namespace SolvoVia.Views {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Galridex_LoginPage : AnimationPage {
+		private SfPopupLayout popupWaitingLogin;
+		private SfPopupLayout PopupNetworkError;
+		private SfPopupLayout PopupCheckVersion;
+		private SfPopupLayout popupLayout;
+		private SfPopupLayout popupAlert;
+		/// <summary>
+		/// The alert popup under the name its close button uses.
+		/// </summary>
+		private SfPopupLayout PopupLayout => popupAlert;
+		private Frame Frm_Login;
+		private Label UsernameEntryLabel;
+		private BorderlessEntry UsernameEntry;
+		private Label PasswordEntryLabel;
+		private BorderlessEntry PasswordEntry;
+		private SfButton Btn_Login;
+		private Label Btn_SubmitLabel;
+		private SfBusyIndicator Btn_SubmitIndicator;
+		private SfButton Btn_FingerPrint;
+		private Label Lbl_FingerPrintBtn;
+		private Label Lbl_Message;
+		private Label Lbl_Version;
+		private SfButton Btn_Pishkhan;
+		private Label Btn_PishkhanLabel;
+		private SfBusyIndicator Btn_PishkhanIndicator;
+
 		/// <summary>
 		/// Builds the page in code. Resources must be set first, because the entry border bindings
 		/// look up ColorConverter there. All views share one grid cell, and later children draw

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading;
 
-using SolvoVia.Templates;
 using SolvoVia.Views.BillPayment;
 using SolvoVia.Views.Sheba.HesabToCard;
 using System.Timers;
@@ -34,7 +33,7 @@ namespace SolvoVia.Views
                     // lasts until this block finishes.
                     MainThread.BeginInvokeOnMainThread(async () =>
                     {
-                        Galridex_TransferHesabToCardMain newPage = new Galridex_TransferHesabToCardMain();
+                        Hesab.Transfer.HesabToCard.Galridex_TransferHesabToCardZalvotoMain newPage = new Hesab.Transfer.HesabToCard.Galridex_TransferHesabToCardZalvotoMain();
                         await Navigation.PushAsync(newPage);
 
                         //========================

@@ -1,13 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SolvoVia.ViewModels;
-using SolvoVia.PersianDatePicker;
-using SolvoVia.Models;
-using PanCardView.Processors;
 using System.ComponentModel.Design.Serialization;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
-using Plugin.Settings;
 
 using Xamarin.Essentials;
 using Syncfusion.SfBusyIndicator.XForms;

@@ -1,8 +1,6 @@
-using SolvoVia.Service;
 using SolvoVia.ViewModels;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
-using Plugin.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace SolvoVia.Views

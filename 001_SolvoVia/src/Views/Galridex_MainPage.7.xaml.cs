@@ -4,14 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Galridex_MainPage : ContentPage
 	{
-		public Galridex_MainPage()
-		{
-			InitializeComponent ();
-		}
-
 		/// <summary>
 		/// قالب پیام غیر فعال شدن ورود با اثر انگشت
 		/// </summary>

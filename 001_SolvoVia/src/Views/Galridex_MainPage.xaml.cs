@@ -1,21 +1,8 @@
 using SolvoVia.Helper;
-using SolvoVia.Models;
-using SolvoVia.Services;
 using SolvoVia.ViewModels;
-using SolvoVia.ViewModels.QRcodeUrlScanner;
-using SolvoVia.Views.CartToCart;
-using SolvoVia.Views.GET_OTP;
 using SolvoVia.Views.IPG;
 using SolvoVia.Views.Loan;
-using SolvoVia.Views.Menu;
-using SolvoVia.Views.Payment;
-using SolvoVia.Views.Virtual_Counter;
-using SolvoVia.Views.VirtualCounter;
-using SolvoVia.Views.Vitrin;
-using SolvoVia.Views.VitrinCoporate;
-using SolvoVia.Views.Vitrine;
 using Plugin.Fingerprint;
-using Syncfusion.XForms.Popup;
 using System;
 using System.Net.Http;
 using System.Timers;
@@ -82,6 +69,9 @@ namespace SolvoVia.Views
             rotatorCard.BindingContext = cardviewmodel;
             rotatorVam.BindingContext = VamsViewModel;
             rotatorHesab2.BindingContext = HesabviewModel;
+            rotatorCard.ItemTemplate = new DataTemplate(() => new cn().LoadDataTemplate());
+            rotatorHesab2.ItemTemplate = new DataTemplate(() => new cp().LoadDataTemplate());
+            rotatorVam.ItemTemplate = new DataTemplate(LoadLoanCardTemplate);
 
             // Keys without a case are ignored, and a feature missing from MenuAccess keeps its
             // XAML visibility. If a key repeats, the last entry wins.
@@ -267,7 +257,7 @@ namespace SolvoVia.Views
             LogoutTimer.Start();
             try
             {
-                ConfirmAction = ConfirmType.Exist;
+                ConfirmAction = ConfirmType.ExitApp;
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
                     PopupnoComfirmExit.IsOpen = true;
@@ -434,7 +424,7 @@ namespace SolvoVia.Views
         #region "PopupComfirmExit"
 
         /// <summary>
-        /// Logout does not leave the page; it records Exist as the pending action and opens the
+        /// Logout does not leave the page; it records ExitApp as the pending action and opens the
         /// confirmation popup.
         /// </summary>
         async void Btn_Logout_Clicked(System.Object sender, System.EventArgs e)
@@ -443,7 +433,7 @@ namespace SolvoVia.Views
             {
                 LogoutTimer.Stop();
                 LogoutTimer.Start();
-                ConfirmAction = ConfirmType.Exist;
+                ConfirmAction = ConfirmType.ExitApp;
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
                     PopupnoComfirmExit.IsOpen = true;

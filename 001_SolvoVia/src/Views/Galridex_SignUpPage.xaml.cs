@@ -21,6 +21,18 @@ namespace SolvoVia.Views
     
     public partial class Galridex_SignUpPage : FormsControls.Base.AnimationPage
     {
+        private SfPopupLayout popupLayout;
+        private Frame Frm_Login;
+        private Label MobileNumberEntryLabel;
+        private BorderlessEntry MobileNumberEntry;
+        private Label MobileNumberValidationLabel;
+        private Label NationalCodeEntryLabel;
+        private BorderlessEntry NationalCodeEntry;
+        private Label NationalCodeValidationLabel;
+        private SfButton Btn_Register;
+        private Label Btn_SubmitLabel;
+        private SfBusyIndicator Btn_SubmitIndicator;
+        private Label Lbl_RegisterMessage;
         
         /// <summary>
         /// Builds the whole page in code. Resources are set first because later bindings read the

@@ -1,7 +1,6 @@
 using System;
 using System.Timers;
 using SolvoVia.Events;
-using SolvoVia.Models;
 using SolvoVia.ViewModels;
 using FormsControls.Base;
 using Xamarin.Essentials;

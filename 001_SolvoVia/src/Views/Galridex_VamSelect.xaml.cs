@@ -1,4 +1,3 @@
-using SolvoVia.Helpers;
 using SolvoVia.ViewModels;
 using SolvoVia.ViewModels.Loan;
 using System;

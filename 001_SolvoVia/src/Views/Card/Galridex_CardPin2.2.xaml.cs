@@ -2,12 +2,7 @@ using FormsControls.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
-using SolvoVia.Helpers;
 using SolvoVia.Controls;
-using SolvoVia.Models.DTO.Card;
-using SolvoVia.Models.DTO.ESB.CardToCard;
-using SolvoVia.RetModel;
-using SolvoVia.Services.Implementation.Card;
 
 namespace SolvoVia.Views.Card
 {
@@ -52,7 +47,7 @@ namespace SolvoVia.Views.Card
                     HorizontalTextAlignment = TextAlignment.Center,
                     VerticalTextAlignment = TextAlignment.Center
                 };
-                nameScope.RegisterName("Lbl_popupnotification_Hesab", messageLabel);
+                ((INameScope)nameScope).RegisterName("Lbl_popupnotification_Hesab", messageLabel);
                 Grid.SetColumn(messageLabel, 1);
                 grid.Children.Add(messageLabel);
 

@@ -24,6 +24,7 @@ namespace SolvoVia.Views.Card
         public Galridex_CardPin2(int currentcard)
         {
             InitializeComponent();
+            popupnotification_OTP.PopupView.ContentTemplate = CreateOtpCopiedTemplate();
 
             LogoutTimer.Elapsed += LogoutTimer_Elapsed;
             LogoutTimer.Interval = Config.SessionTimeOut;

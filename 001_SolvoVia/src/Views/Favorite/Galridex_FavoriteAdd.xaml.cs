@@ -13,7 +13,6 @@ using System.Threading;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using SolvoVia.ServicesClient; 
 
 namespace SolvoVia.Views.Favorite
 {

@@ -1,11 +1,7 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using SolvoVia.APIClasses;
-using SolvoVia.Services;
-using SolvoVia.Util;
 using FormsControls.Base;
 using NodaTime;
-using Plugin.Settings;
 using RestSharp;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;
@@ -18,16 +14,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Favorite
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_FavoriteList : AnimationPage
     {
-        public Galridex_FavoriteList()
-        {
-            // Named elements such as popUpEdit and ListCardFavorite stay null until this loads the
-            // XAML, so touch them only after this call.
-            InitializeComponent();
-        }
-
         public class EditBoxModelClass : INotifyPropertyChanged
         {
             private string _FavoriteContent;

@@ -6,15 +6,12 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Favorite
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_FavoriteList : AnimationPage
     {
-        public Galridex_FavoriteList()
+        void InitializePopupDelete()
 	    {
-            InitializeComponent ();
-
-            // This runs after InitializeComponent because Popup_Delete is created from the XAML
-            // there. The template is a factory, so each time the popup builds its content it gets
+            // InitializeComponent calls this once Popup_Delete (the confirm-delete popup's view)
+            // exists. The template is a factory, so each time the popup builds its content it gets
             // new controls.
             Popup_Delete.ContentTemplate = new DataTemplate(() =>
             {

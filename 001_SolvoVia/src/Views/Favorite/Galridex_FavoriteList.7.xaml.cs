@@ -1,10 +1,4 @@
 using SolvoVia.Controls;
-using SolvoVia.Models.Customer;
-using SolvoVia.Models.Method;
-using SolvoVia.Services;
-using SolvoVia.Views.Galridex_Operation_Bill;
-using SolvoVia.Views.Galridex_Operation_Debit;
-using SolvoVia.Views.Galridex_Operation_Trasfer;
 using FormsControls.Base;
 using Newtonsoft.Json;
 using Syncfusion.XForms.Buttons;
@@ -16,15 +10,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Favorite
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\Favorite\\Galridex_FavoriteList.xaml")]
     public partial class Galridex_FavoriteList : AnimationPage
     {
-        public Galridex_FavoriteList()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the row for one favourite account in code rather than XAML; every piece binds to
         /// the row's item by property name, so renaming those model properties breaks the bindings

@@ -124,10 +124,6 @@ namespace SolvoVia.Views.Favorite
             notificationView.ShowHeader = false;
             notificationView.ShowFooter = false;
             notificationView.AutoSizeMode = Syncfusion.XForms.PopupLayout.AutoSizeMode.Height;
-            var notificationLoader = new CachedTemplate_Anim { root = this };
-            var notificationTemplate = new DataTemplate(notificationLoader.LoadDataTemplate);
-            notificationLoader.parentValues = new object[] { notificationTemplate, notificationView, notificationPopup, rootGrid, this };
-            notificationView.ContentTemplate = notificationTemplate;
             notificationPopup.PopupView = notificationView;
             rootGrid.Children.Add(notificationPopup);
 
@@ -138,10 +134,7 @@ namespace SolvoVia.Views.Favorite
             chooseActionView.ShowHeader = false;
             chooseActionView.ShowFooter = false;
             chooseActionView.AutoSizeMode = Syncfusion.XForms.PopupLayout.AutoSizeMode.Height;
-            var chooseActionLoader = new CachedTemplate_Anim1 { root = this };
-            var chooseActionTemplate = new DataTemplate(chooseActionLoader.LoadDataTemplate);
-            chooseActionLoader.parentValues = new object[] { chooseActionTemplate, chooseActionView, chooseActionPopup, rootGrid, this };
-            chooseActionView.ContentTemplate = chooseActionTemplate;
+            chooseActionView.ContentTemplate = new DataTemplate(LoadChooseActionTemplate);
             chooseActionPopup.PopupView = chooseActionView;
             rootGrid.Children.Add(chooseActionPopup);
 
@@ -152,10 +145,8 @@ namespace SolvoVia.Views.Favorite
             confirmDeleteView.ShowHeader = false;
             confirmDeleteView.ShowFooter = false;
             confirmDeleteView.AutoSizeMode = Syncfusion.XForms.PopupLayout.AutoSizeMode.Height;
-            var confirmDeleteLoader = new CachedTemplate_Anim2 { root = this };
-            var confirmDeleteTemplate = new DataTemplate(confirmDeleteLoader.LoadDataTemplate);
-            confirmDeleteLoader.parentValues = new object[] { confirmDeleteTemplate, confirmDeleteView, confirmDeletePopup, rootGrid, this };
-            confirmDeleteView.ContentTemplate = confirmDeleteTemplate;
+            Popup_Delete = confirmDeleteView;
+            InitializePopupDelete();
             confirmDeletePopup.PopupView = confirmDeleteView;
             rootGrid.Children.Add(confirmDeletePopup);
 
@@ -166,10 +157,7 @@ namespace SolvoVia.Views.Favorite
             editView.ShowHeader = false;
             editView.ShowFooter = false;
             editView.AutoSizeMode = Syncfusion.XForms.PopupLayout.AutoSizeMode.Height;
-            var editLoader = new CachedTemplate_Anim3 { root = this };
-            var editTemplate = new DataTemplate(editLoader.LoadDataTemplate);
-            editLoader.parentValues = new object[] { editTemplate, editView, editPopup, rootGrid, this };
-            editView.ContentTemplate = editTemplate;
+            editView.ContentTemplate = new DataTemplate(new qr { root = this }.LoadDataTemplate);
             editPopup.PopupView = editView;
             rootGrid.Children.Add(editPopup);
 
@@ -268,10 +256,7 @@ namespace SolvoVia.Views.Favorite
             cardStack.Padding = new Thickness(0, 20, 0, 0);
             cardList.RowHeight = 80;
             cardList.SelectionMode = ListViewSelectionMode.None;
-            var cardLoader = new CachedTemplate_BonusTransaction { root = this };
-            var cardTemplate = new DataTemplate(cardLoader.LoadDataTemplate);
-            cardLoader.parentValues = new object[] { cardTemplate, cardList, cardStack, cardTab, favoriteTab, tabGrid, shimmer, favoriteFrame, mainGrid, rootGrid, this };
-            cardList.ItemTemplate = cardTemplate;
+            cardList.ItemTemplate = new DataTemplate(LoadFavoriteItemTemplate);
             cardStack.Children.Add(cardList);
             cardTab.Content = cardStack;
             favoriteTab.Items.Add(cardTab);
@@ -283,10 +268,7 @@ namespace SolvoVia.Views.Favorite
             accountList.RowHeight = 80;
             accountList.SelectionMode = ListViewSelectionMode.None;
             accountList.SetBinding(ListView.ItemsSourceProperty, "HesabFavoriteModels");
-            var accountLoader = new CachedTemplate_BonusTransaction1 { root = this };
-            var accountTemplate = new DataTemplate(accountLoader.LoadDataTemplate);
-            accountLoader.parentValues = new object[] { accountTemplate, accountList, accountStack, accountTab, favoriteTab, tabGrid, shimmer, favoriteFrame, mainGrid, rootGrid, this };
-            accountList.ItemTemplate = accountTemplate;
+            accountList.ItemTemplate = new DataTemplate(LoadFavoriteItemTemplate);
             accountStack.Children.Add(accountList);
             accountTab.Content = accountStack;
             favoriteTab.Items.Add(accountTab);
@@ -298,10 +280,7 @@ namespace SolvoVia.Views.Favorite
             shebaList.RowHeight = 80;
             shebaList.SelectionMode = ListViewSelectionMode.None;
             shebaList.SetBinding(ListView.ItemsSourceProperty, "ShebaFavoriteModels");
-            var shebaLoader = new CachedTemplate_BonusTransaction2 { root = this };
-            var shebaTemplate = new DataTemplate(shebaLoader.LoadDataTemplate);
-            shebaLoader.parentValues = new object[] { shebaTemplate, shebaList, shebaStack, shebaTab, favoriteTab, tabGrid, shimmer, favoriteFrame, mainGrid, rootGrid, this };
-            shebaList.ItemTemplate = shebaTemplate;
+            shebaList.ItemTemplate = new DataTemplate(LoadFavoriteItemTemplate);
             shebaStack.Children.Add(shebaList);
             shebaTab.Content = shebaStack;
             favoriteTab.Items.Add(shebaTab);

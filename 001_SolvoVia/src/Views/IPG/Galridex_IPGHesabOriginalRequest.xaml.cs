@@ -1,5 +1,4 @@
 using SolvoVia.Helper;
-using SolvoVia.ViewModels.IPG;
 using Newtonsoft.Json;
 using System;
 using System.Globalization;
@@ -9,10 +8,7 @@ using Xamarin.Forms.Xaml;
 using FormsControls.Base;
 using Xamarin.Essentials;
 using SolvoVia;
-using SolvoVia.Models;
-using SolvoVia.Peypod;
 using System.Linq;
-using SolvoVia.Loan;
 using SolvoVia.ViewModels;
 using SolvoVia.ViewModels.Loan;
 
@@ -37,7 +33,7 @@ namespace SolvoVia.Views.IPG
             LogoutTimer.Start();
             Appearing += Galridex_IPGHesabConfirm_Appearing;
 
-            GalridexWBS customers = new GalridexWBS(SolvoVia.Helper.Config.WbsUsername, SolvoVia.Helper.Config.WbsPassword, SolvoVia.Helper.Config.WbsUrl);
+            GalridexWBS customers = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
             var source = customers.GetMobileTransferLog(SolvoVia.Helper.Settings.Username, SolvoVia.Helper.Settings.Password, SolvoVia.Helper.Settings.HashDeviceID, RequestID.ToString());
             // Anything other than true shows the failure state.
             if (source.BankDbconfirm==true )
@@ -64,6 +60,8 @@ namespace SolvoVia.Views.IPG
                 VamDestinationViewModel Model = new VamDestinationViewModel();
                 // Refreshes the cached loan entry matching this id with the values just fetched.
                 Model.CurrentVam = ViewModels.StaticModels.Vamsource.Where(x=>x.VamID== VamID).FirstOrDefault();
+                // A loan paid for someone else (Galridex_InstallmentPaymentForOthersMain) is not cached.
+                if (Model.CurrentVam == null) return;
                 Model.CurrentVam.Berozresani = DateTime.Now;
                 Model.CurrentVam.GhestCount = LoanDetail.fldGhestNO;
                 Model.CurrentVam.MablaghMoavagh = LoanDetail.fldDelayedPrice;

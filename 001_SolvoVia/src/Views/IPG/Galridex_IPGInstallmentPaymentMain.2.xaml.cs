@@ -1,6 +1,5 @@
 using SolvoVia.Helper;
 using SolvoVia.ViewModels;
-using GalridexNetClientV1;
 using DNTPersianUtils.Core;
 using Newtonsoft.Json;
 using System;
@@ -10,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.IPG
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_IPGInstallmentPaymentMain : FormsControls.Base.AnimationPage
     {
         /// <summary>

@@ -1,15 +1,11 @@
 using System.Net.NetworkInformation;
-using SolvoVia.GalridexModel;
 using SolvoVia.Converters;
-using SolvoVia.Models;
-using SolvoVia.Tools;
 using FormsControls.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.IPG
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_IPGInstallmentPaymentMain : AnimationPage
     {
         /// <summary>

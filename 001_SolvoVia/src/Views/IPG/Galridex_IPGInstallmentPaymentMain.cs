@@ -8,6 +8,8 @@ namespace SolvoVia.Views.IPG
 		
 		private sealed partial class lb
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var __Grid2 = new Grid { ColumnSpacing = 5 };

@@ -1,5 +1,4 @@
 using SolvoVia.Helper;
-using SolvoVia.Models;
 using SolvoVia.Views.Loan;
 using DNTPersianUtils.Core;
 using FormsControls.Base;
@@ -81,12 +80,18 @@ namespace SolvoVia.Views.IPG
                 IPGListItemModels = new ObservableCollection<Ipg>(ipgLists);
                 // The gateway flagged AutoSelect is the default until the user picks another in
                 // the list.
-                CurrentIPG = ipgLists.Where(x => x.AutoSelect == true).First();
+                CurrentIPG = ipgLists.Where(x => x.AutoSelect == true).FirstOrDefault();
                 // The list was loaded on a worker thread. The ItemsSource must be assigned on the
                 // UI thread.
                 MainThread.BeginInvokeOnMainThread(new Action(async () =>
                 {
                     IPGList.ItemsSource = IPGListItemModels;
+                    IPGList.SelectedItem = CurrentIPG;
+                    if (ipgLists.Count == 0)
+                    {
+                        LA_Error.Text = "درگاهی برای پرداخت تعریف نشده است";
+                        LA_Error.IsVisible = true;
+                    }
                 }));
             });
             thrd.Start();
@@ -214,42 +219,7 @@ namespace SolvoVia.Views.IPG
             Btn_SubmitLabel.IsVisible = false;
             GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
 
-            System.Threading.Thread thrd = new System.Threading.Thread(delegate ()
-            {
-                var Result = galridexWBS.Offer_Payment(
-                    Settings.Username,
-                    Settings.Password,
-                    Settings.HashDeviceID,
-                    VamDestinationmodel.CurrentVam.VamID,
-                    Convert.ToInt64(PriceEntry.Value),
-                    CurrentIPG.IpgID
-                );
-                MainThread.BeginInvokeOnMainThread(new Action(async () =>
-                {
-                    // A positive LoanID marks a successful payment. Otherwise the form is
-                    // re-enabled and the service message is shown.
-                    if (Result.LoanID > 0)
-                    {
-                        var page = new Galridex_PeymentResult((int)Result.PaymentId);
-                        // The result page goes directly beneath this page, so popping this page
-                        // shows the result, and Back from there skips the payment form.
-                        Navigation.InsertPageBefore(page, this);
-                        LogoutTimer.Start();
-
-                        await Navigation.PopAsync();
-                    }
-                    else
-                    {
-                        Btn_SubmitIndicator.IsVisible = false;
-                        Btn_Submit.IsEnabled = true;
-                        Btn_SubmitLabel.IsVisible = true;
-                        Btn_SubmitIndicator.IsBusy = false;
-                        LogoutTimer.Start();
-
-                        DisplayAlert("", Result.Msg, "بستن");
-                    }
-                }));
-            });
+            System.Threading.Thread thrd = new System.Threading.Thread(() => SubmitPayment(galridexWBS));
             thrd.Start();
         }
         private void Btn_Back_Clicked(object sender, EventArgs e)

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.IPG
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_IPGInstallmentPaymentToken : AnimationPage
     {
         private DataTemplate CreatePopupNotificationTemplate()

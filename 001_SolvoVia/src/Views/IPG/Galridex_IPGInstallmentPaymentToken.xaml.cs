@@ -1,19 +1,10 @@
 using SolvoVia.Controls;
-using SolvoVia.CustomObject;
-using SolvoVia.Englishs.PopupButton;
 using SolvoVia.Events;
 using SolvoVia.Helper;
-using SolvoVia.Resources;
-using SolvoVia.Utils;
-using SolvoVia.ViewModels.Channel;
 using SolvoVia.ViewModels.Loan;
-using SolvoVia.ViewModels.Messaging;
-using SolvoVia.ViewModels.Payment;
-using SolvoVia.ViewModels.Setting.EDit;
 using DNTPersianUtils.Core;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using Plugin.Settings;
 using Syncfusion.SfGauge.XForms;
 using System;
 

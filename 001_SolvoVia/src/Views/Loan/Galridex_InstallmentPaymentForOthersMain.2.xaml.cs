@@ -1,5 +1,3 @@
-using SolvoVia.DependencyService;
-using SolvoVia.Models;
 using SolvoVia.ViewModels.Loan;
 using NodaTime;
 using Plugin.DeviceInfo;
@@ -12,18 +10,13 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Loan
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_InstallmentPaymentForOthersMain : FormsControls.Base.AnimationPage
     {
-        /// <summary>
-        /// Static, so the value is shared by all instances of this page.
-        /// </summary>
-        public static _AllClientFacilities AllFacility;
         public Galridex_InstallmentPaymentForOthersMain()
         {
             InitializeComponent();
             // Runs on every construction of this page.
-            MasterDetailPage_Main.CheckVersion();
+            InitPage();
         }
 
         void SfButton_Toggle(Object sender, EventArgs e)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using SolvoVia.Helper;
-using SolvoVia.Models;
 using SolvoVia.ViewModels;
 using FormsControls.Base;
 using RestSharp;
@@ -13,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Loan
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Galridex_InstallmentPaymentMain : AnimationPage
 	{
 		

@@ -1,5 +1,4 @@
 using SolvoVia.Helper;
-using SolvoVia.Pages.FingerPrintSettingNameSpace;
 using SolvoVia.ViewModels;
 using SolvoVia.ViewModels.Loan;
 using Plugin.DeviceInfo;
@@ -11,7 +10,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Timer = System.Timers.Timer;
-using SolvoVia.Helper.Base;
 
 namespace SolvoVia.Views.Loan
 {
@@ -30,6 +28,7 @@ namespace SolvoVia.Views.Loan
         /// </summary>
         System.Globalization.CultureInfo englishUSCulture = new System.Globalization.CultureInfo("en-US");
         Timer LogoutTimer = new Timer();
+        GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
         public Galridex_InstallmentPaymentMain(long selected)
         {
             InitializeComponent();
@@ -175,67 +174,6 @@ namespace SolvoVia.Views.Loan
                 Btn_Hesab.IsEnabled = true;
             }
         }
-        private void Btn_Submit_Clicked(object sender, EventArgs e)
-        {
-            LogoutTimer.Stop();
-            Btn_SubmitIndicator.IsVisible = true;
-            Btn_SubmitIndicator.IsBusy = true;
-            // The button stays disabled until the request returns. Every branch below restores the
-            // button, its label and the indicator.
-            Btn_Submit.IsEnabled = false;
-            Btn_SubmitLabel.IsVisible = false;
-            GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-            Thread SDThr = new Thread(() =>
-            {
-                try
-                {
-                    VamRecipt Result = galridexWBS.VamPayment_Request(Settings.Username, Settings.Password, Settings.HashDeviceID, this.VamDestinationmodel.CurrentVam.VamID, this.HesabSourcemodel.CurrentHesab.HA, this.PriceEntry.Value, "");
-                    if (Result.ErrCode == 0)
-                    {
-                        MainThread.BeginInvokeOnMainThread(async () =>
-                        {
-                            // The receipt is shown modally on top of this page, and the controls
-                            // are reset after it has been pushed.
-                            Galridex_InstallmentPaymentReciept Reciept = new Galridex_InstallmentPaymentReciept(Result);
-                            await Navigation.PushModalAsync(Reciept, true);
-                            Btn_SubmitIndicator.IsVisible = false;
-                            Btn_SubmitIndicator.IsBusy = false;
-                            Btn_Submit.IsEnabled = true;
-                            Btn_SubmitLabel.IsVisible = true;
-
-                        });
-                    }
-                    else
-                        MainThread.BeginInvokeOnMainThread(() =>
-                        {
-                            DisplayAlert("", Result.Message, "بستن");
-                            Btn_SubmitIndicator.IsVisible = false;
-                            Btn_SubmitIndicator.IsBusy = false;
-                            Btn_Submit.IsEnabled = true;
-                            Btn_SubmitLabel.IsVisible = true;
-
-                        });
-
-                }
-                catch
-                {
-
-                    MainThread.BeginInvokeOnMainThread(() =>
-                    {
-                        DisplayAlert("", "لطفا دوباره تلاش کنید  ", "بستن");
-                        Btn_SubmitIndicator.IsVisible = false;
-                        Btn_SubmitIndicator.IsBusy = false;
-                        Btn_Submit.IsEnabled = true;
-                        Btn_SubmitLabel.IsVisible = true;
-
-                    });
-
-                }
-
-            });
-
-            SDThr.Start();
-        }
         private void Btn_Back_Clicked(object sender, EventArgs e)
         {
             LogoutTimer.Stop();
@@ -296,71 +234,5 @@ namespace SolvoVia.Views.Loan
                 Btn_Vam.IsEnabled = true;
             }
         }
-        private void Btn_IPG_Payment_Clicked(object sender, EventArgs e)
-        {
-            LogoutTimer.Stop();
-            // Gateway payment reuses the submit button's busy indicator and disabled state, so
-            // both payment paths show the same progress.
-            Btn_SubmitIndicator.IsVisible = true;
-            Btn_SubmitIndicator.IsBusy = true;
-            Btn_Submit.IsEnabled = false;
-            Btn_SubmitLabel.IsVisible = false;
-            GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-            Thread SDThr = new Thread(() =>
-            {
-                try
-                {
-                    string deviceID = CrossDeviceInfo.Current.Id.ToReadableVersion();
-                    var IPG_RESPONSE = galridexWBS.WithDrawRegistration(Settings.Username, Settings.Password,
-                        Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.HA, 0, 0, PriceEntry.Value, deviceID,
-                        "", VamDestinationmodel.CurrentVam.VamID,
-                        (enIPGType)CurentIPGType.SaderatPayment);
-                    // A positive result means the payment was registered, and the returned URL is
-                    // opened in a modal web view. Otherwise the service's message is shown.
-                    if (IPG_RESPONSE.result > 0)
-                    {
-
-                        MainThread.BeginInvokeOnMainThread(() =>
-                        {
-                            Navigation.PushModalAsync(
-                               new PaymentWebView1("", IPG_RESPONSE.RedirectUrl, "", ""), true);
-                            Btn_SubmitIndicator.IsVisible = false;
-                            Btn_SubmitIndicator.IsBusy = false;
-                            Btn_Submit.IsEnabled = true;
-                            Btn_SubmitLabel.IsVisible = true;
-
-                        });
-
-                    }
-                    else
-                    {
-                        MainThread.BeginInvokeOnMainThread(async () =>
-                        {
-                            await DisplayAlert("", IPG_RESPONSE.resultStr, "بستن");
-                            Btn_SubmitIndicator.IsVisible = false;
-                            Btn_SubmitIndicator.IsBusy = false;
-                            Btn_Submit.IsEnabled = true;
-                            Btn_SubmitLabel.IsVisible = true;
-                        });
-
-                    }
-                }
-                catch (Exception ex)
-                {
-                    MainThread.BeginInvokeOnMainThread(async () =>
-                    {
-                        await DisplayAlert("", ex.Message, "بستن");
-                        Btn_SubmitIndicator.IsVisible = false;
-                        Btn_SubmitIndicator.IsBusy = false;
-                        Btn_Submit.IsEnabled = true;
-                        Btn_SubmitLabel.IsVisible = true;
-                    });
-                }
-
-            });
-
-            SDThr.Start();
-        }
-
     }
 }

@@ -1,21 +1,11 @@
-using SolvoVia.Resources;
-using SolvoVia.WebServices;
 using FormsControls.Base;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IntToPersian;
 using SolvoVia.Controls;
-using SolvoVia.Services;
-using static SolvoVia.Infrastructures.StateContainer;
-using SolvoVia.Infrastructures;
-using static SolvoVia.WebServices.BrowsingModels;
 using Syncfusion.XForms.PopupLayout;
-using SolvoVia.DataBase;
 using DNTPersianUtils.Core;
-using SolvoVia.Controls.OTPControl;
-using SolvoVia.OtherControls.OTPControl;
 
 namespace SolvoVia.Views.Loan
 {

@@ -1,25 +1,18 @@
 using Syncfusion.SfGauge.XForms;
-using SolvoVia.Models;
-using SolvoVia.Renderer;
 using FormsControls.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using static SolvoVia.Galridex_Enumeration;
-using SolvoVia.Plugins;
-using SecurityServer;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.SfNumericTextBox.XForms;
 using Syncfusion.XForms.ComboBox;
 using SolvoVia.Controls;
-using SolvoVia.Views.Saving;
 using Syncfusion.XForms.PopupLayout;
 using SolvoVia.ViewModels;
 
 namespace SolvoVia.Views.Loan
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_InstallmentPaymentToken : AnimationPage
     {
         public Galridex_InstallmentPaymentToken()

@@ -1,8 +1,4 @@
-using SolvoVia.API;
 using SolvoVia.Converters;
-using SolvoVia.Models;
-using SolvoVia.Resources;
-using SolvoVia.Services.HashSvc;
 using FormsControls.Base;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
@@ -16,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Loan
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_LoanList : AnimationPage
     {
         private SfPopupLayout popupnotification;
@@ -37,7 +32,8 @@ namespace SolvoVia.Views.Loan
         }
         private void InitializeComponent()
         {
-            object AppResource(string key) => Application.Current.Resources[key];
+            // TryGetValue also searches the theme's merged dictionaries, which the indexer does not.
+            object AppResource(string key) => Application.Current.Resources.TryGetValue(key, out var value) ? value : null;
 
             Resources = new ResourceDictionary();
             Resources.Add("ColorConverter", new BooleanToColorConverter());
@@ -68,7 +64,7 @@ namespace SolvoVia.Views.Loan
                 ShowHeader = false,
                 ShowFooter = false,
                 AutoSizeMode = Syncfusion.XForms.PopupLayout.AutoSizeMode.Width,
-                ContentTemplate = new DataTemplate(new jv { root = this, parentValues = new object[] { this } }.LoadDataTemplate)
+                ContentTemplate = new DataTemplate(LoadNotificationTemplate)
             };
             popupnotification.PopupView = popupView;
             rootGrid.Children.Add(popupnotification);
@@ -355,11 +351,11 @@ namespace SolvoVia.Views.Loan
             }
 
             tabView.Items.Add(CreateGhestTab("همه", "AllGhestModels",
-                new DataTemplate(new jw { root = this, parentValues = new object[] { this } }.LoadDataTemplate)));
+                new DataTemplate(new InstallmentItemTemplate().LoadDataTemplate)));
             tabView.Items.Add(CreateGhestTab("پرداخت شده", "PayedGhestModels",
-                new DataTemplate(new jx { root = this, parentValues = new object[] { this } }.LoadDataTemplate)));
+                new DataTemplate(new InstallmentItemTemplate().LoadDataTemplate)));
             tabView.Items.Add(CreateGhestTab("پرداخت نشده", "NotPayedGhestModels",
-                new DataTemplate(new jy { root = this, parentValues = new object[] { this } }.LoadDataTemplate)));
+                new DataTemplate(new InstallmentItemTemplate().LoadDataTemplate)));
 
             var shimmerGrid = new Grid();
             shimmerGrid.Children.Add(tabView);
@@ -370,73 +366,6 @@ namespace SolvoVia.Views.Loan
 
             rootGrid.Children.Add(contentGrid);
             Content = rootGrid;
-        }
-        /// <summary>
-        /// Loads the current loan's instalments into the all, paid and unpaid lists that the tab
-        /// views bind to. The shimmer stays busy while this runs.
-        /// </summary>
-        private void GetData()
-        {
-            try
-            {
-                ShimmerMain.IsBusy = true;
-                if (CurentVam == null)
-                    return;
-                // A null list is replaced with an empty one, so the count check below can rely on
-                // a non-null list.
-                if (CurentVam.AllGhestModels == null)
-                    CurentVam.AllGhestModels = new List<GhestModel>();
-                // Instalments are fetched only while the list is empty. Once loaded, they are
-                // reused each time the page reappears, and the service is not called again.
-                if (CurentVam.AllGhestModels.Count == 0)
-                {
-                    #region Ghest To Shimmer
-                    // When the user is not authenticated, nothing is fetched and the tabs stay as
-                    // they are.
-                    if (ApiSetting.IsAuthenticate)
-                    {
-                        List<GhestApiModel> _AllGhests = ApiSetting.GetVamGhest(CurentVam.VamID);
-                        int _Number = 0;
-                        // The three lists are cleared only when the service returns at least one
-                        // instalment. A null or empty reply keeps whatever the lists already hold.
-                        if (_AllGhests != null && _AllGhests.Count > 0)
-                        {
-                            // All three lists are cleared together, so each GhestModel sits in
-                            // AllGhestModels and in exactly one of the paid or unpaid lists.
-                            CurentVam.NotPayedGhestModels.Clear();
-                            CurentVam.PayedGhestModels.Clear();
-                            CurentVam.AllGhestModels.Clear();
-                            foreach (var item in _AllGhests)
-                            {
-                                GhestModel _newModel = new Mapper().Map<GhestModel, GhestApiModel>(item);
-                                // Numbers are 1-based and follow the order the service returns.
-                                // For three instalments they are 1, 2 and 3, whether paid or not.
-                                _newModel.Number = ++_Number;
-                                _newModel.RecourceId = ResourceIdGhest(_newModel.ResourceName);
-                                // The IsPayed flag on the API item decides the tab, not any field
-                                // on the mapped model.
-                                if (!item.IsPayed)
-                                    CurentVam.NotPayedGhestModels.Add(_newModel);
-                                else CurentVam.PayedGhestModels.Add(_newModel);
-                                CurentVam.AllGhestModels.Add(_newModel);
-                            }
-                        }
-                    }
-                    #endregion
-                }
-                // The shimmer is turned off both here and in the catch, so a failing service call
-                // or mapping still reveals the tabs.
-                ShimmerMain.IsBusy = false;
-            }
-            catch { ShimmerMain.IsBusy = false; }
-        }
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            // A load that is still marked busy is not started a second time when the page appears
-            // again.
-            if (ShimmerMain.IsBusy == false)
-                GetData();
         }
         /// <summary>
         /// Holds the appearance settings for one tab header. Font and icon sizes depend on the
@@ -471,21 +400,6 @@ namespace SolvoVia.Views.Loan
             public string TextColorName { get; set; }
             public string BackgroundColorName { get; set; }
             public string SelectionColorName { get; set; }
-        }
-        private void Btn_Home_Clicked(object sender, EventArgs e)
-        {
-        }
-        private void Btn_Back_Clicked(object sender, EventArgs e)
-        {
-            // When nothing is subscribed to Close, the null-conditional call makes the back button
-            // do nothing.
-            Close?.Invoke();
-        }
-        private void Btn_Vam_Clicked(object sender, EventArgs e)
-        {
-            // Tapping the loan header only closes the notification popup. It does not switch to
-            // another loan.
-            popupnotification.IsOpen = false;
         }
     }
 }

@@ -16,7 +16,6 @@ using SolvoVia.Views.Wallet;
 using SolvoVia.Views.Popup;
 using SolvoVia.Loan;
 using SolvoVia.Model;
-using Plugin.Settings;
 using SolvoVia.Request;
 using SolvoVia.Request.Loan;
 

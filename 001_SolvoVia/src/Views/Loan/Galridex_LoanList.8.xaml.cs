@@ -1,5 +1,4 @@
 using FormsControls.Base;
-using Plugin.Settings;
 using Syncfusion.SfBusyIndicator.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,6 @@
 using SolvoVia.ViewModels;
 using SolvoVia.ViewModels.Loan;
 using FormsControls.Base;
-using Syncfusion.SfListView.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using System.Linq;

@@ -1,4 +1,3 @@
-using SolvoVia.Enums;
 using SolvoVia.Helper;
 using System;
 using System.Linq;

@@ -1,5 +1,4 @@
 using SolvoVia.Converters;
-using SolvoVia.Models.Requests;
 using FormsControls.Base;
 using NodaTime;
 using NodaTime.Extensions;
@@ -16,7 +15,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.archive
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_Archive : AnimationPage
     {
         /// <summary>

@@ -1,16 +1,6 @@
 using System;
-using TestAPI;
-using Galridex.Core.Interface;
 using SolvoVia.Converters;
-using SolvoVia.Exceptions;
-using SolvoVia.Models;
-using SolvoVia.Models.MessageTools;
-using SolvoVia.Models.Services.Messages;
-using SolvoVia.Services.MessageBrokers.Pagination;
-using SolvoVia.Templates;
-using SolvoVia.ViewModels.Requests;
-using SolvoVia.ViewModels.Responses;
-using SolvoVia.Views.Archive;
+using SolvoVia.Views.archive;
 using DNTPersianUtils.Core;
 using FormsControls.Base;
 using Newtonsoft.Json;
@@ -21,7 +11,6 @@ using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.WindowsSpecific;
 using Xamarin.Forms.Xaml;
 using Convert = System.Convert;
 

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Timers;
 using SolvoVia.Helper;
 using SolvoVia.ViewModels;
-using SolvoVia.ViewModels.MainPage;
 using Syncfusion.SfNumericTextBox.XForms;
 using DNTPersianUtils.Core;
 using Xamarin.Essentials;

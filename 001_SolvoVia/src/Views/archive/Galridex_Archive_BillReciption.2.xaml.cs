@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using SolvoVia.Services;
-using SolvoVia.Resources;
 using SolvoVia.Helper;
 using Xamarin.Forms;
 using DNTPersianUtils.Core;

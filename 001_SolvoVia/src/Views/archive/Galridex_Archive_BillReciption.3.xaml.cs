@@ -1,12 +1,3 @@
-using SolvoVia.Models;
-using SolvoVia.Models.Archive;
-using SolvoVia.PageModels.Payment.Archive;
-using SolvoVia.Services;
-using SolvoVia.Services.Restful;
-using SolvoVia.Services.Restful.Bills;
-using SolvoVia.Services.Restful.Payment;
-using SolvoVia.Services.Settings;
-using SolvoVia.Views.payment;
 using FormsControls.Base;
 using Syncfusion.XForms.PopupLayout;
 using System.Resources;

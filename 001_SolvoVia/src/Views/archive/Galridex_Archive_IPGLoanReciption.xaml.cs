@@ -1,12 +1,14 @@
-using SolvoVia.ServiceCall;
-using SolvoVia.ServiceCall.OpenAccount;
+using System;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Timers;
+using DNTPersianUtils.Core;
 using FormsControls.Base;
+using SolvoVia.Helper;
+using Xamarin.Essentials;
 
-using AppResources = SolvoVia.Resources.Galridex_Mobilebanking_Resources;
-using DataAccess = SolvoVia.SqliteDataAccess.Galridex_DataAccess;
-using DataModels = SolvoVia.Model.Galridex_Models;
 using Xamarin.Forms;
-using SolvoVia.Resources;
 using Xamarin.Forms.Xaml;
 
 using Xamarin.Forms;
@@ -22,67 +24,132 @@ namespace SolvoVia.Views.archive
         {
             get;set;
         }
-        public Galridex_Archive_IPGLoanReciption()
+        CultureInfo englishUSCulture = new CultureInfo("en-US");
+        System.Timers.Timer LogoutTimer = new System.Timers.Timer();
+        private string LoanID;
+        private string LoanName;
+        private long Price;
+        private string Description;
+        private string Date;
+        private string RefID;
+
+        public Galridex_Archive_IPGLoanReciption(ArchiveListItem archiveItem)
         {
-
-
-            WebServiceUrl = Settings.WebServiceUrl;
-            username = Settings.UserName;
-            password = Settings.Password;
-
-            // Must run after the settings reads and before the theme merge, since
-            // InitializeComponent builds the page's Resources dictionary that the theme loop
-            // writes into.
             InitializeComponent();
+            LogoutTimer.Elapsed += LogoutTimer_Elapsed;
+            LogoutTimer.Interval = Config.SessionTimeOut;
+            // The timer fires once per Start, and each appearance of the page starts it again.
+            LogoutTimer.AutoReset = false;
+            LogoutTimer.Start();
+            this.Appearing += (sender, e) => LogoutTimer.Start();
 
+            this.Price = (long)archiveItem.Price;
+            this.LoanID = Lbl_Destination.Text = archiveItem.DestinationId;
+            this.LoanName = Lbl_DestinationName.Text = archiveItem.DestinationName;
+            this.Description = Lbl_Description.Text = archiveItem.Description;
+            Lbl_Price.Text = Price.ToString("n0", englishUSCulture);
+            // The words are built from a tenth of the amount, in tomans.
+            Lbl_PriceFA.Text = HumanReadableInteger.NumberToText(Price / 10, Language.Persian) + " تومان ";
+            Date = Lbl_Datetime.Text = archiveItem.PersianDate;
+            this.RefID = Lbl_Rahgiri.Text = archiveItem.SanadId.Value.ToString();
+        }
 
-            #region Set App Theme
-
-            string _savedTheme = Settings.Theme;
-            // Any saved value other than Violet, including empty or unknown, falls through to the
-            // green theme.
-            if (_savedTheme == EnumThemeName.Violet.ToString())
+        void LogoutTimer_Elapsed(object sender, ElapsedEventArgs e)
+        {
+            MainThread.BeginInvokeOnMainThread(async () =>
             {
-                var theme = AppBaseViolet.InfoColorResource;
-                foreach (var item in theme)
+                LogoutTimer.Stop();
+                Navigation.InsertPageBefore(new Galridex_LoginPage(), Navigation.NavigationStack[0]);
+                await Navigation.PopToRootAsync();
+            });
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            LogoutTimer.Stop();
+            return false;
+        }
+
+        private void Btn_Back_Clicked(object sender, EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Navigation.PopAsync();
+        }
+
+        private void Btn_Home_Clicked(object sender, EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Navigation.PopToRootAsync();
+        }
+
+        private MobileTransferReception Reception(string money) => new MobileTransferReception
+        {
+            From = "واریز از کارت شتاب",
+            To = LoanID,
+            ToName = LoanName,
+            Money = money,
+            PDate = Date,
+            TransferRefrence = RefID,
+            TransferDatetime = Date,
+            karmozd = "0",
+            Description = Description,
+            CustomerFullName = Settings.CustomerName
+        };
+
+        private void Btn_Getpic_Clicked(object sender, EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Btn_GetpicIndicator.IsVisible = true;
+            Btn_GetpicIndicator.IsBusy = true;
+            Btn_Getpic.IsEnabled = false;
+            Btn_Getpic_LB1.IsVisible = false;
+            Btn_Getpic_LB2.IsVisible = false;
+            Thread th = new Thread(() =>
+            {
+                bool ok = true;
+                string fileName = Path.Combine(FileSystem.CacheDirectory, string.Format("{0}.jpg", Guid.NewGuid()));
+                try
                 {
-                    // Existing keys are overwritten instead of added, because
-                    // ResourceDictionary.Add throws on a duplicate key.
-                    if (Resources.ContainsKey(item.Key))
-                    {
-                        Resources[item.Key] = item.Value;
-                    }
-                    else
-                    {
-                        Resources.Add(item.Key, item.Value);
-                    }
+                    GalridexWBS wbs = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
+                    MemoryStream report = (MemoryStream)wbs.Report_LoanPayment(Settings.Username, Settings.Password, Settings.HashDeviceID, Reception(Price.ToString(englishUSCulture)));
+                    using (FileStream file = new FileStream(fileName, FileMode.Create))
+                        report.CopyTo(file);
                 }
-            }
-            else
-            {
-                var theme = AppBaseGreen.InfoColorResource;
-                foreach (var item in theme)
+                catch
                 {
-                    if (Resources.ContainsKey(item.Key))
-                    {
-                        Resources[item.Key] = item.Value;
-                    }
-                    else
-                    {
-                        Resources.Add(item.Key, item.Value);
-                    }
+                    ok = false;
                 }
+                MainThread.BeginInvokeOnMainThread(async () =>
+                {
+                    if (ok)
+                        await Share.RequestAsync(new ShareFileRequest { Title = Title, File = new ShareFile(fileName) });
+                    else
+                        await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                    Btn_GetpicIndicator.IsVisible = false;
+                    Btn_GetpicIndicator.IsBusy = false;
+                    Btn_Getpic.IsEnabled = true;
+                    Btn_Getpic_LB1.IsVisible = true;
+                    Btn_Getpic_LB2.IsVisible = true;
+                });
+            });
+            th.Start();
+        }
 
-            }
-
-            #endregion
-
-            // Runs the entry animation only if the page is not already marked animated, so it does
-            // not replay.
-            if (!this.IsAnimated)
-            {
-                AnimateIn();
-            }
+        private async void Btn_GetText_Clicked(object sender, EventArgs e)
+        {
+            LogoutTimer.Stop();
+            MobileTransferReception reception = Reception(Price.ToString("n0", englishUSCulture) + " ریال ");
+            string Text = Config.CompanyName + "\n";
+            Text = Text + "نام پرداخت کننده: " + reception.CustomerFullName + "\n";
+            Text = Text + "مبدا: " + reception.From + "\n";
+            Text = Text + "شماره وام: " + reception.To + "\n";
+            Text = Text + "نام وام: " + reception.ToName + "\n";
+            Text = Text + "مبلغ: " + reception.Money + "\n";
+            Text = Text + "تاریخ پرداخت: " + reception.TransferDatetime + "\n";
+            Text = Text + "کد رهگیری: " + reception.TransferRefrence + "\n";
+            Text = Text + "توضیحات: " + reception.Description + "\n";
+            await Share.RequestAsync(new ShareTextRequest { Text = Text, Title = "رسید پرداخت قسط" });
+            LogoutTimer.Start();
         }
 
         #region Popup Notification Template

@@ -8,6 +8,7 @@ namespace SolvoVia.Views.archive
     {
         private sealed partial class wi
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 var iconColumn = new ColumnDefinition();
@@ -65,9 +66,7 @@ namespace SolvoVia.Views.archive
             {
                 foreach (var parent in parentValues)
                 {
-                    // IsResourcesCreated is checked first so a provider whose Resources were never
-                    // created is skipped rather than made to create an empty dictionary.
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                    if (parent is VisualElement provider && provider.Resources.TryGetValue(key, out var value))
                         return value;
                 }
                 if (Application.Current != null && Application.Current.Resources.TryGetValue(key, out var appValue))

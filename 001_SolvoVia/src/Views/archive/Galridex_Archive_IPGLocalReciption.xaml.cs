@@ -11,7 +11,6 @@ using RestSharp;
 using Syncfusion.XForms.PopupLayout;
 using Plugin.DeviceInfo;
 using System.Timers;
-using SolvoVia.CustomViewModels;
 using Newtonsoft.Json;
 using Syncfusion.SfBusyIndicator.XForms;
 using System.Globalization;
@@ -97,15 +96,7 @@ namespace SolvoVia.Views.archive
             Btn_Getpic.IsEnabled = false;
             Btn_Getpic_LB1.IsVisible = false;
             Btn_Getpic_LB2.IsVisible = false;
-            Thread th = new Thread(async () => {
-                // The stored charge is used only when both it and the price are positive.
-                // Otherwise the fee is recomputed from the accounts that match the destination and
-                // source, and each lookup gives null when nothing matches.
-                Uri url = await API.Instance.GetLocalReceiptUrlAsync(SourceId, CardDestination, Price, RefID,      Karmozd > 0 && Price > 0? Karmozd: (int)GetKarmozd(BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == CardDestination), BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == SourceId), Price, TransferType.IPG));
-                byte[] picBytes = await API.Instance.GetImageAsync(url);
-                this.Shake();
-                await Navigation.PushModalAsync(new Galridex_ArchiveImage_IPG_new(picBytes));
-            });
+            Thread th = new Thread(SharePictureReception);
             th.Start();
         }
         private void Btn_GetText_Clicked(object sender, EventArgs e)
@@ -116,14 +107,7 @@ namespace SolvoVia.Views.archive
             Btn_GetText.IsEnabled = false;
             Btn_GetText_LB1.IsVisible = false;
             Btn_GetText_LB2.IsVisible = false;
-            Thread th = new Thread(async() =>{
-                Uri url = await API.Instance.GetEmailReceiptUrlAsync(SourceId, CardDestination, Price, RefID, Karmozd > 0 && Price > 0 ? Karmozd : (int)GetKarmozd(BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == CardDestination), BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == SourceId), Price, TransferType.IPG));
-                byte[] byteArray = await API.Instance.GetByteArrayAsync(url);
-                MemoryStream stream = new MemoryStream(byteArray);
-                string Text =  await new TextFromImage().TextFromImageAsync(stream,"recignition");
-                this.Shake();
-                await Navigation.PushModalAsync(new Galridex_ArchiveText_IPG_new(Text));
-            });
+            Thread th = new Thread(ShareTextReception);
             th.Start();
         }
 

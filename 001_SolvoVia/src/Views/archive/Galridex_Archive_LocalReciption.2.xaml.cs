@@ -14,9 +14,6 @@ namespace SolvoVia.Views.archive {
         /// closed.
         /// </summary>
         private async void Btn_Getpic_Clicked(object sender, System.EventArgs e) {
-            Lib_Utilise.ObjectToSoundPlayer.Play(this.SoundButtonSelected);
-            this.Vibration.VibrateOneShot(200);
-            Btn_GetpicIndicator.BindingContext = new ViewModel.Main_ViewModel();
             Btn_GetpicIndicator.IsVisible = true;
             Btn_GetpicIndicator.IsBusy = true;
             // Disabling the button stops a second tap from starting another request while this one
@@ -94,9 +91,6 @@ namespace SolvoVia.Views.archive {
         /// Shares the receipt as plain text built on the device, with no service call.
         /// </summary>
         private async void Btn_GetText_Clicked(object sender, System.EventArgs e) {
-            Lib_Utilise.ObjectToSoundPlayer.Play(this.SoundButtonSelected);
-            this.Vibration.VibrateOneShot(200);
-            Btn_GetTextIndicator.BindingContext = new ViewModel.Main_ViewModel();
             Btn_GetTextIndicator.IsVisible = true;
             Btn_GetTextIndicator.IsBusy = true;
             Btn_GetText.IsEnabled = false;

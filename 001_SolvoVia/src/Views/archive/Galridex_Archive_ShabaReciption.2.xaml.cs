@@ -59,7 +59,6 @@ namespace SolvoVia.Views.archive
         #region event handler
         private async void Btn_Getpic_ClickedAsync(object sender, EventArgs e)
         {
-            HideKeyboard();
 
             Btn_GetpicIndicator.IsVisible = true;
             Btn_GetpicIndicator.IsBusy = true;
@@ -123,7 +122,6 @@ namespace SolvoVia.Views.archive
 
         private async void Btn_GetText_ClickedAsync(object sender, EventArgs e)
         {
-            HideKeyboard();
 
             Btn_GetTextIndicator.IsVisible = true;
             Btn_GetTextIndicator.IsBusy = true;

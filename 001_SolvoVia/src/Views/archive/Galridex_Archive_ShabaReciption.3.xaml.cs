@@ -1,11 +1,9 @@
-using SolvoVia.Classes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using FormsControls.Base;
 
 namespace SolvoVia.Views.archive
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_Archive_ShabaReciption : AnimationPage
     {
         private DataTemplate CreatePopupNotificationTemplate()

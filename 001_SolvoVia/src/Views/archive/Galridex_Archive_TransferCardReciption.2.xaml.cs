@@ -1,5 +1,4 @@
 using SolvoVia.Helper;
-using SolvoVia.Views.payment;
 using FormsControls.Base;
 using RestSharp;
 using System;

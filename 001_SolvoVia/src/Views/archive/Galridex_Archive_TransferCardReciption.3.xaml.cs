@@ -20,6 +20,7 @@ namespace SolvoVia.Views.archive {
 
 		private sealed partial class xy {
 
+			internal object[] parentValues;
 			/// <summary>
 			/// Builds one fresh copy of the popup notification content each time it is called. This
 			/// matters because a view can have only one parent, so copies cannot be shared between

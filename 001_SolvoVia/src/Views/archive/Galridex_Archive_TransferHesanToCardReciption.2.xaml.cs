@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.archive
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_Archive_TransferHesanToCardReciption : AnimationPage
     {
         /// <summary>

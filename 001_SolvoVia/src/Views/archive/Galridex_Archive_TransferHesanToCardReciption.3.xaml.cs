@@ -1,4 +1,3 @@
-using SolvoVia.Models;
 using FormsControls.Base;
 using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;

@@ -108,34 +108,7 @@ namespace SolvoVia.Views.archive
             Btn_Getpic_LB1.IsVisible = false;
             Btn_Getpic_LB2.IsVisible = false;
 
-            Thread thrd = new Thread(async () =>
-            {
-                string Path = await UserUtility.GetReceiptImage(CardDestination, Karmozd, DestinationName, RefID, Help.ToLatinNumbers(Date).Substring(0, 5), BankName, Description, Price, Karmozd, this.Navigation);
-                if (Path != null)
-                {
-                    // SourceId must be a decimal integer in Int32 range, or this throws.
-                    int IntgerReqID = int.Parse(SourceId);
-                    await UserUtility.SaveReceipt(Path, UserUtility.MobileNumberUser, 0, IntgerReqID);
-
-                }
-                else
-                {
-                    MainThread.BeginInvokeOnMainThread(() =>
-                    {
-                        Btn_GetpicIndicator.IsVisible = false;
-                        Btn_GetpicIndicator.IsBusy = false;
-                        Btn_Getpic.IsEnabled = true;
-                        Btn_Getpic_LB1.IsVisible = true;
-                        Btn_Getpic_LB2.IsVisible = true;
-                    });
-                }
-
-                // Restarted whether or not the receipt image was produced.
-                MainThread.BeginInvokeOnMainThread(() =>
-                {
-                    LogoutTimer.Start();
-                });
-            });
+            Thread thrd = new Thread(Btn_Getpic_ClickAsync);
             thrd.Start();
         }
 
@@ -148,30 +121,7 @@ namespace SolvoVia.Views.archive
             Btn_GetText.IsEnabled = false;
             Btn_GetText_LB1.IsVisible = false;
             Btn_GetText_LB2.IsVisible = false;
-            Thread thrd = new Thread(async () =>
-            {
-                string StrText = await UserUtility.GetTransferMessage(CardDestination, Karmozd, DestinationName, RefID, Help.ToLatinNumbers(Date).Substring(0, 5), BankName, Description, Price, Karmozd, this.Navigation);
-                if (StrText != null)
-                {
-                    await Browser.OpenAsync("sms:?body=" + StrText);
-
-                }
-                else
-                {
-                    MainThread.BeginInvokeOnMainThread(() =>
-                    {
-                        Btn_GetTextIndicator.IsVisible = false;
-                        Btn_GetTextIndicator.IsBusy = false;
-                        Btn_GetText.IsEnabled = true;
-                        Btn_GetText_LB1.IsVisible = true;
-                        Btn_GetText_LB2.IsVisible = true;
-                    });
-                }
-                MainThread.BeginInvokeOnMainThread(() =>
-                {
-                    LogoutTimer.Start();
-                });
-            });
+            Thread thrd = new Thread(Btn_GetText_ClickAsync);
             thrd.Start();
         }
 

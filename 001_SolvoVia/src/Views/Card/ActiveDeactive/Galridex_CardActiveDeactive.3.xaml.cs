@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using SolvoVia.Helper;
-using SolvoVia.Views.Main;
 using FormsControls.Base;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.XForms.Buttons;
@@ -13,7 +12,6 @@ using Timer = System.Timers.Timer;
 
 namespace SolvoVia.Views.Card.ActiveDeactive
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_CardActiveDeactive : AnimationPage
     {
         private async void OnDeficiencyReportingPageClickedAsync(object sender, EventArgs e)

@@ -8,7 +8,6 @@ using SolvoVia.ViewModels;
 using SolvoVia.Views.Popup;
 using SolvoVia.Views.Tools;
 using FormsControls.Base;
-using Plugin.Settings;
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.SfGauge.XForms;
 using Syncfusion.XForms.Border;

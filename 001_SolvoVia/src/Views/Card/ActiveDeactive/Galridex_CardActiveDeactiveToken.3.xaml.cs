@@ -1,20 +1,12 @@
-using SolvoVia.DTOs.Fund; 
-using SolvoVia.DTOs.Fund.Card;
 using SolvoVia.Helper;
-using SolvoVia.Tools;
-using SolvoVia.Tools.Requests;
 using SolvoVia.ViewModels;
 using System;
 using SQLite;
-using SolvoVia.DAL;
-using Plugin.DeviceInfo;
-using SolvoVia.DTOs.WBS.CardService;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Card.ActiveDeactive
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Galridex_CardActiveDeactiveToken : FormsControls.Base.AnimationPage
     {
         private async void Btn_Submit_Clicked(object sender, EventArgs e)

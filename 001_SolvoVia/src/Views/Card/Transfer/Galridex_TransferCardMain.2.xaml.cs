@@ -1,5 +1,4 @@
 using SolvoVia.Helper;
-using SolvoVia.Model;
 using FormsControls.Base;
 using System;
 using System.Runtime.Serialization.Json;

@@ -6,10 +6,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Card.Transfer {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_TransferCardMain : global::FormsControls.Base.AnimationPage {
         private sealed partial class rn
         {
+            internal object[] parentValues = new object[0];
             internal object LoadDataTemplate()
             {
                 // Fixed 50-unit icon column; the message column takes all remaining width.

@@ -1,4 +1,5 @@
 using FormsControls.Base;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -7,23 +8,84 @@ using SolvoVia.ViewModels;
 
 using Syncfusion.XForms.PopupLayout;
 
-using SolvoVia.Models;
 
-using SolvoVia.Resources.Classes;
-using SolvoVia.TrackingProject;
-using SolvoVia.Interface;
-using SolvoVia.Models.CustomModels;
 using Syncfusion.XForms.ComboBox;
 
-using SolvoVia.Models.ApiModels;
-using SolvoVia.Repository;
-using SolvoVia.Resources.Assets;
 
 namespace SolvoVia.Views.Card.Transfer
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_TransferCardReciption : AnimationPage
     {
+        CardSourceViewModel CardSourcemodel;
+        System.Timers.Timer LogoutTimer = new System.Timers.Timer();
+        System.Globalization.CultureInfo englishUSCulture = new System.Globalization.CultureInfo("en-US");
+
+        public Galridex_TransferCardReciption(CardSourceViewModel Source, string DestinationName, string CardDestination, string BankName, long Price, long Karmozd, string Description, string Date, string RefID, System.Collections.Generic.List<BankImage> bankImages)
+        {
+            InitializeComponent();
+            LogoutTimer.Elapsed += LogoutTimer_Elapsed;
+            LogoutTimer.Interval = Config.SessionTimeOut;
+            LogoutTimer.AutoReset = false;
+            LogoutTimer.Start();
+            Appearing += (s, e) => LogoutTimer.Start();
+            try
+            {
+                CardSourcemodel = Source;
+                CurentCardView.BindingContext = CardSourcemodel;
+                Lbl_Destination.Text = CardDestination;
+                Lbl_DestinationName.Text = DestinationName;
+                Lbl_BankName.Text = BankName;
+                Lbl_Price.Text = Price.ToString("n0", englishUSCulture);
+                Lbl_PriceFA.Text = DNTPersianUtils.Core.HumanReadableInteger.NumberToText(Price / 10, DNTPersianUtils.Core.Language.Persian) + " تومان ";
+                Lbl_Karmozd.Text = Karmozd.ToString("n0", englishUSCulture);
+                Lbl_Description.Text = Description;
+                Lbl_Datetime.Text = Date;
+                Lbl_Rahgiri.Text = RefID;
+                // The first six digits of the destination card pick the bank logo.
+                var bank = bankImages.FirstOrDefault(x => x.BIN == System.Convert.ToInt32(CardDestination.Substring(0, 6), englishUSCulture));
+                if (bank != null)
+                    Img_BankImage.Source = "b" + bank.BankCode + ".png";
+                // The source card's account balance is read again and copied to every card on it.
+                GalridexWBS WBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
+                var acc = WBS.AccountBalance2(Helper.Settings.Username, Helper.Settings.Password, Helper.Settings.HashDeviceID, CardSourcemodel.CurrentCard.HesabID, CardSourcemodel.CurrentCard.HesabType);
+                foreach (CardModel card in StaticModels.Cardsource.Where(c => c.HesabID == CardSourcemodel.CurrentCard.HesabID))
+                    card.Mojodi = acc.fldMojoodi;
+            }
+            catch
+            {
+                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+            }
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            LogoutTimer.Stop();
+            return false;
+        }
+
+        private void LogoutTimer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
+        {
+            Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(async () =>
+            {
+                LogoutTimer.Stop();
+                Navigation.InsertPageBefore(new Galridex_LoginPage(), Navigation.NavigationStack[0]);
+                await Navigation.PopToRootAsync();
+            });
+        }
+
+        private void Btn_Back_Clicked(object sender, System.EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Navigation.PopToRootAsync();
+        }
+
+        private void Btn_Home_Clicked(object sender, System.EventArgs e)
+        {
+            LogoutTimer.Stop();
+            Navigation.PopToRootAsync();
+        }
+
         /// <summary>
         /// NotificationLayout of Popup
         /// </summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Timers;
-using SolvoVia.forms;
 using SolvoVia.Helper;
-using SolvoVia.Helper.Api.Api.WBS;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

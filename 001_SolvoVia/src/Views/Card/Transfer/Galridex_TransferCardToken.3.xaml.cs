@@ -10,6 +10,7 @@ namespace SolvoVia.Views.Card.Transfer
     {
         private sealed partial class NotificationTemplate
         {
+            internal object[] parentValues;
             internal object LoadDataTemplate()
             {
                 var notificationGrid = new Grid { ColumnSpacing = 5 };

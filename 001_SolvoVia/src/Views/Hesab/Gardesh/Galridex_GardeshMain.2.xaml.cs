@@ -1,8 +1,5 @@
 using SolvoVia.Helper;
-using SolvoVia.Models.V2ResponseModels;
-using SolvoVia.Request;
 using SolvoVia.ViewModels;
-using GalridexWBS_Api;
 using FormsControls.Base;
 using System;
 using System.IO;
@@ -90,14 +87,13 @@ namespace SolvoVia.Views.Hesab.Gardesh
             }
         }
 
-        private async void GetTopNPdf()
+        private async void GetTopNPdf(string TopN)
         {
             try
             {
                 GalridexWBS service = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-                // int.Parse throws if nothing is selected or the value is not numeric. The catch
-                // below handles it.
-                MemoryStream pdf = (MemoryStream)service.Account_The_Last_n_Rounds_PDF(Settings.Username, Settings.Password, Settings.HashDeviceID, model.CurrentHesab.HesabType, model.CurrentHesab.hesabID, int.Parse(Cmb_TopN.SelectedValue.ToString()));
+                // int.Parse throws if the count is not numeric. The catch below handles it.
+                MemoryStream pdf = (MemoryStream)service.Account_The_Last_n_Rounds_PDF(Settings.Username, Settings.Password, Settings.HashDeviceID, model.CurrentHesab.HesabType, model.CurrentHesab.hesabID, int.Parse(TopN));
                 Guid id = Guid.NewGuid();
                 string fileName = Path.Combine(FileSystem.CacheDirectory, string.Format("{0}.pdf", id));
                 using (FileStream file = new FileStream(fileName, FileMode.Create))

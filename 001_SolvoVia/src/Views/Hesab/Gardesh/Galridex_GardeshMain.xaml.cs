@@ -1,6 +1,4 @@
-using SolvoVia.Basemodel;
 using SolvoVia.ViewModels;
-using CommModel.Response;
 using DNTPersianUtils.Core;
 using Newtonsoft.Json;
 using NodaTime;
@@ -116,120 +114,7 @@ namespace SolvoVia.Views.Hesab.Gardesh
             Btn_ShowIndicator.IsBusy = true;
             Btn_Hesab.IsEnabled = false;
             Btn_ShowLabel.IsVisible = false;
-            // The work runs on a separate thread whose async lambda continues off the UI thread
-            // after the first await. Every control change inside is wrapped in
-            // BeginInvokeOnMainThread for this reason.
-            System.Threading.Thread th = new System.Threading.Thread(async () =>
-            {
-
-                CommModel.ReqRes.TopNGardeshHesabRequest request = new CommModel.ReqRes.TopNGardeshHesabRequest();
-                request.AccountID = model.CurrentHesab.AccountId;
-                request.NId = SolvoVia.ViewModels.StaticModels.NationalIdCode;
-                request.TopN = Cmb_TopN.SelectedItem as string;
-
-                // The task is created first and awaited on the next line, so the request is
-                // already running before the await.
-                var GippedData = APIServices.BusinessLogicServices.GetTopNGardeshHesabListAsync(request);
-                var res = await GippedData;
-
-                var jsonSerializeSettings = new Newtonsoft.Json.JsonSerializerSettings
-                {
-                    MissingMemberHandling = Newtonsoft.Json.MissingMemberHandling.Ignore,
-                };
-
-                // Members in the JSON that the response type lacks are skipped instead of raising
-                // an error.
-                var Deserialized = Newtonsoft.Json.JsonConvert.DeserializeObject<CommModel.ReqRes.TopNGardeshHesabResponse>(res.Content, jsonSerializeSettings);
-
-                // A missing header is treated as a system error. A present header with ResStatus
-                // false is split by ResCode below.
-                if (Deserialized.ResponseHeader != null)
-                {
-                    if (Deserialized.ResponseHeader.ResStatus == true)
-                    {
-                        //بررسی اصلاح کد ملی 
-                        if (Deserialized.CheckSessionNId)
-                        {
-                            MainThread.BeginInvokeOnMainThread(
-                                  async () =>
-                                  {
-                                      // The account id is passed separately from the response so
-                                      // the result page keeps the account that was queried.
-                                      Galridex_GardehMainCart fgd = new Galridex_GardehMainCart(Deserialized, model.CurrentHesab.AccountId);
-                                      await Navigation.PushAsync(fgd);
-                                      Btn_Hesab.IsEnabled = true;
-                                      Btn_ShowIndicator.IsVisible = false;
-                                      Btn_ShowIndicator.IsBusy = false;
-                                      Btn_ShowLabel.IsVisible = true;
-                                  });
-                        }
-                        else
-                        {
-                            // The server reported a session national ID mismatch, so the user is
-                            // sent back to login instead of to the result.
-                            LogoutTimer.Stop();
-                            MainThread.BeginInvokeOnMainThread(
-                                  async () =>
-                                  {
-                                      Galridex_LoginPage fg = new Galridex_LoginPage();
-                                      Navigation.InsertPageBefore(fg, Navigation.NavigationStack[0]);
-                                      await Navigation.PopToRootAsync();
-                                  });
-                        }
-                    }
-                    else
-                    {
-                        // For this code only, the server's own long description is shown in the
-                        // popup. Every other failure code gets the generic alert.
-                        if(Deserialized.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataBaseSourceDataWithCount))
-                        {
-                            ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Deserialized.ResponseHeader.ResLongDesc;
-                            ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
-                            // The label text is set above and only the popup and button states are
-                            // handled on the main thread.
-                            MainThread.BeginInvokeOnMainThread(
-                                  () =>
-                                  {
-                                      popupnotification.IsOpen = true;
-                                      Btn_Hesab.IsEnabled = true;
-                                      Btn_ShowIndicator.IsVisible = false;
-                                      Btn_ShowIndicator.IsBusy = false;
-                                      Btn_ShowLabel.IsVisible = true;
-                                  });
-                        }
-                        else
-                        {
-                            // Any ResStatus false with an unlisted code ends here, with the button
-                            // states restored.
-                            MainThread.BeginInvokeOnMainThread(
-                                   () =>
-                                   {
-                                       DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                       Btn_Hesab.IsEnabled = true;
-                                       Btn_ShowIndicator.IsVisible = false;
-                                       Btn_ShowIndicator.IsBusy = false;
-                                       Btn_ShowLabel.IsVisible = true;
-                                   });
-                        }
-
-                    }
-                }
-                else
-                {
-                    // A response without a header is treated like any other system error.
-                    MainThread.BeginInvokeOnMainThread(
-                              () =>
-                              {
-                                  DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                  Btn_Hesab.IsEnabled = true;
-                                  Btn_ShowIndicator.IsVisible = false;
-                                  Btn_ShowIndicator.IsBusy = false;
-                                  Btn_ShowLabel.IsVisible = true;
-                              });
-                }
-            });
-
-            th.Start();
+            ShowTopN();
         }
         private void Btn_FromDate_Clicked(object sender, EventArgs e)
         {
@@ -252,141 +137,18 @@ namespace SolvoVia.Views.Hesab.Gardesh
             {
                 try
                 {
-                    // If either date fails IsPersianDate, no request is sent and the popup in the
-                    // else branch below is shown.
+                    // If either date fails IsPersianDate or the from date is after the to date, the
+                    // popup in the else branch below is shown.
                     bool CheckFromDate = gardeshFromToDateViewModel.FromDate.IsPersianDate();
                     bool CheckToDate = gardeshFromToDateViewModel.ToDate.IsPersianDate();
-                    if (CheckFromDate && CheckToDate)
+                    if (CheckFromDate && CheckToDate && gardeshFromToDateViewModel.FromDate.Date <= gardeshFromToDateViewModel.ToDate.Date)
                     {
-                        PersianDate PfromDate = gardeshFromToDateViewModel.FromDate;
-                        // The start bound sent is the day after the chosen from date, at 00:00:00.
-                        // The end bound is the chosen to date at 23:59:59, so the to date's whole
-                        // day is included. The PDF request below builds the same two strings and
-                        // must stay in step with this.
-                        string EnglishDateFrom = PfromDate.AddDays(1).ToQuranDate() + "-" + "00:00:00";
-                        PersianDate PtoDate = gardeshFromToDateViewModel.ToDate;
-                        string EnglishDateTo = PtoDate.ToQuranDate() + "-" + "23:59:59";
-
-                        CommModel.ReqRes.GardeshHesabFromToDateRequest request = new CommModel.ReqRes.GardeshHesabFromToDateRequest();
-                        request.AccountID = model.CurrentHesab.AccountId;
-                        request.NId = SolvoVia.ViewModels.StaticModels.NationalIdCode;
-                        request.StartDate = EnglishDateFrom;
-                        request.EndDate = EnglishDateTo;
-
-                        var GippedData = APIServices.BusinessLogicServices.GetFromToDateHesabGardeshAsync(request);
-                        var res = await GippedData;
-
-                        var jsonSerializeSettings = new Newtonsoft.Json.JsonSerializerSettings
-                        {
-                            MissingMemberHandling = Newtonsoft.Json.MissingMemberHandling.Ignore,
-                        };
-
-                        // Inside the try block, a null or malformed response ends in the catch
-                        // below with the generic alert.
-                        var Deserialized = Newtonsoft.Json.JsonConvert.DeserializeObject<CommModel.ReqRes.GardeshHesabFromToDateResponse>(res.Content, jsonSerializeSettings);
-
-                        if (Deserialized.ResponseHeader != null)
-                        {
-                            if (Deserialized.ResponseHeader.ResStatus == true)
-                            {
-                                //بررسی اصلاح کد ملی 
-                                if (Deserialized.CheckSessionNId)
-                                {
-
-                                    // Both branches push the same result page. Only when the
-                                    // response has no email address is the popup opened as well.
-                                    if (string.IsNullOrWhiteSpace(Deserialized.EmailAddress))
-                                    {
-                                        MainThread.BeginInvokeOnMainThread(
-                                      async () =>
-                                     {
-                                         Galridex_GardehFromToDayCart fgd = new Galridex_GardehFromToDayCart(Deserialized);
-                                         await Navigation.PushAsync(fgd);
-                                         Btn_ShowFromToDate.IsEnabled = true;
-                                         Btn_ShowFromToDateIndicator.IsVisible = false;
-                                         Btn_ShowFromToDateIndicator.IsBusy = false;
-                                         Btn_ShowFromToDateLabel.IsVisible = true;
-                                         popupnotification.IsOpen = true;
-                                     });
-                                    }
-                                    else
-                                    {
-                                        MainThread.BeginInvokeOnMainThread(
-                                  async () =>
-                                 {
-                                     Galridex_GardehFromToDayCart fgd = new Galridex_GardehFromToDayCart(Deserialized);
-                                     await Navigation.PushAsync(fgd);
-                                     Btn_ShowFromToDate.IsEnabled = true;
-                                     Btn_ShowFromToDateIndicator.IsVisible = false;
-                                     Btn_ShowFromToDateIndicator.IsBusy = false;
-                                     Btn_ShowFromToDateLabel.IsVisible = true;
-                                 });
-                                    }
-                                }
-                                else
-                                {
-                                    MainThread.BeginInvokeOnMainThread(
-                                       async () =>
-                                      {
-                                          Galridex_LoginPage fg = new Galridex_LoginPage();
-                                          Navigation.InsertPageBefore(fg, Navigation.NavigationStack[0]);
-                                          await Navigation.PopToRootAsync();
-                                      });
-                                }
-                            }
-                            else
-                            {
-                                // The date-range requests use this ResCode for their
-                                // server-described popup, unlike the top-N requests, which use the
-                                // count-based code.
-                                if (Deserialized.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataWithAccountID))
-                                {
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = "";
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Deserialized.ResponseHeader.ResLongDesc;
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
-                                    MainThread.BeginInvokeOnMainThread(
-                                        () =>
-                                        {
-                                            popupnotification.IsOpen = true;
-                                            Btn_ShowFromToDate.IsEnabled = true;
-                                            Btn_ShowFromToDateIndicator.IsVisible = false;
-                                            Btn_ShowFromToDateIndicator.IsBusy = false;
-                                            Btn_ShowFromToDateLabel.IsVisible = true;
-                                        });
-                                }
-                                else
-                                {
-                                    MainThread.BeginInvokeOnMainThread(
-                                            () =>
-                                            {
-                                                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                                Btn_ShowFromToDate.IsEnabled = true;
-                                                Btn_ShowFromToDateIndicator.IsVisible = false;
-                                                Btn_ShowFromToDateIndicator.IsBusy = false;
-                                                Btn_ShowFromToDateLabel.IsVisible = true;
-                                            });
-                                }
-
-                            }
-                        }
-                        else
-                        {
-                            MainThread.BeginInvokeOnMainThread(
-                                     () =>
-                                     {
-                                         DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                         Btn_ShowFromToDate.IsEnabled = true;
-                                         Btn_ShowFromToDateIndicator.IsVisible = false;
-                                         Btn_ShowFromToDateIndicator.IsBusy = false;
-                                         Btn_ShowFromToDateLabel.IsVisible = true;
-                                     });
-                        }
-
+                        ShowFromToDate();
                     }
                     else
                     {
-                        // This branch is reached only when at least one of the two dates is not a
-                        // valid Persian date.
+                        // This branch is reached when one of the two dates is not a valid Persian date or
+                        // the from date is after the to date.
                         MainThread.BeginInvokeOnMainThread(
                                            () =>
                                            {
@@ -419,8 +181,8 @@ namespace SolvoVia.Views.Hesab.Gardesh
         }
 
         /// <summary>
-        /// This builds the same date range as the from/to view. The server response is handed whole
-        /// to the PDF viewer page, which is shown modally.
+        /// This builds the same date range as the from/to view. The PDF is saved to the cache
+        /// folder and opened with the launcher.
         /// </summary>
         private async void Btn_ShowFromToDateGetPdf_Clicked(object sender, EventArgs e)
         {
@@ -435,109 +197,9 @@ namespace SolvoVia.Views.Hesab.Gardesh
                 {
                     bool CheckFromDate = gardeshFromToDateViewModel.FromDate.IsPersianDate();
                     bool CheckToDate = gardeshFromToDateViewModel.ToDate.IsPersianDate();
-                    if (CheckFromDate && CheckToDate)
+                    if (CheckFromDate && CheckToDate && gardeshFromToDateViewModel.FromDate.Date <= gardeshFromToDateViewModel.ToDate.Date)
                     {
-                        PersianDate PfromDate = gardeshFromToDateViewModel.FromDate;
-                        // This must match the bounds used in Btn_ShowFromToDate_Clicked: from date
-                        // plus one day at 00:00:00, and to date at 23:59:59.
-                        string EnglishDateFrom = PfromDate.AddDays(1).ToQuranDate() + "-" + "00:00:00";
-                        PersianDate PtoDate = gardeshFromToDateViewModel.ToDate;
-                        string EnglishDateTo = PtoDate.ToQuranDate() + "-" + "23:59:59";
-
-
-                        CommModel.ReqRes.GardeshListFromToDateDownloadPdfRequest Request = new CommModel.ReqRes.GardeshListFromToDateDownloadPdfRequest();
-                        Request.AccountID = model.CurrentHesab.AccountId;
-                        Request.StartDate = EnglishDateFrom;
-                        Request.EndDate = EnglishDateTo;
-
-                        // The PDF request carries only the account and the two bounds.
-                        var GippedData = await APIServices.BusinessLogicServices.GetFromToDateGardeshListPdfAsync(Request);
-
-                        var jsonSerializeSettings = new Newtonsoft.Json.JsonSerializerSettings
-                        {
-                            MissingMemberHandling = Newtonsoft.Json.MissingMemberHandling.Ignore,
-                        };
-
-
-                        CommModel.ReqRes.GardeshListFromToDateDownloadPdfResponse Response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommModel.ReqRes.GardeshListFromToDateDownloadPdfResponse>(GippedData.Content, jsonSerializeSettings);
-
-                        if (Response.ResponseHeader != null)
-                        {
-                            if (Response.ResponseHeader.ResStatus == true)
-                            {
-                                //بررسی اصلاح کد ملی 
-                                if (Response.CheckSessionNId)
-                                {
-                                    MainThread.BeginInvokeOnMainThread(
-                                 async () =>
-                                 {
-                                     // The viewer receives the deserialized response as is, and
-                                     // the button is restored once the modal has been pushed.
-                                     Galridex_FormToDatePDFViewer fg = new Galridex_FormToDatePDFViewer(Response);
-                                     await Navigation.PushModalAsync(fg, true);
-                                     Btn_ShowFromToDateGetPdf.IsEnabled = true;
-                                     Btn_ShowFromToDateGetPdfIndicator.IsVisible = false;
-                                     Btn_ShowFromToDateGetPdfIndicator.IsBusy = false;
-                                     Btn_ShowFromToDateGetPdfLabel.IsVisible = true;
-                                 });
-                                }
-                                else
-                                {
-                                    LogoutTimer.Stop();
-                                    MainThread.BeginInvokeOnMainThread(
-                                      async () =>
-                                     {
-                                         Galridex_LoginPage fg = new Galridex_LoginPage();
-                                         Navigation.InsertPageBefore(fg, Navigation.NavigationStack[0]);
-                                         await Navigation.PopToRootAsync();
-                                     });
-                                }
-                            }
-                            else
-                            {
-                                if (Response.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataWithAccountID))
-                                {
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = "";
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Response.ResponseHeader.ResLongDesc;
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
-                                    MainThread.BeginInvokeOnMainThread(
-                                         () =>
-                                         {
-                                             popupnotification.IsOpen = true;
-                                             Btn_ShowFromToDateGetPdf.IsEnabled = true;
-                                             Btn_ShowFromToDateGetPdfIndicator.IsVisible = false;
-                                             Btn_ShowFromToDateGetPdfIndicator.IsBusy = false;
-                                             Btn_ShowFromToDateGetPdfLabel.IsVisible = true;
-                                         });
-                                }
-                                else
-                                {
-                                    MainThread.BeginInvokeOnMainThread(
-                                            () =>
-                                            {
-                                                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                                Btn_ShowFromToDateGetPdf.IsEnabled = true;
-                                                Btn_ShowFromToDateGetPdfIndicator.IsVisible = false;
-                                                Btn_ShowFromToDateGetPdfIndicator.IsBusy = false;
-                                                Btn_ShowFromToDateGetPdfLabel.IsVisible = true;
-                                            });
-                                }
-
-                            }
-                        }
-                        else
-                        {
-                            MainThread.BeginInvokeOnMainThread(
-                                      () =>
-                                      {
-                                          DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                          Btn_ShowFromToDateGetPdf.IsEnabled = true;
-                                          Btn_ShowFromToDateGetPdfIndicator.IsVisible = false;
-                                          Btn_ShowFromToDateGetPdfIndicator.IsBusy = false;
-                                          Btn_ShowFromToDateGetPdfLabel.IsVisible = true;
-                                      });
-                        }
-
+                        GetFromToDatePdf();
                     }
                     else
                     {
@@ -617,100 +279,7 @@ namespace SolvoVia.Views.Hesab.Gardesh
                     }
 
 
-                    // Only the account id and the clamped count are sent.
-                    CommModel.ReqRes.TopNGardeshHesabDownloadPdfRequest Request = new CommModel.ReqRes.TopNGardeshHesabDownloadPdfRequest();
-                    Request.AccountID = model.CurrentHesab.AccountId;
-                    Request.TopN = _TopN;
-
-                    var GippedData = await APIServices.BusinessLogicServices.GetTopNGardeshHesabPdfAsync(Request);
-
-                    var jsonSerializeSettings = new Newtonsoft.Json.JsonSerializerSettings
-                    {
-                        MissingMemberHandling = Newtonsoft.Json.MissingMemberHandling.Ignore,
-                    };
-
-
-                    CommModel.ReqRes.TopNGardeshHesabDownloadPdfResponse Response = Newtonsoft.Json.JsonConvert.DeserializeObject<CommModel.ReqRes.TopNGardeshHesabDownloadPdfResponse>(GippedData.Content, jsonSerializeSettings);
-
-
-                    if (Response.ResponseHeader != null)
-                    {
-                        if (Response.ResponseHeader.ResStatus == true)
-                        {
-                            //بررسی اصلاح کد ملی 
-                            if (Response.CheckSessionNId)
-                            {
-                                MainThread.BeginInvokeOnMainThread(
-                             async () =>
-                             {
-                                 // The viewer receives the deserialized response as is.
-                                 Galridex_TopNDatePDFViewer fg = new Galridex_TopNDatePDFViewer(Response);
-                                 await Navigation.PushModalAsync(fg, true);
-                                 Btn_ShowTopNGetPdf.IsEnabled = true;
-                                 Btn_ShowTopNGetPdfIndicator.IsVisible = false;
-                                 Btn_ShowTopNGetPdfIndicator.IsBusy = false;
-                                 Btn_ShowTopNGetPdfLabel.IsVisible = true;
-                             });
-                            }
-                            else
-                            {
-                                // The timer is stopped here so it cannot navigate to login a
-                                // second time while this logout runs.
-                                LogoutTimer.Stop();
-                                MainThread.BeginInvokeOnMainThread(
-                                  async () =>
-                                 {
-                                     Galridex_LoginPage fg = new Galridex_LoginPage();
-                                     Navigation.InsertPageBefore(fg, Navigation.NavigationStack[0]);
-                                     await Navigation.PopToRootAsync();
-                                 });
-                            }
-                        }
-                        else
-                        {
-                            // This is the same code the top-N view request checks, so both top-N
-                            // actions show the server's text for it.
-                            if (Response.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataBaseSourceDataWithCount))
-                            {
-                                ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Response.ResponseHeader.ResLongDesc;
-                                ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
-                                MainThread.BeginInvokeOnMainThread(
-                                     () =>
-                                     {
-                                         popupnotification.IsOpen = true;
-                                         Btn_ShowTopNGetPdf.IsEnabled = true;
-                                         Btn_ShowTopNGetPdfIndicator.IsVisible = false;
-                                         Btn_ShowTopNGetPdfIndicator.IsBusy = false;
-                                         Btn_ShowTopNGetPdfLabel.IsVisible = true;
-                                     });
-                            }
-                            else
-                            {
-                                MainThread.BeginInvokeOnMainThread(
-                                        () =>
-                                        {
-                                            DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                            Btn_ShowTopNGetPdf.IsEnabled = true;
-                                            Btn_ShowTopNGetPdfIndicator.IsVisible = false;
-                                            Btn_ShowTopNGetPdfIndicator.IsBusy = false;
-                                            Btn_ShowTopNGetPdfLabel.IsVisible = true;
-                                        });
-                            }
-
-                        }
-                    }
-                    else
-                    {
-                        MainThread.BeginInvokeOnMainThread(
-                                  () =>
-                                  {
-                                      DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                                      Btn_ShowTopNGetPdf.IsEnabled = true;
-                                      Btn_ShowTopNGetPdfIndicator.IsVisible = false;
-                                      Btn_ShowTopNGetPdfIndicator.IsBusy = false;
-                                      Btn_ShowTopNGetPdfLabel.IsVisible = true;
-                                  });
-                    }
+                    GetTopNPdf(_TopN);
                 }
                 catch
                 {

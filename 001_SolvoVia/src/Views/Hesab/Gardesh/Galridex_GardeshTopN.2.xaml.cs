@@ -1,7 +1,5 @@
 using SolvoVia.Converters;
-using SolvoVia.Enums;
 using SolvoVia.Helper;
-using SolvoVia.ViewModels.Galridex_HesabsViewModels;
 using FormsControls.Base;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
@@ -11,9 +9,14 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Hesab.Gardesh
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_GardeshTopN : FormsControls.Base.AnimationPage
     {
+        SfPopupLayout popupnotification;
+        SfButton Btn_Home, Btn_Back;
+        StackLayout CurentHesabView;
+        SfShimmer ShimmerMain;
+        ListView Gardesh;
+
         /// <summary>
         /// Builds the page in code; popup is added to the root grid first, so the header and
         /// content stacks added later draw over it.
@@ -53,14 +56,7 @@ namespace SolvoVia.Views.Hesab.Gardesh
                 ShowFooter = false,
                 AutoSizeMode = Syncfusion.XForms.PopupLayout.AutoSizeMode.Height
             };
-            var popupTemplate = new DataTemplate();
-            var popupTemplateLoader = new PopupContentTemplateLoader
-            {
-                parentValues = new object[] { popupTemplate, popupView, popupnotification, rootGrid, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)popupTemplate).LoadTemplate = popupTemplateLoader.LoadDataTemplate;
-            popupView.ContentTemplate = popupTemplate;
+            popupView.ContentTemplate = CreateNotificationTemplate();
             popupnotification.PopupView = popupView;
             rootGrid.Children.Add(popupnotification);
 
@@ -332,7 +328,7 @@ namespace SolvoVia.Views.Hesab.Gardesh
                 FontSize = 12,
                 FontFamily = "IranSans-Bold"
             };
-            withdrawableLabel.SetBinding(Label.TextProperty, new Binding("CurrentHesab.bardasht", stringFormat: "{0:N0}"));
+            withdrawableLabel.SetBinding(Label.TextProperty, new Binding("bardasht", stringFormat: "{0:N0}"));
             withdrawableValue.Children.Add(withdrawableLabel);
             withdrawableGrid.Children.Add(withdrawableValue);
             CurentHesabView.Children.Add(withdrawableGrid);
@@ -357,7 +353,7 @@ namespace SolvoVia.Views.Hesab.Gardesh
             Gardesh = new ListView { RowHeight = 100 };
             Gardesh.SetBinding(ListView.ItemsSourceProperty, "GardeshModels");
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new GardeshItemTemplateLoader
+            var itemTemplateLoader = new TransactionItemTemplate
             {
                 parentValues = new object[] { itemTemplate, Gardesh, ShimmerMain, listFrame, contentStack, mainStack, rootGrid, this },
                 root = this

@@ -4,7 +4,6 @@ namespace SolvoVia.Views.Hesab.Gardesh
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\Hesab\\Gardesh\\Galridex_GardeshTopN.xaml")]
     public partial class Galridex_GardeshTopN : AnimationPage
     {

@@ -11,6 +11,9 @@ namespace SolvoVia.Views.Hesab.Gardesh
     {
         private sealed partial class TransactionItemTemplate
         {
+            internal object[] parentValues;
+            internal Galridex_GardeshTopN root;
+
             /// <summary>
             /// Builds one list row per call; the returned ViewCell is bound to a transaction item
             /// through its binding context.

@@ -1,6 +1,3 @@
-using SolvoVia.Base.Model;
-using SolvoVia.Base.ViewModel;
-using Plugin.Settings.Abstractions;
 using System;
 using System.Collections.Generic;
 using Xamarin.Essentials;

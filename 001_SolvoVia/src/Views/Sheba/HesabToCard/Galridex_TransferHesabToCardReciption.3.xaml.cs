@@ -4,10 +4,9 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
 namespace SolvoVia.Views.Sheba.HesabToCard {
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Sheba\\HesabToCard\\Galridex_TransferHesabToCardReciption.xaml")]
-    [Xamarin.Forms.Xaml.XamlCompilationAttribute(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class Galridex_TransferHesabToCardReciption : FormsControls.Base.AnimationPage {
         private sealed partial class fz {
+            internal object[] parentValues;
             /// <summary>
             /// Builds the notice row each time the template is used: a 50-unit icon column beside a
             /// star column for the message, returned as the root Grid.

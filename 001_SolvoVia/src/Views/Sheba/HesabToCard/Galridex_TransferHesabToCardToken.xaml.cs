@@ -1,10 +1,4 @@
-using SolvoVia.Common;
-using SolvoVia.Internet;
-using SolvoVia.Models;
-using SolvoVia.Models.Sheba;
-using SolvoVia.ViewModels.Cih;
 using Newtonsoft.Json;
-using Plugin.Settings;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

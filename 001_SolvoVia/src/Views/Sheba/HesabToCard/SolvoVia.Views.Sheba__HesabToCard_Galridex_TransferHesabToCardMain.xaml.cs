@@ -8,6 +8,7 @@ namespace SolvoVia.Views.Sheba.HesabToCard
     {
         private sealed partial class fm
         {
+            internal object[] parentValues;
             /// <summary>
             /// Builds a fresh two-column row on every call: a fixed 50-unit icon column and a star
             /// column that takes the rest of the width.

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Sheba.Transfer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_TransferShebaMain : AnimationPage
     {
         /// <summary>

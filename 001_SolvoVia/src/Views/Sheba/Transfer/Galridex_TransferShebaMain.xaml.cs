@@ -180,45 +180,8 @@ namespace SolvoVia.Views.Sheba.Transfer
                 return;
             }
 
-            try
-            {
-                var Bill = new Bill();
-
-                Bill.Amount = InsertedPrice;
-                Bill.Comment = DescriptionEntry.Text;
-                Bill.DestinationCode = CardNumber;
-                Bill.SourceAlias = HesabSourcemodel.CurrentHesab.Title;
-                Bill.SourceCode = HesabSourcemodel.CurrentHesab.HesabNumberInStr;
-                Bill.SourceImage = HesabSourcemodel.CurrentHesab.Image;
-                // A "DepComm" account carries its own owner name; any other type uses the
-                // logged-in customer's full name.
-                if (HesabSourcemodel.CurrentHesab.Type == "DepComm")
-                {
-                    Bill.SourceOwnerName = HesabSourcemodel.CurrentHesab.SourceOwnerName;
-                }
-                else
-                {
-                    Bill.SourceOwnerName = StaticModels.CustumerViewModelLogin.fullname;
-                }
-                Bill.SourceType = HesabSourcemodel.CurrentHesab.Type;
-
-                // The button stays disabled while the confirmation opens, so a second tap cannot
-                // push it twice.
-                Btn_Submit.IsEnabled = false;
-                Btn_SubmitLabel.TextColor = Color.Black;
-                Btn_SubmitIndicator.IsVisible = true;
-                Btn_SubmitIndicator.IsBusy = true;
-
-                var GalridexTransferShebaConfirm = new Galridex_TransferShebaConfirm(Bill);
-                await Navigation.PushModalAsync(new Galridex_PriorityPage(GalridexTransferShebaConfirm), true);
-            }
-            catch
-            {
-                await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                Btn_SubmitLabel.TextColor = Color.White;
-                Btn_Submit.IsEnabled = true;
-                Btn_SubmitIndicator.IsVisible = false;
-            }
+            // The checks above pass; Submit makes its own and does the transfer request.
+            Submit(sender, e);
         }
 
         private void CardDestinationEntry_TextChanged(object sender, TextChangedEventArgs e)

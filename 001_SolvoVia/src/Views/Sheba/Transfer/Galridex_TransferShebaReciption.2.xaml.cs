@@ -1,6 +1,4 @@
 using SolvoVia.Helper;
-using SolvoVia.Services;
-using SolvoVia.Services.ServicesModel;
 using SolvoVia.ViewModels;
 using RestSharp;
 using System;

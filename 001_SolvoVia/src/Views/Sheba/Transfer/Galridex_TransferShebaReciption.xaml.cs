@@ -11,6 +11,7 @@ using System.Timers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using FormsControls.Base;
 
 namespace SolvoVia.Views.Sheba.Transfer
 {
@@ -152,35 +153,9 @@ namespace SolvoVia.Views.Sheba.Transfer
             Btn_Getpic_LB2.IsVisible = false;
 
 
-            // The receipt is built off the UI thread. The indicator and button are restored on the
-            // main thread whether saving succeeds or fails.
-            Thread t = new Thread(async () =>
-            {
-                try
-                {
-                    Image recipt_img = GalridexRecipt.BackgroundView(HesabSourcemodel.CurrentHesab.Mojodi, HesabSourcemodel.CurrentHesab.HesabNumber, DestinationName, BankName, Price, Description, Date, RefID, Karmozd);
-
-                    // "/" and ":" are replaced so the date can be used as a file name: "a/b c:d"
-                    // becomes "a_b c_d.jpg".
-                    string fileName = Date.Replace("/", "_").Replace(":", "_") + ".jpg";
-                    var mm = Xamarin.Forms.DependencyService.Get<IMedia>().Save(fileName, recipt_img);
-                    await Shared.Notification(true, "فایل رسید با موفقیت در مسیر" + mm + "ذخیره شد.");
-                }
-                catch
-                {
-                    DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                }
-
-
-                MainThread.BeginInvokeOnMainThread(() =>
-                {
-                    Btn_GetpicIndicator.IsVisible = false;
-                    Btn_GetpicIndicator.IsBusy = false;
-                    Btn_Getpic.IsEnabled = true;
-                    Btn_Getpic_LB1.IsVisible = true;
-                    Btn_Getpic_LB2.IsVisible = true;
-                });
-            });
+            // The receipt picture is fetched off the UI thread; BackgroundWork restores the
+            // indicator and button on the main thread whether it succeeds or fails.
+            Thread t = new Thread(BackgroundWork);
             t.Start();
         }
 
@@ -195,30 +170,7 @@ namespace SolvoVia.Views.Sheba.Transfer
             Btn_GetText_LB1.IsVisible = false;
             Btn_GetText_LB2.IsVisible = false;
 
-            Thread t = new Thread(async () =>
-            {
-                try
-                {
-                    string recipt_text = GalridexRecipt.GetText( HesabSourcemodel.CurrentHesab.Mojodi, HesabSourcemodel.CurrentHesab.HesabNumber, DestinationName + " " + BankName, Price, Description, Date, RefID, Karmozd);
-
-                    Clipboard.SetTextAsync(recipt_text);
-                    await Shared.Notification(true, "متن رسید در کلیپ بورد سیستم ذخیره شد.");
-                }
-                catch
-                {
-                    DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                }
-
-
-                MainThread.BeginInvokeOnMainThread(() =>
-                {
-                    Btn_GetTextIndicator.IsVisible = false;
-                    Btn_GetTextIndicator.IsBusy = false;
-                    Btn_GetText.IsEnabled = true;
-                    Btn_GetText_LB1.IsVisible = true;
-                    Btn_GetText_LB2.IsVisible = true;
-                });
-            });
+            Thread t = new Thread(BackgroundWork2);
             t.Start();
         }
 

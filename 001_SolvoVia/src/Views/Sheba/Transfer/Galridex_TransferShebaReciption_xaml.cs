@@ -8,6 +8,7 @@ namespace SolvoVia.Views.Sheba.Transfer
     {
         private sealed partial class ek
         {
+            internal object[] parentValues;
             /// <summary>
             /// Builds one notification row: a 50-unit icon column and a message column that takes
             /// the remaining width.
@@ -22,7 +23,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                 var Lbl_popupnotification = new Label();
                 // The message label is registered in the grid's own name scope, so each loaded
                 // template copy resolves its own label by name.
-                nameScope.RegisterName("Lbl_popupnotification", Lbl_popupnotification);
+                ((INameScope)nameScope).RegisterName("Lbl_popupnotification", Lbl_popupnotification);
                 if (Lbl_popupnotification.StyleId == null)
                 {
                     Lbl_popupnotification.StyleId = "Lbl_popupnotification";

@@ -1,8 +1,5 @@
 using System;
 using RestSharp;
-using SolvoVia.Models.HesabSource;
-using SolvoVia.Models.ResponseModel;
-using SolvoVia.Views.Setting.Favourite;
 using FormsControls.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -10,34 +7,28 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Hesab.Transfer.Hesab
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class Galridex_TransferHesabMain : AnimationPage
 	{
-		public Galridex_TransferHesabMain(HesabSourceModel hesabSourceModel)
+		public Galridex_TransferHesabMain(ViewModels.HesabSourceViewModel hesabSourceModel)
 		{
 			InitializeComponent();
 			HesabSourcemodel = hesabSourceModel;
-			long hesabid = hesabSourceModel.CurrentHesab.hesabID;
-			// Checking accounts are replaced by their linked customer account ID, and only the
-			// status check uses that ID. The withdrawal, daily-limit and token calls still send
-			// CurrentHesab.hesabID.
-			if (hesabSourceModel.CurrentHesab.HesabType == Convert.ToInt32(TypeHesab.CheckingAccount))
-			{
-				GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword,Config.WbsUrl);
-				hesabid = galridexWBS.GetCustomerAccountByCheckingAccount(SolvoVia.Helper.Settings.Username,
-				SolvoVia.Helper.Settings.Password,
-				SolvoVia.Helper.Settings.HashDeviceID,
-										hesabSourceModel.CurrentHesab.CheckingAccountNumber);
-			
-			}
 			 // The countdown starts when the page is built. System.Timers.Timer reads Interval in
 			 // milliseconds.
 			 LogoutTimer = new System.Timers.Timer();
             LogoutTimer.Interval = Config.LogoutTimer;
             LogoutTimer.Elapsed += LogoutTimer_Elapsed;
             LogoutTimer.Start();
+		}
 
-			Btn_Submit.Clicked +=  async (sender, e) =>
+		/// <summary>
+		/// Btn_Submit_Clicked runs this on its own thread once its checks pass: the destination,
+		/// the source account's status, the withdrawable amount and the daily limit are checked,
+		/// then a transfer code is requested and the token page is opened.
+		/// </summary>
+		private void SubmitTransfer()
+		{
+			long hesabid = HesabSourcemodel.CurrentHesab.hesabID;
 			{
 				try
 				{

@@ -133,21 +133,10 @@ namespace SolvoVia.Views.Hesab.Transfer.Hesab
             Btn_Submit.IsEnabled = false;
             Btn_SubmitLabel.IsVisible = false;
 
-            // The confirmation page is built on a separate thread and pushed on the main thread.
-            // The button stays disabled with the indicator showing until the push completes, which
-            // blocks a second submit.
-            Thread thread2 = new Thread(delegate ()
-            {
-                var library = new Galridex_TransferHesabConfrim(HesabSourcemodel, HesabDestinationEntry.Text, PriceEntry.Value, DescriptionEntry.Text);
-                MainThread.BeginInvokeOnMainThread(async () =>
-                {
-                    await Navigation.PushModalAsync(library);
-                    Btn_SubmitIndicator.IsVisible = false;
-                    Btn_SubmitIndicator.IsBusy = false;
-                    Btn_Submit.IsEnabled = true;
-                    Btn_SubmitLabel.IsVisible = true;
-                });
-            });
+            // The GalridexWBS checks and the code request run on a separate thread. The button
+            // stays disabled with the indicator showing until one of them answers, which blocks a
+            // second submit.
+            Thread thread2 = new Thread(SubmitTransfer);
             thread2.Start();
         }
 

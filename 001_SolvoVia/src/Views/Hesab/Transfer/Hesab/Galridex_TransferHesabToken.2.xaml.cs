@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Hesab.Transfer.Hesab
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_TransferHesabToken : FormsControls.Base.AnimationPage
     {
         private async void Btn_Submit_ClickedAsync(object sender, EventArgs e)

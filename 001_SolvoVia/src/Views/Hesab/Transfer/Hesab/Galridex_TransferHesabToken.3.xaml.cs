@@ -1,6 +1,4 @@
 using SolvoVia.Converters;
-using SolvoVia.DataBase;
-using SolvoVia.MethodHelper;
 using Xamarin.Essentials;
 using Microsoft.IdentityModel.Tokens;
 using RestSharp;
@@ -10,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Hesab.Transfer.Hesab
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_TransferHesabToken : FormsControls.Base.AnimationPage
     {
         public Galridex_TransferHesabToken()

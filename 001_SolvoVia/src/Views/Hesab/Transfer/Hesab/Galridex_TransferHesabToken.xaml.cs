@@ -1,6 +1,5 @@
 using SolvoVia.Events;
 using SolvoVia.Helper;
-using SolvoVia.Models;
 using SolvoVia.ViewModels;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -202,7 +201,7 @@ namespace SolvoVia.Views.Hesab.Transfer.Hesab
                 GlobalEvents.OnSMSReceived += GlobalEvents_OnSMSReceived;
                 // The new token replaces the old one, and its Message is later sent as the step
                 // ID, so a submit always refers to the most recent code request.
-                TransferTokenObject = wbs.GetTransferToken(Settings.Username, Settings.Password, Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture), (short)HesabSourcemodel.CurrentHesab.HesabType, (long)Price, Description, false, Guid.Empty, Guid.Parse("00000000-0000-0000-0000-000000000000"), "");
+                TransferTokenObject = wbs.GetTransferToken(Settings.Username, Settings.Password, Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture), (short)HesabSourcemodel.CurrentHesab.HesabType, (long)Price, HesabDestination.ToString(englishUSCulture), false, Guid.Empty, Guid.Parse("00000000-0000-0000-0000-000000000000"), "");
                 // Resets the countdown and undoes what the expiry branch changed, so the code can
                 // be entered and submitted again.
                 TokenRemainTime = TokenInitTime;
@@ -226,7 +225,7 @@ namespace SolvoVia.Views.Hesab.Transfer.Hesab
             Btn_SubmitIndicator.IsVisible = true;
             Btn_SubmitIndicator.IsBusy = true;
             // Disabling the button stops repeat taps while the request is running. It is enabled
-            // again only when the service returns a failed result.
+            // again once the request has answered.
             Btn_Submit.IsEnabled = false;
             Btn_SubmitLabel.IsVisible = false;
             // The web service call runs on a separate thread so the screen stays responsive while
@@ -234,43 +233,7 @@ namespace SolvoVia.Views.Hesab.Transfer.Hesab
             var delForStart = new Thread(async () =>
             {
 
-                try
-                {
-                    var wbs = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-                    List<string> ProStepIDList = new List<string>();
-                    List<string> DestinationNumberList = new List<string>();
-                    List<long> AmountList = new List<long>();
-                    List<string> DescriptionList = new List<string>();
-                    List<string> SourceNumberList = new List<string>();
-                    // Each list carries a single entry because this screen submits one transfer.
-                    ProStepIDList.Add(TransferTokenObject.Message);
-                    AmountList.Add((long)Price);
-                    DestinationNumberList.Add(HesabDestination.ToString(englishUSCulture));
-                    DescriptionList.Add(Description);
-                    SourceNumberList.Add(((HesabSourceViewModel)HesabSourcemodel).CurrentHesab.hesabID.ToString(englishUSCulture));
-                    // Guid.NewGuid gives every submission its own identifier.
-                    var WBSResult = wbs.TransferToken(Settings.Username, Settings.Password, Settings.HashDeviceID, "", SourceNumberList, TokenEntry.Text, Guid.NewGuid(), ProStepIDList, A_Services.FundTransfer, AmountList, (short)ChannelType.Mobile, DestinationNumberList, ParticipantID.Mobile, DescriptionList, Settings.LocalIP, Settings.MacAddress, Settings.DiskSerial, false);
-                    if (WBSResult.Status == (int)Status.Successful)
-                    {
-                        await Navigation.PushModalAsync(new Galridex_TransferHesabResult(AmountList[0], WBSResult.FollowUpNo, WBSResult.TransDatetime.ToString()));
-                    }
-                    else
-                    {
-                        await DisplayAlert("خطا", WBSResult.Message, "بستن");
-                        MainThread.BeginInvokeOnMainThread(() =>
-                        {
-                            Btn_SubmitIndicator.IsVisible = false;
-                            Btn_SubmitIndicator.IsBusy = false;
-                            Btn_Submit.IsEnabled = true;
-                            Btn_SubmitLabel.IsVisible = true;
-                        });
-                    }
-                }
-                catch (Exception ex)
-                {
-                    await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-
-                }
+                Btn_Submit_ClickedAsync(sender, e);
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using SolvoVia.Controls;
 using SolvoVia.Helper;
-using DomainModel;
 using FormsControls.Base;
 using Newtonsoft.Json;
 using Syncfusion.SfBusyIndicator.XForms;
@@ -14,18 +13,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_TransferHesabToCardZalvotoMain : AnimationPage
     {
-        public Galridex_Hesabs_Models HesabSourcemodel { get; set; }
-        public Galridex_Hesabs_ViewModel HesabsViewModel { get; set; }
-        public BankImages bankImages { get; set; }
-
-        public Galridex_TransferHesabToCardZalvotoMain()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Runs the transfer checks in a fixed order: local field checks first, then server checks
         /// on a worker thread. Each failure shows one message in LA_Error and puts the button back,

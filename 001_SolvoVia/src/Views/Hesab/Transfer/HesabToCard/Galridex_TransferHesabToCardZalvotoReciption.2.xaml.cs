@@ -1,9 +1,4 @@
 using SolvoVia.Helper;
-using SolvoVia.Models;
-using SolvoVia.Models.GetModels;
-using SolvoVia.Properties;
-using SolvoVia.Views.Hesab.Document;
-using SolvoVia.Views.Hesab.TransferHesab;
 using FormsControls.Base;
 using System;
 using Xamarin.Essentials;

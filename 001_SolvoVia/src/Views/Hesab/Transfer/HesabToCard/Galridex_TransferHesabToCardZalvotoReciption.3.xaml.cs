@@ -9,6 +9,8 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
     {
         private sealed partial class oj
         {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds a fresh grid on every call, so each shown notice gets its own controls.
             /// </summary>
@@ -67,7 +69,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
                         // Ancestors whose resource dictionary has not been created yet are
                         // skipped, and the first match wins, so a nearer parent's key overrides
                         // the application's.
-                        if (parent is IResourcesProvider provider && provider.IsResourcesCreated
+                        if (parent is VisualElement provider
                             && provider.Resources.TryGetValue(key, out var value))
                         {
                             return value;

@@ -40,6 +40,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
             // a full interval without activity logs the user out.
             LogoutTimer.AutoReset = false;
             LogoutTimer.Start();
+            popupnotification.PopupView.ContentTemplate = new DataTemplate(new oj().LoadDataTemplate);
             try
             {
                 _BankCardInfo = BankCardInfo;
@@ -140,10 +141,52 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
             Btn_Getpic_LB2.IsVisible = false;
 
             System.Threading.Thread thread = new Thread(async () => {
-
-                await PopUpPic.ShowPopAsyn(ViewShare.GenerateResultImage(Img_BillHeader, Btn_BillFooter, Stack_Bill), this);
+                try
+                {
+                    GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
+                    // The bank draws the receipt picture; it is saved to the cache folder and shared.
+                    System.IO.MemoryStream pic = (System.IO.MemoryStream)galridexWBS.ZalvotoNovin_Report_Hesab_To_CardTransfer(Helper.Settings.Username, Helper.Settings.Password, Helper.Settings.HashDeviceID, Reception());
+                    string fileName = System.IO.Path.Combine(FileSystem.CacheDirectory, Guid.NewGuid() + ".jpg");
+                    using (System.IO.FileStream file = new System.IO.FileStream(fileName, System.IO.FileMode.Create))
+                    {
+                        pic.CopyTo(file);
+                    }
+                    MainThread.BeginInvokeOnMainThread(async () =>
+                    {
+                        Btn_GetpicIndicator.IsVisible = false;
+                        Btn_GetpicIndicator.IsBusy = false;
+                        Btn_Getpic.IsEnabled = true;
+                        Btn_Getpic_LB1.IsVisible = true;
+                        Btn_Getpic_LB2.IsVisible = true;
+                        await Share.RequestAsync(new ShareFileRequest { Title = "رسید انتقال حساب به کارت", File = new ShareFile(fileName) });
+                    });
+                }
+                catch
+                {
+                    MainThread.BeginInvokeOnMainThread(OnGetPicFailed);
+                }
             });
             thread.Start();
+        }
+
+        /// <summary>
+        /// The receipt as the report route and the text receipt take it.
+        /// </summary>
+        MobileTransferReception Reception()
+        {
+            return new MobileTransferReception
+            {
+                From = HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture),
+                To = _CardNumber,
+                ToName = DestinationName,
+                Money = Price.ToString("n0", englishUSCulture) + " ریال ",
+                PDate = Date,
+                TransferRefrence = RefID,
+                TransferDatetime = Date,
+                karmozd = Karmozd.ToString("n0", englishUSCulture),
+                Description = Description,
+                CustomerFullName = Helper.Settings.CustomerName
+            };
         }
 
         private async void Btn_GetText_Clicked(object sender, EventArgs e)
@@ -159,8 +202,34 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
 
             System.Threading.Thread thread = new Thread(async () =>
             {
-
-                await PopUpPic.ShowPopAsyn( ((HesabSourceViewModel) this.BindingContext).CurrentHesab.ReceiptText, this);
+                try
+                {
+                    MobileTransferReception r = Reception();
+                    string text = Config.CompanyName + "\n"
+                        + "نام واریز کننده: " + r.CustomerFullName + "\n"
+                        + "حساب مبدا: " + r.From + "\n"
+                        + "کارت مقصد: " + r.To + "\n"
+                        + "نام گیرنده: " + r.ToName + "\n"
+                        + "نام بانک: " + Lbl_BankName.Text + "\n"
+                        + "مبلغ: " + r.Money + "\n"
+                        + "کارمزد: " + r.karmozd + "\n"
+                        + "تاریخ انتقال: " + r.TransferDatetime + "\n"
+                        + "کد رهگیری: " + r.TransferRefrence + "\n"
+                        + "توضیحات: " + r.Description + "\n";
+                    MainThread.BeginInvokeOnMainThread(async () =>
+                    {
+                        Btn_GetTextIndicator.IsVisible = false;
+                        Btn_GetTextIndicator.IsBusy = false;
+                        Btn_GetText.IsEnabled = true;
+                        Btn_GetText_LB1.IsVisible = true;
+                        Btn_GetText_LB2.IsVisible = true;
+                        await Share.RequestAsync(new ShareTextRequest { Title = "رسید انتقال حساب به کارت", Text = text });
+                    });
+                }
+                catch
+                {
+                    MainThread.BeginInvokeOnMainThread(OnGetTextFailed);
+                }
             });
             thread.Start();
         }

@@ -7,24 +7,13 @@ using Xamarin.Forms;
 using PanCardView;
 
 using FormsControls.Base;
-using PanCardView.Processors;
 
 using DNTPersianUtils.Core;
 using SolvoVia.Helper;
-using SolvoVia.Views.Controls;
-using Plugin.Settings.Abstractions;
 using Xamarin.Essentials;
-using SolvoVia.Classes;
 using SolvoVia.ViewModels;
-using SolvoVia.Services;
 using NodaTime.Text;
 using NodaTime;
-using SolvoVia.Classes.Cart;
-using SolvoVia.Classes.Tranfer;
-using SolvoVia.Views.Transaction.Transfer.Reciption;
-using SolvoVia.Views.Controls.Popup;
-using SolvoVia.Enums;
-using SolvoVia.Classes.Tranfer.Batch;
 
 namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
 {

@@ -8,6 +8,8 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
     public partial class Galridex_TransferHesabToCardZalvotoToken : AnimationPage {
 
         private sealed partial class oy {
+            internal object[] parentValues;
+
             /// <summary>
             /// Builds a fresh popup row each time the template is used: a fixed-width icon column
             /// beside a column that takes the rest of the width.
@@ -62,14 +64,14 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
             /// </summary>
             private object FindResource(string key) {
                 foreach (object parent in parentValues) {
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated
+                    if (parent is VisualElement provider
                         && provider.Resources.TryGetValue(key, out object value)) {
                         return value;
                     }
                 }
                 // Application resources are only consulted after no parent matched, so a
                 // page-level key of the same name takes precedence.
-                if (Application.Current is IResourcesProvider application && application.IsResourcesCreated
+                if (Application.Current is Application application
                     && application.Resources.TryGetValue(key, out object applicationValue)) {
                     return applicationValue;
                 }

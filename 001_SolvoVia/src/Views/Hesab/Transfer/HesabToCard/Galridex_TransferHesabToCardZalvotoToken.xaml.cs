@@ -196,7 +196,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
 
                 TransferTokenObject = WBS.GetTransferToken(Settings.Username, Settings.Password, Settings.HashDeviceID
                     , HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture)
-                    , (short)HesabSourcemodel.CurrentHesab.HesabType, Price, _ShebaDestination.Replace("-", ""), false, Guid.Empty, Guid.Parse("63adca16-8f74-4c11-8461-b049282f2538"), "");
+                    , (short)HesabSourcemodel.CurrentHesab.HesabType, Price, _CardNumber.Replace("-", ""), false, Guid.Empty, Guid.Parse("00000000-0000-0000-0000-000000000000"), "");
 
                 TokenRemainTime = TokenInitTime;
                 Btn_Refresh.IsVisible = false;
@@ -220,48 +220,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
             Btn_SubmitLabel.IsVisible = false;
             System.Threading.Thread CallThread = new System.Threading.Thread(async () =>
             {
-                try
-                {
-                    GalridexWBS WBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-
-                    var result = await WBS.CallApi_TransferHesabToHesabAsync(HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture), (short)HesabSourcemodel.CurrentHesab.HesabType, _ShebaDestination, Price,
-                        (byte)(HesabSourcemodel.CurrentHesab.MaxmumTransferDailyCount - HesabSourcemodel.TransactionViewModel.TransferWagePerDay.TransactionCount),
-                        (HesabSourcemodel.CurrentHesab.MaxmumTransferDailyPrice - HesabSourcemodel.TransactionViewModel.TransferWagePerDay.TotalAmount),
-                        Settings.HashDeviceID, "0011223344556677", _CardNumber, "0000000000000000", Settings.Username + ";" + Settings.Password, Description, TokenEntry.Text.Trim(), TransferTokenObject.Token);
-                    if (result.responseParam.ResultCode == 0)
-                    {
-                        MainThread.BeginInvokeOnMainThread(async () =>
-                        {
-                            var Resultpage = new Galridex_TransferHesabToCardResult2(englishUSCulture, result.responseParam.SourceBalance, result.responseParam.TransRefNo, TransferTokenObject.OraganName,
-                               Lbl_DestinationName.Text, Lbl_BankName.Text, HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture), _CardNumber, Price.ToString("n0", englishUSCulture), Karmozd.ToString("n0", englishUSCulture), Description, result.responseParam.StreamID);
-
-                            await Navigation.PushAsync(Resultpage);
-                        });
-                    }
-                    else
-                    {
-                        MainThread.BeginInvokeOnMainThread(async () =>
-                        {
-                            await DisplayAlert("خطا", result.responseParam.ResultDescription, "بستن");
-                            Btn_SubmitIndicator.IsBusy = false;
-                            Btn_Submit.IsEnabled = true;
-                            Btn_SubmitLabel.IsVisible = true;
-                        });
-                        TokenTimer.Stop();
-                        TokenTimer.Start();
-                    }
-                }
-                catch
-                {
-                    MainThread.BeginInvokeOnMainThread(async () =>
-                    {
-                        await DisplayAlert("خطا", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                        Btn_SubmitIndicator.IsBusy = false;
-                        Btn_Submit.IsEnabled = true;
-                        Btn_SubmitLabel.IsVisible = true;
-                    });
-
-                }
+                Checkt();
             });
             CallThread.Start();
         }

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace SolvoVia.Controls
+{
+    /// <summary>
+    /// An Editor drawn without its own underline.
+    /// </summary>
+    public class BorderlessEditor : Editor
+    {
+    }
+}

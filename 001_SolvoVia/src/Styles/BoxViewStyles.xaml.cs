@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace SolvoVia.Styles
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class BoxViewStyles : ResourceDictionary
+    {
+        public BoxViewStyles()
+        {
+            InitializeComponent();
+        }
+    }
+}
