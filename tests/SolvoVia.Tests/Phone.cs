@@ -33,6 +33,34 @@ namespace SolvoVia.Tests
 
         public string Do(string command) => Screen = Host.Execute(command);
 
+        /// <summary>Registers the phone as the demo customer with the code from the bank's SMS: ends on the login page.</summary>
+        public void Register(string nationalCode = "3521976041")
+        {
+            Do("type MobileNumberEntry 09121234567");
+            Do("type NationalCodeEntry " + nationalCode);
+            Do("tap Btn_Register");
+            Do("type TokenEntry " + Bank.LastSmsCode("09121234567"));
+            Do("tap تایید و ثبت نام");
+            Assert.True(Host.WaitFor("Galridex_LoginPage", TimeSpan.FromSeconds(20)), Host.Screen());
+        }
+
+        /// <summary>Logs in as demo on the login page, declining the update offer.</summary>
+        public void Login(string password = "Demo1234")
+        {
+            if (Do("show").Contains("== popup PopupCheckVersion")) Do("tap خیر");
+            Do("type UsernameEntry demo");
+            Do("type PasswordEntry " + password);
+            Do("tap Btn_Login");
+        }
+
+        /// <summary>Registers and logs in: ends on the dashboard.</summary>
+        public void SignIn()
+        {
+            Register();
+            Login();
+            Assert.True(Host.WaitFor("Galridex_MainPage", TimeSpan.FromSeconds(20)), Host.Screen());
+        }
+
         public void Dispose()
         {
             Host.Dispose();

@@ -100,7 +100,7 @@ namespace SolvoVia.Views
                 Xamarin.Essentials.MainThread.BeginInvokeOnMainThread(async () =>
                 {
                     await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
-                    Btn_SubmitIndicator.IsVisible = true;
+                    Btn_SubmitIndicator.IsVisible = false;
                     Btn_SubmitIndicator.IsBusy = false;
                     Btn_Register.IsEnabled = true;
                     Btn_SubmitLabel.IsVisible = true;
@@ -159,6 +159,11 @@ namespace SolvoVia.Views
                 };
                 closeButton.Clicked += Btn_ClosePopup_Clicked;
                 layout.Children.Add(closeButton);
+
+                var nameScope = new Xamarin.Forms.Internals.NameScope();
+                Xamarin.Forms.Internals.NameScope.SetNameScope(layout, nameScope);
+                ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("LA_MessageErrorLogin", messageLabel);
+                ((Xamarin.Forms.Internals.INameScope)nameScope).RegisterName("Btn_ClosePopup", closeButton);
 
                 return layout;
             });

@@ -106,9 +106,10 @@ namespace SolvoVia.Views
             Btn_SubmitIndicator.IsBusy = true;
             Btn_Register.IsEnabled = false;
             Btn_SubmitLabel.IsVisible = false;
+            Lbl_RegisterMessage.IsVisible = false;
             Thread thread5 = new Thread(async () =>
             {
-              
+                Btn_Login_Clicked();
             });
             thread5.Start();
         }

@@ -81,7 +81,8 @@ namespace SolvoVia.Views
             {
                 ShowCloseButton = false,
                 ShowFooter = false,
-                ShowHeader = false
+                ShowHeader = false,
+                ContentTemplate = CreatePopupContentTemplate()
             };
 
             // Header background

@@ -1,5 +1,7 @@
 // Stand-in for Plugin.Fingerprint (+ .Abstractions). The fingerprint sensor is part of the phone the host plays:
-// CrossFingerprint.SensorAvailable (default false) says whether the device has a usable, enrolled sensor.
+// CrossFingerprint.SensorAvailable (default false) says whether the device has a usable, enrolled sensor and
+// whether the finger put on it matches (AuthenticateAsync).
+using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Fingerprint.Abstractions;
 
@@ -8,6 +10,19 @@ namespace Plugin.Fingerprint.Abstractions
     public interface IFingerprint
     {
         Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false);
+        Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig, CancellationToken cancellationToken = default);
+    }
+
+    public class AuthenticationRequestConfiguration
+    {
+        public AuthenticationRequestConfiguration(string title, string reason) { Title = title; Reason = reason; }
+        public string Title { get; }
+        public string Reason { get; }
+    }
+
+    public class FingerprintAuthenticationResult
+    {
+        public bool Authenticated { get; set; }
     }
 }
 
@@ -23,6 +38,8 @@ namespace Plugin.Fingerprint
         sealed class HostFingerprint : IFingerprint
         {
             public Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false) => Task.FromResult(SensorAvailable);
+            public Task<FingerprintAuthenticationResult> AuthenticateAsync(AuthenticationRequestConfiguration authRequestConfig, CancellationToken cancellationToken = default) =>
+                Task.FromResult(new FingerprintAuthenticationResult { Authenticated = SensorAvailable });
         }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace SolvoVia.Views.archive
@@ -27,5 +30,13 @@ namespace SolvoVia.Views.archive
 
         /// <summary>The date the bank confirmed the transfer (else the request date), e.g. 1402/07/05 14:30.</summary>
         public string PersianDate => (BankDbconfirmDate ?? RequestDate)?.ToPersianDateString(DateTimeExtension.PersianDateType.ShortDateTime);
+
+        // What the list row (Galridex_Archive.6.xaml.cs) binds besides the log's own fields.
+        static readonly List<ArchiveType> ArchiveTypes = new ArchiveSearchViewModel().ListArchiveType;
+
+        public string TokenTypeCodeName => ArchiveTypes.FirstOrDefault(x => Guid.Parse(x.ID) == TokenTypeCode)?.Title;
+        public string DestinationLableTxt => "مقصد";
+        public string PricePersian => Price?.ToString("n0", new CultureInfo("en-US")) + " ریال";
+        public string ConfirmText => BankDbconfirm == true ? "انجام شده" : "انجام نشده";
     }
 }

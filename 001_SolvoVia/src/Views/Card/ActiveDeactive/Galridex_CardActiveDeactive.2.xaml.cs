@@ -42,8 +42,8 @@ namespace SolvoVia.Views.Card.ActiveDeactive
         }
 
         /// <summary>
-        /// Builds the page in code; Cmb_Reason starts at index 0, the placeholder entry the submit
-        /// check rejects.
+        /// Builds the page in code; Cmb_Reason starts with no reason chosen, which the submit check
+        /// rejects.
         /// </summary>
         private void InitializeComponent()
         {
@@ -304,7 +304,6 @@ namespace SolvoVia.Views.Card.ActiveDeactive
             Cmb_Reason = new SfComboBox { DisplayMemberPath = "Title" };
             Cmb_Reason.SetBinding(SfComboBox.DataSourceProperty, "ListCardBlockReasonType");
             Cmb_Reason.SelectionChanged += Cmb_Reason_SelectionChanged;
-            Cmb_Reason.SelectedIndex = 0;
             Cmb_Reason.VerticalOptions = LayoutOptions.Center;
             Cmb_Reason.HeightRequest = 50;
             Cmb_Reason.FontFamily = "IranSans";
