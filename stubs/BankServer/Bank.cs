@@ -275,9 +275,10 @@ public class Bank
     public string LastSmsCode(string mobile) { lock (this) return Outbox.LastOrDefault(m => m.Mobile == Mobile(mobile)) is { } m ? Regex.Match(En(m.Text), @"\d+").Value : null; }
     public static string Pin(int n) => string.Concat(Enumerable.Range(0, n).Select(_ => System.Security.Cryptography.RandomNumberGenerator.GetInt32(10)));
 
+    /// <summary>Card-block codes have 5 digits (the block page's code field takes 5), the others 6.</summary>
     public Otp Issue(Customer c, Guid kind, string source, short stype, long price, string dest, string desc, Guid ipg, bool profile = false)
     {
-        var o = new Otp { Code = Guid.NewGuid(), Pin = Pin(6), Customer = c.Code, Kind = kind, Source = source ?? "", SourceType = stype, Price = price, Dest = dest ?? "", Desc = desc, Ipg = ipg, At = DateTime.Now, Profile = profile };
+        var o = new Otp { Code = Guid.NewGuid(), Pin = Pin(kind == Kind.CardBlock ? 5 : 6), Customer = c.Code, Kind = kind, Source = source ?? "", SourceType = stype, Price = price, Dest = dest ?? "", Desc = desc, Ipg = ipg, At = DateTime.Now, Profile = profile };
         Otps[o.Code] = o;
         if (!profile)
             Data.TransferLog.Add(new LogRow
@@ -348,12 +349,13 @@ public class Bank
     }
 
     /// <summary>Card network fee (rials): 0 to a card of this bank; to another bank 7,200 up to 10,000,000
-    /// and 2,600 more for each started 1,000,000 above that. For an IR sheba the Paya fee. -1 for a wrong number.</summary>
+    /// and 2,600 more for each started 1,000,000 above that. For an IR sheba the Paya fee. -1 for a wrong sheba,
+    /// a negative amount or no card digits; whether the card exists is the card inquiry's answer, not the fee's.</summary>
     public long Karmozd(long price, string number)
     {
         if (number != null && number.Trim().StartsWith("IR", StringComparison.OrdinalIgnoreCase)) return ShebaOk(number.Trim()) ? PayaFee(price) : -1;
         var d = Digits(number);
-        if (!Luhn(d) || price < 0) return -1;
+        if (d.Length == 0 || price < 0) return -1;
         if (Card(d) != null) return 0;
         return price <= 10_000_000 ? 7_200 : 7_200 + (price - 10_000_000 + 999_999) / 1_000_000 * 2_600;
     }

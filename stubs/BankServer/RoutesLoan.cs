@@ -39,11 +39,8 @@ public static partial class Routes
                 PaidDate = g.PaidAt is { } d ? Bank.PDate(d) : "", Status = g.Remain == 0 ? "پرداخت شده" : g.Due < DateTime.Today ? "معوق" : "پرداخت نشده",
             }).ToList();
         });
-        app.Api(bank, L + "LoanDetails", null, r =>
-        {
-            var l = LoanOf(r);
-            return l.CustomerCode == r.L("CustomerCode") ? VamOf(bank, l) : throw new Refuse("شماره وام صحیح نمی باشد");
-        }, anyCustomerCode: true);
+        // By loan ID for any payer: the app sends its own CustomerCode also for a loan it paid for another customer.
+        app.Api(bank, L + "LoanDetails", null, r => VamOf(bank, LoanOf(r)), anyCustomerCode: true);
         app.Api(bank, L + "Offer_Price_For_LoanPayment", null, r =>
         {
             var l = LoanOf(r);

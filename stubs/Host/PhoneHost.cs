@@ -223,7 +223,7 @@ namespace SolvoVia.Host
         // A person focuses the field, clears it, types the text one character at a time and leaves it.
         string TypeInto(Element e, string text)
         {
-            var p = e.GetType().GetProperty("Text") is { CanWrite: true } tp && tp.PropertyType == typeof(string) ? tp : e.GetType().GetProperty("Value");
+            var p = e.GetType().GetProperty("Text") is { CanWrite: true } tp && tp.PropertyType == typeof(string) ? tp : e.GetType().GetProperty("Value") ?? e.GetType().GetProperty("Date");
             if (!(e is VisualElement ve) || p == null || !p.CanWrite) return $"?? cannot type into {e.GetType().Name}";
             ve.SetValue(VisualElement.IsFocusedPropertyKey, true);
             if (e is InputView iv)
@@ -306,12 +306,13 @@ namespace SolvoVia.Host
         sealed class Node { public Element E; public string Name; public bool Popup; }
 
         /// <summary>The visible view with this x:Name (on the page or an open popup), else the one whose text reads
-        /// so (a button's caption), or null.</summary>
+        /// so (a button's caption), else an unnamed one of that type, or null.</summary>
         public Element Find(string name) => Loop.Call(() =>
         {
             var all = Scan();
             var nodes = all.SkipWhile(n => !n.Popup).Concat(all.TakeWhile(n => !n.Popup)).ToList();  // an open popup is on top
-            return (nodes.FirstOrDefault(n => n.Name == name) ?? nodes.FirstOrDefault(n => !n.Popup && Describe(n.E) == Q(name)))?.E;
+            return (nodes.FirstOrDefault(n => n.Name == name) ?? nodes.FirstOrDefault(n => !n.Popup && Describe(n.E) == Q(name))
+                ?? nodes.FirstOrDefault(n => n.Name == null && n.E.GetType().Name == name))?.E;  // an unnamed view ("- SfTabView") by its type
         }, true);
 
         // Every visible element of the page, then of each open popup, in tree order, with its x:Name.

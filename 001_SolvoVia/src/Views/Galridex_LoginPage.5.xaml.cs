@@ -35,6 +35,8 @@ namespace SolvoVia.Views
             Btn_PishkhanLabel.Text = Config.Mobile_PishKhanUrl_Text;
             Btn_Pishkhan.IsVisible = Config.EnableVirtualCounter;
             UsernameEntry.Text = Settings.Username;
+            // Every logout and session timeout comes back here: App ignores a gateway link until the next login.
+            Settings.IsLogin = false;
 
             // The version, the server's message and the menu switches are read off the UI thread.
             Thread thread = new Thread(() =>

@@ -58,21 +58,43 @@ namespace Bit.View.Controls
         public override object ConvertFromInvariantString(string value) => string.IsNullOrEmpty(value) ? CultureInfo.InvariantCulture : new CultureInfo(value);
     }
 
-    /// <summary>A date picker: SelectedDateTime is the picked date; Culture, CalendarSystem and DateTimeDisplayFormat say how it is shown.</summary>
-    public class BitDateTimePicker : Xamarin.Forms.View
+    /// <summary>A date picker: SelectedDateTime is the picked date; Culture, CalendarSystem and DateTimeDisplayFormat say how it is shown.
+    /// Its ControlTemplate draws it from DisplayText and OpenPopupCommand; the command asks for the date (in DateTimeDisplayFormat
+    /// and CalendarSystem) in a prompt, as the phone's calendar popup would let a person pick it.</summary>
+    public class BitDateTimePicker : TemplatedView
     {
-        public static readonly BindableProperty SelectedDateTimeProperty = BindableProperty.Create(nameof(SelectedDateTime), typeof(DateTimeOffset?), typeof(BitDateTimePicker), null, BindingMode.TwoWay);
+        public static readonly BindableProperty SelectedDateTimeProperty = BindableProperty.Create(nameof(SelectedDateTime), typeof(DateTime?), typeof(BitDateTimePicker), null, BindingMode.TwoWay,
+            propertyChanged: (b, o, n) => ((BitDateTimePicker)b).OnPropertyChanged(nameof(DisplayText)));
         public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(BitDateTimePicker));
         public static readonly BindableProperty AutoCloseProperty = BindableProperty.Create(nameof(AutoClose), typeof(bool), typeof(BitDateTimePicker), false);
         public static readonly BindableProperty CultureProperty = BindableProperty.Create(nameof(Culture), typeof(CultureInfo), typeof(BitDateTimePicker));
         public static readonly BindableProperty CalendarSystemProperty = BindableProperty.Create(nameof(CalendarSystem), typeof(CalendarSystem), typeof(BitDateTimePicker));
         public static readonly BindableProperty DateTimeDisplayFormatProperty = BindableProperty.Create(nameof(DateTimeDisplayFormat), typeof(string), typeof(BitDateTimePicker));
 
-        public DateTimeOffset? SelectedDateTime { get => (DateTimeOffset?)GetValue(SelectedDateTimeProperty); set => SetValue(SelectedDateTimeProperty, value); }
+        public DateTime? SelectedDateTime { get => (DateTime?)GetValue(SelectedDateTimeProperty); set => SetValue(SelectedDateTimeProperty, value); }
         public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
         public bool AutoClose { get => (bool)GetValue(AutoCloseProperty); set => SetValue(AutoCloseProperty, value); }
         public CultureInfo Culture { get => (CultureInfo)GetValue(CultureProperty); set => SetValue(CultureProperty, value); }
         public CalendarSystem CalendarSystem { get => (CalendarSystem)GetValue(CalendarSystemProperty); set => SetValue(CalendarSystemProperty, value); }
         public string DateTimeDisplayFormat { get => (string)GetValue(DateTimeDisplayFormatProperty); set => SetValue(DateTimeDisplayFormatProperty, value); }
+
+        public BitDateTimePicker()
+        {
+            OpenPopupCommand = new Command(async () =>
+            {
+                string text = await Application.Current.MainPage.DisplayPromptAsync(Text, DateTimeDisplayFormat, initialValue: DisplayText);
+                var parsed = text == null ? null : Pattern().Parse(text.Trim());
+                if (parsed != null && parsed.Success)
+                    SelectedDateTime = parsed.Value.WithCalendar(CalendarSystem.Iso).ToDateTimeUnspecified();
+            });
+        }
+
+        public System.Windows.Input.ICommand OpenPopupCommand { get; }
+        /// <summary>SelectedDateTime as DateTimeDisplayFormat writes it in CalendarSystem, or Text while none is picked.</summary>
+        public string DisplayText => SelectedDateTime is DateTime d ? Pattern().Format(LocalDateTime.FromDateTime(d, CalendarSystem ?? CalendarSystem.Iso)) : Text;
+
+        NodaTime.Text.LocalDateTimePattern Pattern() =>
+            NodaTime.Text.LocalDateTimePattern.Create(DateTimeDisplayFormat ?? "yyyy/MM/dd", CultureInfo.InvariantCulture)
+                .WithTemplateValue(new LocalDateTime(2000, 1, 1, 0, 0).WithCalendar(CalendarSystem ?? CalendarSystem.Iso));
     }
 }
