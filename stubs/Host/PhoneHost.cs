@@ -29,6 +29,7 @@ namespace SolvoVia.Host
         readonly List<string> notes = new List<string>();     // crashes etc., shown once on the next screen
         readonly ConditionalWeakTable<Element, Dictionary<object, Element>> itemViews = new ConditionalWeakTable<Element, Dictionary<object, Element>>();
         List<Page> shown = new List<Page>();
+        readonly HashSet<Page> ever = new HashSet<Page>();   // every page shown, whose timers end with the phone
         readonly List<string> opened = new List<string>();   // what the app opened or shared (browser, file, share sheet)
         int openedShown;                                      // entries before this were shown after an earlier command
         /// <summary>Everything the app asked the phone to open or share, as "kind target" (browser URL, file PATH ...).</summary>
@@ -67,6 +68,10 @@ namespace SolvoVia.Host
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
             Xamarin.Essentials.HostLog.Opened -= Record;
             Loop?.Stop();
+            // The app's process ends with the phone: its pages' timers (session logout ...) stop too.
+            foreach (var p in ever)
+                foreach (var f in p.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (f.GetValue(p) is System.Timers.Timer t) t.Dispose();
         }
 
         void Record(string kind, string target) { lock (opened) opened.Add(kind + " " + target); }
@@ -88,7 +93,7 @@ namespace SolvoVia.Host
                 var gone = shown.Except(now).ToList();
                 shown = now;
                 foreach (var p in gone) p.SendDisappearing();
-                foreach (var p in now) p.IsPlatformEnabled = true;
+                foreach (var p in now) { p.IsPlatformEnabled = true; ever.Add(p); }
                 foreach (var p in now) p.SendAppearing();
             }
         }

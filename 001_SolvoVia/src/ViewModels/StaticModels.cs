@@ -18,9 +18,9 @@ namespace SolvoVia.ViewModels
         public static ObservableCollection<FavoriteModel> FavoriteSource { get; private set; } = new ObservableCollection<FavoriteModel>();
 
         /// <summary>
-        /// True once BindHesab has filled Hesabsource.
+        /// True while Hesabsource holds the accounts BindHesab filled (a new login empties it).
         /// </summary>
-        public static bool IsHesabBinded { get; private set; }
+        public static bool IsHesabBinded => Hesabsource.Count > 0;
 
         public static string NationalIdCode { get { return Settings.NationalCode; } }
 
@@ -54,7 +54,6 @@ namespace SolvoVia.ViewModels
                 bardasht = h.bardasht,
                 Berozresani = DateTime.Now
             }).ToList();
-            IsHesabBinded = true;
         }
 
         /// <summary>
