@@ -252,7 +252,14 @@ namespace SolvoVia.Host
         void PickItem(Element e, int index, object item)
         {
             if (e is Picker pk) { pk.SelectedIndex = index; return; }
-            if (e is ListView lv) { lv.NotifyRowTapped(index, ((ITemplatedItemsView<Cell>)lv).TemplatedItems[index]); return; }
+            if (e is ListView lv)
+            {
+                var cell = ((ITemplatedItemsView<Cell>)lv).TemplatedItems[index];
+                lv.NotifyRowTapped(index, cell);
+                // A row that cannot be selected is worked through its one button (the favourites' "⋮").
+                if (lv.SelectionMode == ListViewSelectionMode.None && cell is ViewCell vc && Tree(vc.View).Where(x => x.GetType().GetMethod("SendClicked", System.Type.EmptyTypes) != null).ToList() is { Count: 1 } one) Tap(one[0]);
+                return;
+            }
             if (Prop(e, "SelectionMode")?.ToString() != "None")
             {
                 foreach (var name in new[] { "SelectedIndex", "Position" })

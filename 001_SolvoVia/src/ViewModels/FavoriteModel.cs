@@ -7,11 +7,20 @@ namespace SolvoVia.ViewModels
     /// A saved destination (card, account or sheba) as GetFavorit_BankAccount returns it
     /// (StaticModels.FavoriteSource). FavoritAccountTypeCode is one of UserUtility.FavoriteTypes.
     /// </summary>
-    public class FavoriteModel
+    public class FavoriteModel : System.ComponentModel.INotifyPropertyChanged
     {
         public Guid UidFavoritBankAccount { get; set; }
         public string DefinitionAccount { get; set; }
-        public string Description { get; set; }
+        /// <summary>
+        /// Raises PropertyChanged, so the favourites list shows a rename (Btn_ConFirmEdit_Clicked) at once.
+        /// </summary>
+        public string Description
+        {
+            get { return _Description; }
+            set { _Description = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(Description))); }
+        }
+        private string _Description;
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
         public Guid FavoritAccountTypeCode { get; set; }
 
         /// <summary>

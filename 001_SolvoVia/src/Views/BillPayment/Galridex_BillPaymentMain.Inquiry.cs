@@ -71,6 +71,7 @@ namespace SolvoVia.Views.BillPayment
         {
             LogoutTimer.Stop();
             LogoutTimer.Start();
+            popupnotification_Hesab.IsOpen = false;
             LA_Error.IsVisible = false;
             BillInfoView.IsVisible = false;
             Btn_Submit.IsVisible = false;

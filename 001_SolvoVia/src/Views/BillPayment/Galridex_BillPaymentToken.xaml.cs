@@ -1,4 +1,8 @@
 using SolvoVia.Helper;
+using SolvoVia.Repository.BillPayment_Repo;
+using SolvoVia.Service;
+using SolvoVia.Service.BillPayment;
+using SolvoVia.Service.BillPayment.Telecommunication;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -7,6 +11,19 @@ namespace SolvoVia.Views.BillPayment
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_BillPaymentToken : FormsControls.Base.AnimationPage
     {
+        private readonly IBillPaymentService BillPaymentService;
+        private readonly ITelecommunicationBillPaymentService telecommunicationBillPaymentService;
+        private readonly BillPaymentRepository billPaymentRepository;
+
+        public Galridex_BillPaymentToken()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            billPaymentRepository = new BillPaymentRepository();
+            BillPaymentService = new BillPaymentService();
+            telecommunicationBillPaymentService = new TelecommunicationBillPaymentService();
+        }
+
         /// <summary>
         /// Builds the notice popup's content: a fixed 50-unit icon column and a text column that
         /// takes the remaining width.

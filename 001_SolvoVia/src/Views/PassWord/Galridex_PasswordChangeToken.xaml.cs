@@ -122,6 +122,8 @@ namespace SolvoVia.Views.PassWord
                         MainThread.BeginInvokeOnMainThread(async () =>
                         {
                             TokenTimer.Stop();
+                            Btn_SubmitIndicator.IsVisible = false;
+                            Btn_SubmitIndicator.IsBusy = false;
                             await DisplayAlert("", "کلمه عبور با موفقیت تغییر کرد", "بستن");
                             await Navigation.PopToRootAsync();
                         });
