@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace SolvoVia
 {
@@ -16,23 +15,17 @@ namespace SolvoVia
         public static string WbsPassword { get; set; }
         /// <summary>Base address of the payment gateway pages (PaymetURl + "/ipg/pay/" + RequestCode).</summary>
         public static string PaymetURl { get; set; }
-        public static string BaseUrl1 { get; set; }
-        public static string BaseUrl6 { get; set; }
         public static string VirtualCounterUrl { get; set; }
 
         // Timers, in milliseconds unless named otherwise
         public static double SessionTimeOut { get; set; }
         public static double LogoutTimer { get; set; }
-        public static int ShowPopupTime { get; set; }
         /// <summary>Seconds the welcome message stays open.</summary>
         public static int WelcomeMassageTime { get; set; }
 
         // Bank and texts
         public static string BankCode { get; set; }
-        public static string BankCodeStr_Zalvoto { get; set; }
         public static string CompanyName { get; set; }
-        public static string AppMessage { get; set; }
-        public static string PrintText { get; set; }
         public static string DeactiveCardMessage { get; set; }
         public static string RegisterationMessage { get; set; }
         public static string WelcomeMassage { get; set; }
@@ -47,38 +40,11 @@ namespace SolvoVia
         // Limits, in rials
         public static long MinShabaTransfer { get; set; }
         public static long MinimumTimeTransferSabtShenase { get; set; }
-        public static long MaxTransferDailyLimitOtp { get; set; }
-        public static long MaxTransferDailyLimitOtp_Sum { get; set; }
-        public static long MaxTransferMonthLimitOtp { get; set; }
-        public static long MaxTransferMonthLimitOtp_Sum { get; set; }
 
         /// <summary>Menu switches of the signed-in customer (KeyCaption, Active).</summary>
         public static List<AppSetting> MenuAccess { get; set; } = new List<AppSetting>();
 
         /// <summary>The gateway payment that the last app link returned.</summary>
         public static Guid IPGRequestID { get; set; }
-
-        public static string GetPrintText()
-        {
-            return PrintText;
-        }
-
-        /// <summary>
-        /// A saved card PIN is kept in base64 (UserUtility.Base64Encode); this gives it back.
-        /// Returns false, with an empty Pin, when the text is not base64.
-        /// </summary>
-        public static bool DecriptPin(string CardPin, out string Pin)
-        {
-            try
-            {
-                Pin = Encoding.UTF8.GetString(Convert.FromBase64String(CardPin));
-                return true;
-            }
-            catch (Exception)
-            {
-                Pin = string.Empty;
-                return false;
-            }
-        }
     }
 }

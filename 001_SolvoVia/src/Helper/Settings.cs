@@ -110,39 +110,9 @@ namespace SolvoVia.Helper
             set => Preferences.Set(nameof(WebServiceUrl), value);
         }
 
-        public static string Theme
-        {
-            get => Preferences.Get(nameof(Theme), string.Empty);
-            set => Preferences.Set(nameof(Theme), value);
-        }
-
-        public static string LocalIP
-        {
-            get => Preferences.Get(nameof(LocalIP), string.Empty);
-            set => Preferences.Set(nameof(LocalIP), value);
-        }
-
-        public static string MacAddress
-        {
-            get => Preferences.Get(nameof(MacAddress), string.Empty);
-            set => Preferences.Set(nameof(MacAddress), value);
-        }
-
-        public static string DiskSerial
-        {
-            get => Preferences.Get(nameof(DiskSerial), string.Empty);
-            set => Preferences.Set(nameof(DiskSerial), value);
-        }
-
         /// <summary>
         /// The installed app's version, as the login sends it.
         /// </summary>
         public static string AppVersion => AppInfo.VersionString;
-
-        public static string AppVersionCode => AppInfo.BuildString;
-
-        public static string deviceBrand => Plugin.DeviceInfo.CrossDeviceInfo.Current.Manufacturer;
-
-        public static string deviceModel => Plugin.DeviceInfo.CrossDeviceInfo.Current.Model;
     }
 }

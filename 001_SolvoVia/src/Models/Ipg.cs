@@ -10,7 +10,6 @@ namespace SolvoVia
     public class Ipg
     {
         public Guid UidIpg { get; set; }
-        public int IpgID { get; set; }
         public string Title { get; set; }
         public string UrlBankImg { get; set; }
         public bool AutoSelect { get; set; }

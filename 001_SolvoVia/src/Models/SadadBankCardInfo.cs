@@ -12,10 +12,6 @@ namespace SolvoVia
         public string GalridexUID { get; set; }
         public string SadadAccessToken { get; set; }
         public string VerifyID { get; set; }
-        public string FundTransName { get; set; }
-        public string SourceInfo { get; set; }
-        public string SourceLocation { get; set; }
         public string AppVersion { get; set; }
-        public string TptInfo { get; set; }
     }
 }

@@ -22,14 +22,6 @@ namespace SolvoVia.ViewModels
         /// </summary>
         public static bool IsHesabBinded => Hesabsource.Count > 0;
 
-        public static string NationalIdCode { get { return Settings.NationalCode; } }
-
-        public static CustumerLogin CustumerViewModelLogin { get; } = new CustumerLogin();
-        public class CustumerLogin
-        {
-            public string fullname { get { return Settings.CustomerName; } }
-        }
-
         public static event Action OnGetFavoriteComplete;
         public static event Action<Exception> OnGetFavoriteError;
 
@@ -92,14 +84,6 @@ namespace SolvoVia.ViewModels
         public static void RefreshFavorites()
         {
             new System.Threading.Thread(GetFavorites).Start();
-        }
-
-        /// <summary>
-        /// The name of the bank with this IBAN bank code in the embedded bank list, or "" if none.
-        /// </summary>
-        public static string GetBankAbb(int BankCode)
-        {
-            return UserUtility.bankImages.Where(b => b.BankCode == BankCode).Select(b => b.BankName).FirstOrDefault() ?? "";
         }
     }
 }

@@ -32,8 +32,7 @@ namespace SolvoVia.Views.Loan
         }
         private void InitializeComponent()
         {
-            // TryGetValue also searches the theme's merged dictionaries, which the indexer does not.
-            object AppResource(string key) => Application.Current.Resources.TryGetValue(key, out var value) ? value : null;
+            object AppResource(string key) => Application.Current.Resources[key];
 
             Resources = new ResourceDictionary();
             Resources.Add("ColorConverter", new BooleanToColorConverter());
