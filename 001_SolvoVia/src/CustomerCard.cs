@@ -16,5 +16,9 @@ namespace SolvoVia
         public string EXPDate { get; set; }
         public string CVV2 { get; set; }
         public string fldHesabTypeName { get; set; }
+        // 1 is an active card; any other status is shown on the dashboard's card with its name and reason.
+        public int CardStatus { get; set; }
+        public string CardStatusName { get; set; }
+        public string BlockReason { get; set; }
     }
 }

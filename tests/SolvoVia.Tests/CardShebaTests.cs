@@ -139,6 +139,12 @@ namespace SolvoVia.Tests
             CardToCard(p, "6037991182456313");
             Assert.Contains("شماره کارت وارد شده صحیح نمی باشد", p.Screen);
             Assert.Equal(185400000, p.Bank.Account(Savings).Balance);
+            p.Do("back");
+            p.Do("tap Btn_Logout");
+            p.Do("tap Btn_ConFirmExit");
+            Assert.True(p.Host.WaitFor("Galridex_LoginPage", TimeSpan.FromSeconds(20)), p.Host.Screen());
+            p.Login();
+            Assert.True(p.Host.WaitFor("مسدود (سرقت)", TimeSpan.FromSeconds(20)), p.Host.Screen());
         }
 
         [Fact]

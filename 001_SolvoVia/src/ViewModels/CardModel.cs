@@ -17,6 +17,7 @@ namespace SolvoVia.ViewModels
         public long HesabID { get; set; }
         public int HesabType { get; set; }
         public string HesabTypeName { get; set; }
+        public string CardStatusText { get; set; }
 
         /// <summary>
         /// The 16 digits in groups of four: 6037991234567890 gives 6037-9912-3456-7890.

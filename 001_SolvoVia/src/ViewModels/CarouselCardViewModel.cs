@@ -36,6 +36,7 @@ namespace SolvoVia.ViewModels
                     HesabID = c.HesabID,
                     HesabType = c.HesabType,
                     HesabTypeName = c.fldHesabTypeName,
+                    CardStatusText = c.CardStatus == 1 ? "" : c.CardStatusName + " (" + c.BlockReason + ")",
                     Mojodi = c.mojodi,
                     Berozresani = DateTime.Now
                 }).ToList();

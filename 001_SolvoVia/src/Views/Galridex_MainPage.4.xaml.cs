@@ -35,6 +35,17 @@ namespace SolvoVia.Views
                 cardNumberLabel.SetBinding(View.MarginProperty, "CardNumber_Margin");
                 cardNumberLabel.SetBinding(Label.TextColorProperty, "CardNumber_TextColor");
 
+                // Empty for an active card; a blocked card shows its status and reason above the number.
+                var cardStatusLabel = new Label
+                {
+                    Margin = new Thickness(10.0d, 35.0d, 10.0d, 0.0d),
+                    HorizontalOptions = LayoutOptions.Center,
+                    FontSize = 15d,
+                    TextColor = Color.DarkRed,
+                    FontFamily = "IranSans-Bold"
+                };
+                cardStatusLabel.SetBinding(Label.TextProperty, "CardStatusText");
+
                 var hesabIdLabel = new Label
                 {
                     FontSize = 12d,
@@ -233,7 +244,7 @@ namespace SolvoVia.Views
                     }
                 };
 
-                // This grid has no row or column definitions, so all five children share the
+                // This grid has no row or column definitions, so all six children share the
                 // single cell and are drawn over one another. Their vertical placement comes only
                 // from the bound Margin properties and the fixed top margin on positionStack.
                 // Removing those margins stacks everything at the top.
@@ -242,6 +253,7 @@ namespace SolvoVia.Views
                     Children =
                     {
                         cardNumberLabel,
+                        cardStatusLabel,
                         hesabGrid,
                         mojodiGrid,
                         refreshDateGrid,
