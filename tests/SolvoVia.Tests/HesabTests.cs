@@ -100,12 +100,12 @@ namespace SolvoVia.Tests
         {
             using var phone = OnAccountsTab();
             phone.Do("tap Btn_HesabToCard");
-            phone.Do("type CardDestinationEntry 6037991182456313");
+            phone.Do("type CardDestinationEntry 6219861330475822");
             phone.Do("type PriceEntry 20000000");
             phone.Do("type DescriptionEntry kharid");
             phone.Do("tap Btn_Submit");
             Assert.Contains("Lbl_Karmozd Label \"33,200\"", phone.Screen);
-            Assert.Contains("رضا محمدی", phone.Screen);
+            Assert.Contains("امیر نوروزی", phone.Screen);
             phone.Do("type TokenEntry " + phone.Bank.LastSmsCode("09121234567"));
             phone.Do("tap Btn_Submit");
             var sanad = phone.Bank.Data.TransferLog.Last().SanadId.Value;
@@ -114,6 +114,8 @@ namespace SolvoVia.Tests
             Assert.Equal(185400000 - 20033200, phone.Bank.Account(100245871).Balance);
             phone.Do("tap Btn_GetText");
             Assert.Contains(phone.Host.Opened, o => o.StartsWith("share-text") && o.Contains("کد رهگیری: " + sanad));
+            phone.Do("tap Btn_Favourite");
+            Assert.Equal("امیر نوروزی بانک سامان", phone.Bank.Data.Favorites.Last().Description);
         }
 
         [Fact]

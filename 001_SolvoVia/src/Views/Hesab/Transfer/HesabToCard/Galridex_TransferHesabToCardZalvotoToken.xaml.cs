@@ -57,7 +57,6 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
                 this.Karmozd = Karmozd;
                 this.Description = Description;
                 this.TransferTokenObject = TransferTokenObject;
-                this.BankName = BankName;
                 this.Lbl_Description.Text = Description;
                 this.Lbl_Destination.Text = CardNumber;
                 this._CardNumber = CardNumber;
@@ -71,7 +70,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
                     this.Img_BankImage.IsVisible = true;
                     this.Lbl_BankName.IsVisible = true;
                     this.Img_BankImage.Source = "b" + image.BankCode.ToString() + ".png";
-                    this.Lbl_BankName.Text = image.BankName;
+                    this.Lbl_BankName.Text = BankName = image.BankName;
                 }
                 CurentHesabView.BindingContext = HesabSourcemodel;
 
