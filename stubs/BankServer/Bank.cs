@@ -1,5 +1,5 @@
-// Stand-in for the bank's web service (Galridex WBS): the bank itself, kept in memory and loaded from the
-// data file (bankdata.json): customers, accounts and their statements, cards, loans, bills, favourites,
+// Stand-in for the bank's web service (Galridex WBS): the bank itself, kept in memory, loaded from the
+// data file (bankdata.json) and written back to it after each change: customers, accounts and their statements, cards, loans, bills, favourites,
 // gateways, the transfer log, the one-time codes and the SMS centre (console line + Outbox).
 using System.Globalization;
 using System.Text.Json;
@@ -154,19 +154,24 @@ public class Bank
     public Dictionary<Guid, (string Src, string Dest, string Verify, string Access, DateTime At)> CardInquiries { get; } = new();
     public byte[] JwtKey { get; } = System.Security.Cryptography.RandomNumberGenerator.GetBytes(32);
     long rowSeq;
+    readonly string dataFile;
+    string saved;
 
+    /// <summary>Loads the data file: the seeded one (times as HoursAgo, installments from their count) or one
+    /// that an earlier run wrote back (times and installments as they were).</summary>
     public Bank(string dataFile)
     {
+        this.dataFile = dataFile;
         Data = JsonSerializer.Deserialize<BankData>(File.ReadAllText(dataFile), Js);
         var now = DateTime.Now;
         foreach (var a in Data.Accounts)
         {
             // The data file gives the present balance; each seeded row's Mandeh is worked out from it.
-            a.Rows = a.Rows.OrderByDescending(r => r.HoursAgo).ToList();
+            foreach (var r in a.Rows) if (r.At == default) r.At = now.AddHours(-r.HoursAgo);
+            a.Rows = a.Rows.OrderBy(r => r.At).ToList();
             long m = a.Balance - a.Rows.Sum(r => r.Variz - r.Bardasht);
             foreach (var r in a.Rows)
             {
-                r.At = now.AddHours(-r.HoursAgo);
                 r.Id = ++rowSeq;
                 r.Mandeh = m += r.Variz - r.Bardasht;
                 if (r.SanadId == 0) r.SanadId = ++S.LastSanad;
@@ -175,7 +180,8 @@ public class Bank
         }
         foreach (var l in Data.Loans)
         {
-            l.PaidOn = now.AddHours(-l.PaidHoursAgo);
+            if (l.PaidOn == default) l.PaidOn = now.AddHours(-l.PaidHoursAgo);
+            if (l.Installments.Count > 0) continue;
             var first = Pc.AddMonths(DateTime.Today, l.FirstDueMonthOffset);
             for (int i = 0; i < l.InstallmentCount; i++)
             {
@@ -184,13 +190,26 @@ public class Bank
                 l.Installments.Add(new Ghest { No = i + 1, Due = due, Price = p, Paid = i < l.PaidCount ? p : 0, PaidAt = i < l.PaidCount ? due.AddDays(-2) : null });
             }
         }
-        foreach (var b in Data.Bills.Where(b => b.Paid)) b.PaidAt = now.AddHours(-b.PaidHoursAgo);
+        foreach (var b in Data.Bills.Where(b => b.Paid)) b.PaidAt ??= now.AddHours(-b.PaidHoursAgo);
         foreach (var g in Data.TransferLog)
         {
-            g.RequestDate = g.BankDbconfirmDate = now.AddHours(-g.HoursAgo);
+            if (g.RequestDate == null) g.RequestDate = g.BankDbconfirmDate = now.AddHours(-g.HoursAgo);
             g.HoursAgo = 0;
             g.UidMobileTransferLog ??= Guid.NewGuid();
             g.MobileTransferTokenCode ??= Guid.NewGuid();
+        }
+        saved = JsonSerializer.Serialize(Data, Js);
+    }
+
+    /// <summary>Writes the data back to its file when it changed, so that the next start goes on from there.</summary>
+    public void Save()
+    {
+        lock (this)
+        {
+            var json = JsonSerializer.Serialize(Data, Js);
+            if (json == saved) return;
+            File.WriteAllText(dataFile, json);
+            saved = json;
         }
     }
 

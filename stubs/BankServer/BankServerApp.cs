@@ -43,7 +43,8 @@ public static class BankServerApp
         return Build(url, data);
     }
 
-    /// <summary>Builds (does not start) the bank on url, which must be on 127.0.0.1, with a fresh bank loaded from dataFile.</summary>
+    /// <summary>Builds (does not start) the bank on url, which must be on 127.0.0.1, with a bank loaded from dataFile and
+    /// written back to it after each request that changed it.</summary>
     public static WebApplication Build(string url, string dataFile)
     {
         var u = new Uri(url);
@@ -54,6 +55,7 @@ public static class BankServerApp
         var bank = new Bank(dataFile);
         b.Services.AddSingleton(bank);
         var app = b.Build();
+        app.Use(async (ctx, next) => { await next(); bank.Save(); });
         Bank = bank;
         Routes.Galridex(app, bank);
         Routes.Account(app, bank);

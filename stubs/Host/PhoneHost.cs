@@ -68,6 +68,7 @@ namespace SolvoVia.Host
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
             Xamarin.Essentials.HostLog.Opened -= Record;
             Loop?.Stop();
+            Plugin.Fingerprint.CrossFingerprint.SensorAvailable = false;   // the next phone has no enrolled sensor until told
             // The app's process ends with the phone: its pages' timers (session logout ...) stop too.
             foreach (var p in ever)
                 foreach (var f in p.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
@@ -146,8 +147,13 @@ namespace SolvoVia.Host
                 case "back": return Back();
                 case "link": App.SendOnAppLinkRequestReceived(new Uri(rest)); return null;
                 case "answer": return Answer(rest);
+                // Android's SMS receiver hands each incoming message to the app on its main thread.
+                case "sms": SolvoVia.Events.GlobalEvents.RaiseSMSReceived(Word(ref rest), rest); return null;
+                case "fingerprint":
+                    if (rest != "on" && rest != "off") return "?? fingerprint on|off";
+                    Plugin.Fingerprint.CrossFingerprint.SensorAvailable = rest == "on"; return null;
                 case "tap": case "type": case "pick": break;
-                default: return $"?? unknown command {cmd} (tap, type, pick, back, link, answer, wait, waitfor, show, quit)";
+                default: return $"?? unknown command {cmd} (tap, type, pick, back, link, answer, sms, fingerprint, wait, waitfor, show, quit)";
             }
             lock (dialogs) if (dialogs.Count > 0) return "?? a dialog is open: answer it first";
             string name = cmd == "tap" ? rest : Word(ref rest);

@@ -95,14 +95,17 @@ namespace SolvoVia.Tests
             using var p = new Phone();
             p.SignIn();
             Sheba(p, null);
-            Assert.Contains("Lbl_DestinationName Label \"زهراحسینی\"", p.Screen);
+            Assert.Contains("Lbl_DestinationName Label \"زهرا حسینی\"", p.Screen);
             Assert.Contains("Lbl_Karmozd Label \"2,400\"", p.Screen);
             p.Do("type TokenEntry " + Code(p));
             p.Do("tap Btn_Submit");
             Assert.True(p.Host.WaitFor("Galridex_TransferShebaReciption", TimeSpan.FromSeconds(20)), p.Host.Screen());
             var log = p.Bank.Data.TransferLog.Last();
-            Assert.Contains($"Lbl_Rahgiri Label \"{log.SanadId}\"", p.Host.Screen());
+            Assert.Contains($"Lbl_Rahgiri Label \"{log.SanadId}\"", p.Screen = p.Host.Screen());
+            Assert.Contains("Lbl_DestinationName Label \"زهرا حسینی\"", p.Screen);
+            Assert.Contains("Img_BankImage Image", p.Screen);
             Assert.Equal("IR550120000000004527719031", log.DestinationId);
+            Assert.EndsWith("زهرا حسینی - اجاره", p.Bank.Account(Savings).Rows.Last(r => r.Bardasht == 3000000).Description);
             Assert.Equal(185400000 - 3002400, p.Bank.Account(Savings).Balance);
         }
 

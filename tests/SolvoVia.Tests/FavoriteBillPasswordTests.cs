@@ -32,8 +32,8 @@ namespace SolvoVia.Tests
             p.Do("answer بستن");
             Wait(p, "Galridex_MainPage");
             Assert.Equal(UserUtility.GenerateMD5("NewPass99"), Settings.Password);
-            p.Do("tap Btn_Logout");
-            p.Do("tap Btn_ConFirmExit");
+            // The next login is after the bank and the phone start again on their data.
+            p.Restart();
             Wait(p, "Galridex_LoginPage");
             p.Login("Demo1234");
             Assert.Contains("نام کاربری و یا کلمه عبور اشتباه است", p.Screen);
@@ -97,7 +97,7 @@ namespace SolvoVia.Tests
             p.Do("tap Btn_BillPayment");
             Inquire(p, "1111111111111", "21500142");
             Assert.Contains("شناسه قبض یا شناسه پرداخت صحیح نمی باشد", p.Screen);
-            Assert.Contains("== popup popupnotification_Hesab", p.Screen);
+            Assert.DoesNotContain("== popup popupnotification_Hesab", p.Screen);
             Inquire(p, "4410213340128", "48700335");
             Assert.Contains("این قبض قبلا پرداخت شده است", p.Screen);
             Assert.DoesNotContain("Btn_Submit", p.Screen);

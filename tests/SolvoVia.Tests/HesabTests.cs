@@ -65,7 +65,8 @@ namespace SolvoVia.Tests
             phone.Do("type PriceEntry 2000000");
             phone.Do("tap Btn_Submit");
             Assert.Contains("مریم احمدی", phone.Screen);
-            phone.Do("type TokenEntry " + phone.Bank.LastSmsCode("09121234567"));
+            var code = phone.Bank.LastSmsCode("09121234567");
+            Assert.Contains($"TokenEntry BorderlessEntry \"{code}\"", phone.Do("sms 983000941700 " + phone.Bank.Outbox.Last().Text));
             phone.Do("tap Btn_Submit");
             var sanad = phone.Bank.Data.TransferLog.Last().SanadId.Value;
             Assert.Contains($"Lbl_Rahgiri Label \"{sanad}\"", Shown(phone, "Galridex_TransferHesabReciption"));

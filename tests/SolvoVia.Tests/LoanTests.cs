@@ -13,10 +13,11 @@ namespace SolvoVia.Tests
             Assert.True(phone.Host.WaitFor(text, TimeSpan.FromSeconds(20)), phone.Host.Screen());
 
         /// <summary>Opens a dashboard button of the loan (2) or account (1) tab and waits for the page.</summary>
-        static Phone Open(int tab, string button, string page, string loaded)
+        static Phone Open(int tab, string button, string page, string loaded, bool gateways = true)
         {
             var phone = new Phone();
             phone.SignIn();
+            if (!gateways) phone.Bank.Data.Gateways.Clear();
             phone.Do("pick MainTabView " + tab);
             phone.Do("tap " + button);
             Wait(phone, page);
@@ -56,6 +57,7 @@ namespace SolvoVia.Tests
         {
             using var phone = Open(2, "Btn_LoanPayment", "Galridex_InstallmentPaymentMain", "\"40000000\"");
             var before = phone.Bank.Account(100245871).Balance;
+            Assert.Contains("Btn_IPG_Payment", phone.Host.Screen());
             phone.Do("tap Btn_Submit");
             Wait(phone, "Galridex_InstallmentPaymentToken");
             phone.Do("type TokenEntry " + phone.Bank.LastSmsCode("09121234567"));
@@ -65,12 +67,15 @@ namespace SolvoVia.Tests
             Assert.Equal(before - 40000000, phone.Bank.Account(100245871).Balance);
             var loan = phone.Bank.Loan(5501234);
             Assert.Equal(10, loan.Installments.Count(g => g.Remain == 0));
+            phone.Do("tap Btn_Home");
+            Assert.Contains("\"تعداد اقساط مانده\" | \"14\" | \"مانده وام\" | \"280,000,000 ریال\"", phone.Do("pick MainTabView 2"));
         }
 
         [Fact]
         public void PaymentRefusesAmountOverBalanceAndWrongCode()
         {
-            using var phone = Open(2, "Btn_LoanPayment", "Galridex_InstallmentPaymentMain", "\"40000000\"");
+            using var phone = Open(2, "Btn_LoanPayment", "Galridex_InstallmentPaymentMain", "\"40000000\"", gateways: false);
+            Assert.DoesNotContain("Btn_IPG_Payment", phone.Host.Screen());
             phone.Do("type PriceEntry 200000000");
             Assert.Contains("موجودی حساب شما کافی نیست", phone.Do("tap Btn_Submit"));
             phone.Do("type PriceEntry 40000000");

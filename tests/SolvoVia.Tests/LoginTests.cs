@@ -16,6 +16,7 @@ namespace SolvoVia.Tests
             phone.Do("tap Btn_Register");
             phone.Do("type TokenEntry 000000");
             Assert.Contains("رمز یکبار مصرف صحیح نمی باشد", phone.Do("tap تایید و ثبت نام"));
+            Assert.DoesNotContain("== popup", phone.Do("tap Btn_Update"));
             phone.Do("type TokenEntry " + phone.Bank.LastSmsCode("09121234567"));
             phone.Do("tap تایید و ثبت نام");
             Assert.True(phone.Host.WaitFor("Galridex_LoginPage", TimeSpan.FromSeconds(20)), phone.Host.Screen());
@@ -57,9 +58,10 @@ namespace SolvoVia.Tests
             Assert.Contains("6100-2144-3912-1180", phone.Screen);
             Assert.Contains("42,750,000 ریال", phone.Do("pick MainTabView 1"));
             Assert.Contains("180,400,000 ریال", phone.Screen);
-            phone.Do("pick MainTabView 2");
+            Assert.Contains("VamSegmentControl SfSegmentedControl (3 items, selected #1)", phone.Do("pick MainTabView 2"));
             Assert.Contains("5501877", phone.Do("pick VamSegmentControl 0"));
-            Assert.Contains("5501234", phone.Screen);
+            Assert.Contains("\"5501234\" | \"نام وام گیرنده\"", phone.Screen);
+            Assert.Contains("\"2\" | \"از\" | \"1\"", phone.Screen);
             Assert.DoesNotContain("Btn_Instantloan", phone.Screen);
             phone.Do("tap Btn_VirtualCounter");
             Assert.Contains("browser " + Config.VirtualCounterUrl, phone.Host.Opened);
@@ -91,21 +93,17 @@ namespace SolvoVia.Tests
         [Fact]
         public void FingerprintLoginAfterTurningItOn()
         {
-            Plugin.Fingerprint.CrossFingerprint.SensorAvailable = true;
-            try
-            {
-                using var phone = new Phone();
-                phone.SignIn();
-                phone.Do("pick MainTabView 3");
-                phone.Do("tap Btn_ActiveFingerprint");
-                Assert.Contains("ورود با اثر انگشت با موفقیت  فعال شد", phone.Do("tap Btn_ConFirmExit"));
-                phone.Do("tap Btn_Logout");
-                phone.Do("tap Btn_ConFirmExit");
-                Assert.True(phone.Host.WaitFor("Galridex_LoginPage", TimeSpan.FromSeconds(20)), phone.Host.Screen());
-                phone.Do("tap Btn_FingerPrint");
-                Assert.True(phone.Host.WaitFor("Galridex_MainPage", TimeSpan.FromSeconds(20)), phone.Host.Screen());
-            }
-            finally { Plugin.Fingerprint.CrossFingerprint.SensorAvailable = false; }
+            using var phone = new Phone();
+            phone.Do("fingerprint on");
+            phone.SignIn();
+            phone.Do("pick MainTabView 3");
+            phone.Do("tap Btn_ActiveFingerprint");
+            Assert.Contains("ورود با اثر انگشت با موفقیت  فعال شد", phone.Do("tap Btn_ConFirmExit"));
+            phone.Do("tap Btn_Logout");
+            phone.Do("tap Btn_ConFirmExit");
+            Assert.True(phone.Host.WaitFor("Galridex_LoginPage", TimeSpan.FromSeconds(20)), phone.Host.Screen());
+            phone.Do("tap Btn_FingerPrint");
+            Assert.True(phone.Host.WaitFor("Galridex_MainPage", TimeSpan.FromSeconds(20)), phone.Host.Screen());
         }
 
         [Fact]

@@ -14,16 +14,20 @@ namespace SolvoVia.Tests
     public sealed class Phone : IDisposable
     {
         public readonly string Dir = Directory.CreateTempSubdirectory("solvovia-").FullName;
-        public readonly WebApplication Server;
-        public readonly BankServer.Bank Bank;
-        public readonly PhoneHost Host;
+        public WebApplication Server;
+        public BankServer.Bank Bank;
+        public PhoneHost Host;
         public string Screen;
 
         public Phone(Action before = null)
         {
-            var data = Path.Combine(Dir, "bankdata.json");
-            File.Copy(Path.Combine(AppContext.BaseDirectory, "bankdata.json"), data);
-            Server = BankServer.BankServerApp.Build("http://127.0.0.1:0", data);
+            File.Copy(Path.Combine(AppContext.BaseDirectory, "bankdata.json"), Path.Combine(Dir, "bankdata.json"));
+            Start(before);
+        }
+
+        void Start(Action before = null)
+        {
+            Server = BankServer.BankServerApp.Build("http://127.0.0.1:0", Path.Combine(Dir, "bankdata.json"));
             Server.StartAsync().GetAwaiter().GetResult();
             Bank = BankServer.BankServerApp.BankOf(Server);
             Host = new PhoneHost(Path.Combine(Dir, "phone"), BankServer.BankServerApp.Address(Server));
@@ -32,6 +36,14 @@ namespace SolvoVia.Tests
         }
 
         public string Do(string command) => Screen = Host.Execute(command);
+
+        /// <summary>Ends the phone and the bank and starts both again on the same data, as a second ./run.sh with the same DATA_DIR.</summary>
+        public void Restart()
+        {
+            Host.Dispose();
+            Server.StopAsync().GetAwaiter().GetResult();
+            Start();
+        }
 
         /// <summary>Registers the phone as the demo customer with the code from the bank's SMS: ends on the login page.</summary>
         public void Register(string nationalCode = "3521976041")

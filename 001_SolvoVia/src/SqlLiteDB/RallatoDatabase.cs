@@ -15,7 +15,7 @@ namespace SolvoVia.SqlLiteDB
     {
         /// <summary>
         /// When set, the web service address to use (e.g. http://127.0.0.1:5080); it overrides the
-        /// saved WbsUrl and PaymetURl on every SetConfigFromDB.
+        /// saved WbsUrl, PaymetURl and VirtualCounterUrl on every SetConfigFromDB.
         /// </summary>
         public const string WbsUrlVariable = "SOLVOVIA_WBS_URL";
         private const string DefaultWbsUrl = "http://127.0.0.1:5080";
@@ -123,6 +123,7 @@ namespace SolvoVia.SqlLiteDB
             {
                 Config.WbsUrl = wbsUrl;
                 Config.PaymetURl = wbsUrl;
+                Config.VirtualCounterUrl = wbsUrl + "/VirtualCounter";
             }
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for Syncfusion.SfPopupLayout.XForms (namespace Syncfusion.XForms.PopupLayout): SfPopupLayout and
 // PopupView. The layout is a ContentView around the page content; opening it builds the popup content from
-// PopupView.ContentTemplate. Only the members the app uses.
+// PopupView.ContentTemplate and, below it, the footer from FooterTemplate. Only the members the app uses.
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -56,7 +56,7 @@ namespace Syncfusion.XForms.PopupLayout
 
     /// <summary>
     /// A ContentView (Content = the page content) that opens PopupView over it. Opening builds the popup
-    /// content from PopupView.ContentTemplate, makes it a logical child with the layout's BindingContext,
+    /// content from PopupView.ContentTemplate (with FooterTemplate below it when ShowFooter), makes it a logical child with the layout's BindingContext,
     /// raises Opening (Cancel keeps it closed) and then marks it open. The built view is kept where
     /// NativeObject's non-public field "formsPopupViewContentTemplate" holds it.
     /// </summary>
@@ -107,7 +107,10 @@ namespace Syncfusion.XForms.PopupLayout
         bool Open()
         {
             Clear();
-            if (PopupView?.ContentTemplate?.CreateContent() is View content)
+            var content = PopupView?.ContentTemplate?.CreateContent() as View;
+            if (PopupView?.ShowFooter == true && PopupView.FooterTemplate?.CreateContent() is View footer)
+                content = content == null ? footer : new StackLayout { Children = { content, footer } };
+            if (content != null)
             {
                 content.Parent = this;
                 SetInheritedBindingContext(content, BindingContext);

@@ -124,11 +124,7 @@ namespace SolvoVia.Views.BillPayment
                     LA_Error.Text = Result.message;
                 }
                 if (Info == null)
-                {
-                    // A wrong account or bill: the page's notice popup.
-                    popupnotification_Hesab.IsOpen = true;
                     return;
-                }
                 CurrentBill = Info;
                 BillID = Bill;
                 PaymentId = Payment;

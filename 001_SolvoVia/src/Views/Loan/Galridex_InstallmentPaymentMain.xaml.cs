@@ -75,6 +75,7 @@ namespace SolvoVia.Views.Loan
 
             Thread InitThr = new Thread(() =>
             {
+                LoadPageInfo();
             });
             InitThr.Start();
 

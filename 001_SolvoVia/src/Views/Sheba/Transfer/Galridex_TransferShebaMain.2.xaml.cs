@@ -187,7 +187,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                                 // The token request sends the bare amount without the fee.
                                 var transferToken = galridexWBS.GetTransferToken(Settings.Username, Settings.Password, Settings.HashDeviceID,
                                     HesabSourcemodel.CurrentHesab.hesabID.ToString(), (short)HesabSourcemodel.CurrentHesab.HesabType,
-                                    long.Parse(PriceEntry.Value.ToString()), ShabaNumber, false, Guid.Empty, Guid.Parse("63adca16-8f74-4c11-8461-b049282f2538"), "");
+                                    long.Parse(PriceEntry.Value.ToString()), ShabaNumber, false, Guid.Empty, Guid.Parse("63adca16-8f74-4c11-8461-b049282f2538"), DescriptionEntry.Text);
                                 // An empty or null token is treated as a system error and the user
                                 // may retry.
                                 if (string.IsNullOrEmpty(transferToken.Token))
@@ -212,9 +212,8 @@ namespace SolvoVia.Views.Sheba.Transfer
                                         Btn_SubmitIndicator.IsBusy = false;
                                         Btn_Submit.IsEnabled = true;
                                         Btn_SubmitLabel.IsVisible = true;
-                                        // The recipient name is Name and Family joined with no
-                                        // separator.
-                                        var Galridex_TransferShebaToken = new Galridex_TransferShebaToken(HesabSourcemodel, shabainfo.Name + shabainfo.Family, ShabaNumber,
+                                        // The recipient name is Name and Family joined with a space.
+                                        var Galridex_TransferShebaToken = new Galridex_TransferShebaToken(HesabSourcemodel, shabainfo.Name + " " + shabainfo.Family, ShabaNumber,
                                             Lbl_BankName.Text, long.Parse(PriceEntry.Value.ToString()), karmozd, DescriptionEntry.Text, transferToken, shabainfo, bankImages, transferWage);
                                         await Navigation.PushAsync(Galridex_TransferShebaToken);
                                     });

@@ -74,11 +74,11 @@ namespace SolvoVia.Views.Sheba.Transfer
                 Lbl_Datetime.Text = Date;
                 Lbl_Rahgiri.Text = RefID;
 
-                // The three characters after the first two are parsed as an integer bank code, and
-                // the first matching BankImage wins. A string shorter than five characters, or a
-                // non-numeric one, throws here. That skips the balance refresh below and shows the
+                // The three digits after "IR" and the two check digits are parsed as an integer bank
+                // code, and the first matching BankImage wins. A string shorter than seven characters,
+                // or a non-numeric one, throws here. That skips the balance refresh below and shows the
                 // error alert.
-                var BankImage = bankImages.Where(x => x.BankCode == Convert.ToInt32(ShabaDestination.Substring(2, 3), englishUSCulture)).FirstOrDefault();
+                var BankImage = bankImages.Where(x => x.BankCode == Convert.ToInt32(ShabaDestination.Substring(4, 3), englishUSCulture)).FirstOrDefault();
                 if (BankImage!=null)
                 {
                     Img_BankImage.IsVisible = true;

@@ -113,7 +113,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                 GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
                 TransferTokenObject = galridexWBS.GetTransferToken(Settings.Username, Settings.Password, Settings.HashDeviceID,
                     HesabSourcemodel.CurrentHesab.hesabID.ToString(), (short)HesabSourcemodel.CurrentHesab.HesabType,
-                    Price, ShabaDestination, false, Guid.Empty, Guid.Parse("63adca16-8f74-4c11-8461-b049282f2538"), "");
+                    Price, ShabaDestination, false, Guid.Empty, Guid.Parse("63adca16-8f74-4c11-8461-b049282f2538"), Description);
                 TokenRemainTime = TokenInitTime;
                 Btn_Refresh.IsVisible = false;
                 GagTimer.Value = (TokenRemainTime / 60).ToString("D2", englishUSCulture) + ":" + (TokenRemainTime % 60).ToString("D2", englishUSCulture);
@@ -151,7 +151,8 @@ namespace SolvoVia.Views.Sheba.Transfer
                 else
                 {
                     GalridexWBS WBSServiceClient = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-                    // The transfer is the one the code was issued for (RequestCode); the body stays empty.
+                    // The transfer is the one the code was issued for (RequestCode), with the description that
+                    // its code request sent; the body stays empty.
                     var Result = WBSServiceClient.Customer_Account_To_Shaba(Settings.Username, Settings.Password, Settings.HashDeviceID,
                         TransferTokenObject.RequestCode.ToString(), TransferTokenObject.Token, new ShabaTransferRequest(), DestinationName, (int)Karmozd, Settings.CustomerCode,
                         transferWage.PaymentAccountId, transferWage.PaymentAccountBankCode, transferWage.PayaContractingPartyCode, transferWage.PayaTranferType, transferWage.TransferWage);
