@@ -1,6 +1,7 @@
 // Stand-in for the bank's web service (Galridex WBS): the bank itself, kept in memory, loaded from the
-// data file (bankdata.json) and written back to it after each change: customers, accounts and their statements, cards, loans, bills, favourites,
-// gateways, the transfer log, the one-time codes and the SMS centre (console line + Outbox).
+// data file (bankdata.json) and written back to it after each change: customers, accounts and their
+// statements, cards, loans, bills, favourites, gateways, the transfer log, the one-time codes and the SMS
+// centre (console line + Outbox).
 using System.Globalization;
 using System.Text.Json;
 using System.Text.RegularExpressions;

@@ -56,8 +56,9 @@ namespace Syncfusion.XForms.PopupLayout
 
     /// <summary>
     /// A ContentView (Content = the page content) that opens PopupView over it. Opening builds the popup
-    /// content from PopupView.ContentTemplate (with FooterTemplate below it when ShowFooter), makes it a logical child with the layout's BindingContext,
-    /// raises Opening (Cancel keeps it closed) and then marks it open. The built view is kept where
+    /// content from PopupView.ContentTemplate (with FooterTemplate below it when ShowFooter), makes it a
+    /// logical child with the layout's BindingContext, raises Opening (Cancel keeps it closed) and then
+    /// marks it open. The built view is kept where
     /// NativeObject's non-public field "formsPopupViewContentTemplate" holds it.
     /// </summary>
     public class SfPopupLayout : ContentView
