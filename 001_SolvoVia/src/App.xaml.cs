@@ -26,10 +26,11 @@ namespace SolvoVia
         protected override void OnAppLinkRequestReceived(Uri uri)
         {
             base.OnAppLinkRequestReceived(uri);
-            // Uses the text between the first and second '=' in the query. A link without '='
-            // throws IndexOutOfRangeException, and a value that is not a GUID throws
-            // FormatException.
-            Guid FinatialPaymentID = Guid.Parse(uri.Query.Split('=')[1]);
+            // Uses the text after the first '=' in the query, up to any following '&'.
+            // A link without a GUID value there is ignored.
+            string[] queryParts = uri.Query.Split('=');
+            if (queryParts.Length < 2 || !Guid.TryParse(queryParts[1].Split('&')[0], out Guid FinatialPaymentID))
+                return;
             // A link received while signed out leaves the current page unchanged.
             if (SolvoVia.Helper.Settings.IsLogin)
             {
