@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using RestSharp;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IdentityModel.Tokens.Jwt;
 
@@ -73,6 +74,11 @@ namespace SolvoVia
                 if (jwtTokenHandler.ValidTo < DateTime.UtcNow.AddMinutes(10))
                 {
                     result = Galridex_GetToken(DeviceHashID);
+                }
+                else
+                {
+                    result.Success = true;
+                    result.Token = TokenWBS;
                 }
             }
             else
@@ -180,7 +186,7 @@ namespace SolvoVia
             if (_AuthenticateResponse.Success == true)
             {
 
-                var client = new RestClient(string.Format(@"{0}/GalridexZalvotoNovinCardController/GetTransferToken?UserName={1}&Md5Password={2}&DeviceHashID={3}&SourceID={4}&SourceType={5}&Price={6}&CardNumber={7}&FromIPG={8}&IPGCode={9}&TokenTypeCode={10}&Description={11}", Wbs_URL, UserName, Md5Password, DeviceHashID, SourceID, SourceType, Price, CardNumber, FromIPG, IPGCode, TokenTypeCode, Description));
+                var client = new RestClient(string.Format(@"{0}/GalridexZalvotoNovinCardController/GetTransferToken?UserName={1}&Md5Password={2}&DeviceHashID={3}&SourceID={4}&SourceType={5}&Price={6}&CardNumber={7}&FromIPG={8}&IPGCode={9}&TokenTypeCode={10}&Description={11}", Wbs_URL, UserName, Md5Password, DeviceHashID, SourceID, SourceType, Price, CardNumber, FromIPG, IPGCode, TokenTypeCode, Uri.EscapeDataString(Description ?? string.Empty)));
 
 
                 client.Timeout = -1;
@@ -282,7 +288,7 @@ namespace SolvoVia
             AuthenticateResponse _AuthenticateResponse = GetToken(DeviceHashID);
             if (_AuthenticateResponse.Success == true)
             {
-                var client = new RestClient(String.Format(@"{0}/GalridexZalvotoNovinCardController/CardTransferFromHesab?UserName={1}&Md5Password={2}&DeviceHashID={3}&CardNumber={4}&HesabType_Source={5}&HesabID_Source={6}&Price={7}&Description={8}&RequestCode={9}&Token={10}&DestinationName={11}&Charge={12}&CustomerCode={13}", Wbs_URL, UserName, Md5Password, DeviceHashID, CardNumber, HesabType_Source, HesabID_Source, Price, Description, RequestCode, Token, DestinationName, Charge, CustomerCode));
+                var client = new RestClient(String.Format(@"{0}/GalridexZalvotoNovinCardController/CardTransferFromHesab?UserName={1}&Md5Password={2}&DeviceHashID={3}&CardNumber={4}&HesabType_Source={5}&HesabID_Source={6}&Price={7}&Description={8}&RequestCode={9}&Token={10}&DestinationName={11}&Charge={12}&CustomerCode={13}", Wbs_URL, UserName, Md5Password, DeviceHashID, CardNumber, HesabType_Source, HesabID_Source, Price, Uri.EscapeDataString(Description ?? string.Empty), RequestCode, Token, Uri.EscapeDataString(DestinationName ?? string.Empty), Charge, CustomerCode));
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
 
@@ -371,7 +377,7 @@ namespace SolvoVia
             IRestResponse response = client.Execute(request);
 
 
-            double ApplicationVersion = System.Convert.ToDouble(response.Content);
+            double ApplicationVersion = System.Convert.ToDouble(response.Content, CultureInfo.InvariantCulture);
 
             return ApplicationVersion;
 
@@ -486,7 +492,10 @@ namespace SolvoVia
                 IRestResponse resp = client.Execute(request);
 
                 response = new AuthenticateResponse();
-                response = JsonConvert.DeserializeObject<AuthenticateResponse>(resp.Content);
+                if (resp.StatusCode == System.Net.HttpStatusCode.OK)
+                {
+                    response = JsonConvert.DeserializeObject<AuthenticateResponse>(resp.Content);
+                }
             }
             return response;
         }
@@ -746,7 +755,7 @@ namespace SolvoVia
                     DeviceHashID,
                     CustomerCode,
                     DefinitionAccount,
-                    Description,
+                    Uri.EscapeDataString(Description ?? string.Empty),
                     FavoritAccountTypeCode));
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
@@ -1374,10 +1383,10 @@ namespace SolvoVia
                     HesabID_Source,
                     Price,
                     HesabID_Destination,
-                    Description,
+                    Uri.EscapeDataString(Description ?? string.Empty),
                     RequestCode,
                     Token,
-                    DestinationName,
+                    Uri.EscapeDataString(DestinationName ?? string.Empty),
                     Charge,
                     CustomerCode));
                 client.Timeout = -1;
@@ -1422,7 +1431,7 @@ namespace SolvoVia
             if (_AuthenticateResponse.Success == true)
             {
 
-                var client = new RestClient(string.Format(Wbs_URL + @"/GalridexCustomerAccount/GetTransferToken?UserName={0}&Md5Password={1}&DeviceHashID={2}&SourceID={3}&SourceType={4}&Price={5}&DestinationID={6}&FromIPG={7}&IPGCode={8}&TokenTypeCode={9}&Description={10}", UserName, Md5Password, DeviceHashID, SourceID, SourceType, Price, DestinationID, FromIPG, IPGCode.ToString(), TokenTypeCode.ToString(), Description));
+                var client = new RestClient(string.Format(Wbs_URL + @"/GalridexCustomerAccount/GetTransferToken?UserName={0}&Md5Password={1}&DeviceHashID={2}&SourceID={3}&SourceType={4}&Price={5}&DestinationID={6}&FromIPG={7}&IPGCode={8}&TokenTypeCode={9}&Description={10}", UserName, Md5Password, DeviceHashID, SourceID, SourceType, Price, DestinationID, FromIPG, IPGCode.ToString(), TokenTypeCode.ToString(), Uri.EscapeDataString(Description ?? string.Empty)));
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
 
@@ -1877,10 +1886,10 @@ namespace SolvoVia
                     HesabID_Source,
                     Price,
                     LoadID,
-                    Description,
+                    Uri.EscapeDataString(Description ?? string.Empty),
                     RequestCode,
                     Token,
-                    DestinationName,
+                    Uri.EscapeDataString(DestinationName ?? string.Empty),
                     Charge,
                     CustomerCode));
                 client.Timeout = -1;
@@ -2026,13 +2035,13 @@ namespace SolvoVia
                     cardSource,
                     cardDestination,
                     GalridexUID,
-                    cardHolderName,
+                    Uri.EscapeDataString(cardHolderName ?? string.Empty),
                     SadadAccessToken,
                     VerifyID,
                     Price,
                     RequestCode,
                     GalridexToken,
-                    DestinationName,
+                    Uri.EscapeDataString(DestinationName ?? string.Empty),
                     Charge,
                     CustomerCode));
                 client.Timeout = -1;
@@ -2308,7 +2317,7 @@ namespace SolvoVia
                     DeviceHashID,
                     RequestCode,
                     GalridexToken,
-                    DestinationName,
+                    Uri.EscapeDataString(DestinationName ?? string.Empty),
                     Charge,
                     CustomerCode,
                     PaymentAccountId,
@@ -2918,7 +2927,7 @@ namespace SolvoVia
             string Str = "خطا در فراخوانی وب سرویس ";
 
             result.result = Str;
-            result.issuccess = true;
+            result.issuccess = false;
             result.Rscode = -1;
             result.message = Str;
 
@@ -2971,7 +2980,7 @@ namespace SolvoVia
             string Str = "خطا در فراخوانی وب سرویس ";
 
             result.result = Str;
-            result.issuccess = true;
+            result.issuccess = false;
             result.Rscode = -1;
             result.message = Str;
 
@@ -2981,7 +2990,7 @@ namespace SolvoVia
             {
 
                 var client = new RestClient(string.Format(@"{0}/GalridexBillPayment/BillPayment?UserName={1}&Md5Password={2}&DeviceHashID={3}&HesabID={4}&HesabType={5}&BillID={6}&PaymentId={7}&BillName={8}&Price={9}&RequestCode={10}&Token={11}&CustomerCode={12}"
-                  , Wbs_URL, UserName, Md5Password, DeviceHashID, HesabID, HesabType, BillID, PaymentId, BillName, Price, RequestCode, Token, CustomerCode));
+                  , Wbs_URL, UserName, Md5Password, DeviceHashID, HesabID, HesabType, BillID, PaymentId, Uri.EscapeDataString(BillName ?? string.Empty), Price, RequestCode, Token, CustomerCode));
                 client.Timeout = -1;
                 var request = new RestRequest(Method.POST);
 
