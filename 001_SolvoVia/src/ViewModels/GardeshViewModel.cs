@@ -10,8 +10,8 @@ namespace SolvoVia.ViewModels
     public class GardeshViewModel : INotifyPropertyChanged
     {
         /// <summary>
-        /// The source list lives for the whole instance. Each call appends to it, so a second fetch
-        /// on the same instance merges with earlier rows.
+        /// The source list lives for the whole instance. Each call starts it afresh, so a second fetch
+        /// on the same instance replaces earlier rows.
         /// </summary>
         private IList<GardeshModel> source;
 
@@ -34,6 +34,7 @@ namespace SolvoVia.ViewModels
             // at 14:30 in that calendar. Malformed or out-of-range parts throw here, uncaught, and
             // rows added before the bad one stay in source.
             System.Globalization.PersianCalendar p = new System.Globalization.PersianCalendar();
+            source = new List<GardeshModel>();
             foreach (var item in x)
             {
                 IList<GardeshModel> gm = source;
@@ -66,6 +67,7 @@ namespace SolvoVia.ViewModels
         {
             GalridexWBS w = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
             var x = w.Account_Turnover_Up_To_Date(Settings.Username, Settings.Password, Settings.HashDeviceID, HesabType, HesabID, FromDate, ToDate);
+            source = new List<GardeshModel>();
             System.Globalization.PersianCalendar p = new System.Globalization.PersianCalendar();
             foreach (var item in x)
             {
