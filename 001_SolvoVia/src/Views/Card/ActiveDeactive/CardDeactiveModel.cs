@@ -10,7 +10,7 @@ namespace SolvoVia.Views.Card.ActiveDeactive
         public int ID { get; set; }
     }
 
-    public class CardDeactiveModel
+    public class CardDeactiveModel : INotifyPropertyChanged
     {
         public List<CardBlockReasonType> ListCardBlockReasonType
         {
@@ -24,7 +24,7 @@ namespace SolvoVia.Views.Card.ActiveDeactive
                 if (_ListCardBlockReasonType != value) // Check that the value is different
                 {
                     _ListCardBlockReasonType = value;
-                    OnPropertyChanged("ListArchiveType");
+                    OnPropertyChanged(nameof(ListCardBlockReasonType));
                 }
             }
         }
