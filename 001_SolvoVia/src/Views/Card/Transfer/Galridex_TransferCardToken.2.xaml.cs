@@ -44,7 +44,7 @@ namespace SolvoVia.Views.Card.Transfer
                         Cardinfo.VerifyID,
                         Price,
                         TransferTokenObject.RequestCode.ToString(),
-                        TransferTokenObject.Token,
+                        TokenEntry.Text.Trim(),
                         DestinationName,
                         (int)Karmozd,
                         Settings.CustomerCode);
