@@ -132,6 +132,7 @@ namespace SolvoVia.Views.Favorite
             {
                 LA_Error_Hesab.IsVisible = true;
                 LA_Error_Hesab.Text = "حساب مقصد اشتباه می باشد";
+                LogoutTimer.Start();
                 return;
             }
 
@@ -139,6 +140,7 @@ namespace SolvoVia.Views.Favorite
             {
                 LA_Error_Hesab.IsVisible = true;
                 LA_Error_Hesab.Text = "وارد کردن شرح اجباری است";
+                LogoutTimer.Start();
                 return;                
             }
 
@@ -180,10 +182,24 @@ namespace SolvoVia.Views.Favorite
                                     await Navigation.PopAsync();
                                 });
                             }
+                            else
+                            {
+                                LogoutTimer.Start();
+                                MainThread.BeginInvokeOnMainThread(() =>
+                                {
+                                    DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+
+                                    Btn_SubmitHesabIndicator.IsVisible = false;
+                                    Btn_SubmitHesabIndicator.IsBusy = false;
+                                    Btn_SubmitHesab.IsEnabled = true;
+                                    Btn_SubmitHesabLabel.IsVisible = true;
+                                });
+                            }
 
                         }
                         else
                         {
+                            LogoutTimer.Start();
                             MainThread.BeginInvokeOnMainThread(() =>
                             {
                                 Btn_SubmitHesabIndicator.IsVisible = false;
@@ -223,12 +239,13 @@ namespace SolvoVia.Views.Favorite
 
             // Dashes are removed and digits normalised before validation, and the cleaned number
             // is what gets stored.
-            CardDestinationEntry.Text = CardDestinationEntry.Text.ToLower().Replace("-", "").ConvertDigitChar();
+            CardDestinationEntry.Text = (CardDestinationEntry.Text ?? "").ToLower().Replace("-", "").ConvertDigitChar();
 
             if (!CardDestinationEntry.Text.IsValidIranShetabNumber())
             {
                 LA_Error_Card.IsVisible = true;
                 LA_Error_Card.Text = "شماره کارت اشتباه است";
+                LogoutTimer.Start();
                 return;
             }
 
@@ -236,6 +253,7 @@ namespace SolvoVia.Views.Favorite
             {
                 LA_Error_Card.IsVisible = true;
                 LA_Error_Card.Text = "وارد کردن شرح اجباری است";
+                LogoutTimer.Start();
                 return;
             }
 
@@ -261,6 +279,19 @@ namespace SolvoVia.Views.Favorite
                             Btn_SubmitCard.IsEnabled = true;
                             Btn_SubmitCardLabel.IsVisible = true;
                             await Navigation.PopAsync();
+                        });
+                    }
+                    else
+                    {
+                        LogoutTimer.Start();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+
+                            Btn_SubmitCardIndicator.IsVisible = false;
+                            Btn_SubmitCardIndicator.IsBusy = false;
+                            Btn_SubmitCard.IsEnabled = true;
+                            Btn_SubmitCardLabel.IsVisible = true;
                         });
                     }
                 }
@@ -330,7 +361,7 @@ namespace SolvoVia.Views.Favorite
 
             LogoutTimer.Stop();
 
-            ShebaDestinationEntry.Text = ShebaDestinationEntry.Text.ToLower().Replace("ir", "").ConvertDigitChar();
+            ShebaDestinationEntry.Text = (ShebaDestinationEntry.Text ?? "").ToLower().Replace("ir", "").ConvertDigitChar();
             // The Entry keeps the bare digits. The "ir" prefix is restored only in the value that
             // is validated and sent.
             string ShabaNumber = ("ir" + ShebaDestinationEntry.Text).ToLower();
@@ -340,12 +371,14 @@ namespace SolvoVia.Views.Favorite
             {
                 LA_Error_Sheba.IsVisible = true;
                 LA_Error_Sheba.Text = "وارد کردن شرح اجباری است";
+                LogoutTimer.Start();
                 return;
             }
             if (!ShabaNumber.IsValidIranShebaNumber())
             {
                 LA_Error_Sheba.IsVisible = true;
                 LA_Error_Sheba.Text = "شماره شبا اشتباه است";
+                LogoutTimer.Start();
                 return;
             }
 
@@ -370,6 +403,19 @@ namespace SolvoVia.Views.Favorite
                             Btn_SubmitSheba.IsEnabled = true;
                             Btn_SubmitShebaLabel.IsVisible = true;
                             await Navigation.PopAsync();
+                        });
+                    }
+                    else
+                    {
+                        LogoutTimer.Start();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+
+                            Btn_SubmitShebaIndicator.IsVisible = false;
+                            Btn_SubmitShebaIndicator.IsBusy = false;
+                            Btn_SubmitSheba.IsEnabled = true;
+                            Btn_SubmitShebaLabel.IsVisible = true;
                         });
                     }
                 }
