@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Timers;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Essentials;
@@ -639,9 +640,17 @@ FirstOrDefault(x => x.Name.Equals("NativeObject")).GetValue(popupAlert);
             GalridexWBS wBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
 
 
-            // The gateway list is fetched synchronously on the main thread before the busy
+            // The gateway list is fetched on a background thread before the busy
             // indicator is shown.
-            IpgList = wBS.GetIPG(Settings.Username, Settings.Password, Settings.HashDeviceID);
+            try
+            {
+                IpgList = await Task.Run(() => wBS.GetIPG(Settings.Username, Settings.Password, Settings.HashDeviceID));
+            }
+            catch
+            {
+                await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                return;
+            }
 
             if (IpgList.Count == 0)
             {
@@ -650,6 +659,7 @@ FirstOrDefault(x => x.Name.Equals("NativeObject")).GetValue(popupAlert);
                 {
                     await DisplayAlert("", "درگاه پرداختی برای واریز تعریف فعال نمی باشد", "بستن");
                 });
+                return;
                 
                 
             }
