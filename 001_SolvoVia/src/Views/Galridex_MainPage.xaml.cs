@@ -242,9 +242,13 @@ namespace SolvoVia.Views
             MainThread.BeginInvokeOnMainThread(async () =>
             {
                 LogoutTimer.Stop();
-                // The login page goes in under this page first, so popping this page shows login
-                // and removes the main page from the stack; back cannot return to it.
-                Navigation.InsertPageBefore(new Galridex_LoginPage(), this);
+                // The login page goes in under this page first, then this page and any sub-pages
+                // under the top one are removed, so popping the top page shows login; back cannot
+                // return to the main page.
+                var loginPage = new Galridex_LoginPage();
+                Navigation.InsertPageBefore(loginPage, this);
+                while (Navigation.NavigationStack.Count > 1 && Navigation.NavigationStack[Navigation.NavigationStack.Count - 2] != loginPage)
+                    Navigation.RemovePage(Navigation.NavigationStack[Navigation.NavigationStack.Count - 2]);
                 await Navigation.PopAsync(true);
             });
         }
