@@ -20,6 +20,7 @@ namespace SolvoVia.Views
         {
             InitializeComponent();
             Appearing += MainPage_Appearing;
+            Disappearing += (s, args) => TokenTimer.Stop();
             try
             {
                 GlobalEvents.OnSMSReceived += GlobalEvents_OnSMSReceived;
@@ -70,7 +71,8 @@ namespace SolvoVia.Views
         }
         private async void MainPage_Appearing(object sender, EventArgs e)
         {
-
+            if (TokenRemainTime > 0)
+                TokenTimer.Start();
 
         }
         private void GlobalEvents_OnSMSReceived(object sender, SMSEventArgs e)
@@ -116,23 +118,22 @@ namespace SolvoVia.Views
             {
                 // System.Timers.Timer raises Elapsed off the UI thread, so the counter and the
                 // gauge are updated on the main thread.
-                MainThread.BeginInvokeOnMainThread(() =>
+                MainThread.BeginInvokeOnMainThread(async () =>
                 {
+                    if (TokenRemainTime <= 0)
+                        return;
                     TokenRemainTime--;
                     GagTimer.Value = (TokenRemainTime / 60).ToString("D2") + ":" + (TokenRemainTime % 60).ToString("D2");
-                });
-                // Elapsed runs on a thread-pool thread while the decrement is queued to the UI
-                // thread, so this check can read the value before that tick's decrement lands.
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-
-                    MainThread.BeginInvokeOnMainThread(async () =>
+                    // The check runs on the UI thread right after the decrement, so it sees
+                    // that tick's value.
+                    if (TokenRemainTime == 0)
                     {
-                        await Navigation.PopAsync(true);
-                    });
+                        TokenTimer.Stop();
 
-                }
+                        await Navigation.PopAsync(true);
+
+                    }
+                });
 
             }
             catch
