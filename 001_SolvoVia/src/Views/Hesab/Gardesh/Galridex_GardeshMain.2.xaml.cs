@@ -126,11 +126,12 @@ namespace SolvoVia.Views.Hesab.Gardesh
         {
             try
             {
+                // The selected count is parsed when ShowTopN is called, so a bad value reaches
+                // the catch below.
+                int topN = int.Parse(Cmb_TopN.SelectedValue.ToString());
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
-                    // The selected count is parsed when the callback runs on the main thread, not
-                    // when ShowTopN is called.
-                    Galridex_GardeshTopN page = new Galridex_GardeshTopN(model.CurrentHesab, int.Parse(Cmb_TopN.SelectedValue.ToString()));
+                    Galridex_GardeshTopN page = new Galridex_GardeshTopN(model.CurrentHesab, topN);
                     await Navigation.PushAsync(page, true);
                     Btn_ShowIndicator.IsVisible = false;
                     Btn_ShowIndicator.IsBusy = false;
