@@ -111,7 +111,10 @@ namespace SolvoVia.Views.Hesab.Gardesh
             }
             catch
             {
-                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                MainThread.BeginInvokeOnMainThread(() => {
+                    ShimmerMain.IsActive = false;
+                    DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                });
                 return;
             }
         }
@@ -127,7 +130,10 @@ namespace SolvoVia.Views.Hesab.Gardesh
             catch
             {
 
-                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                MainThread.BeginInvokeOnMainThread(() => {
+                    ShimmerMain.IsActive = false;
+                    DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                });
                 return;
             }
         }
