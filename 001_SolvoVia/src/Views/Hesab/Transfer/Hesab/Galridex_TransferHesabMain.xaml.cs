@@ -174,7 +174,7 @@ namespace SolvoVia.Views.Hesab.Transfer.Hesab
 
             LogoutTimer.Stop();
             LogoutTimer.Start();
-            if (!string.IsNullOrWhiteSpace(e.Value.ToString()))
+            if (!string.IsNullOrWhiteSpace(e.Value?.ToString()))
             {
                 // The amount is entered in Rial and shown in words in Toman, so it is divided by
                 // 10 with integer truncation. For example, 125000 becomes 12500 Toman, and
