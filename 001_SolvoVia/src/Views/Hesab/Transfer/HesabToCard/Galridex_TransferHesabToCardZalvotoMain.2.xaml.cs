@@ -72,6 +72,8 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
                     // be touched on the main thread.
                     var thread = new System.Threading.Thread(async () =>
                     {
+                        try
+                        {
                         // The amount is sent along with the card number. The TotalWage it returns
                         // is used below in both the balance check and the daily-limit check.
                         var BankCardInfo_Response =
@@ -212,6 +214,19 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
                                     });
                                 }
                             }
+                        }
+                        }
+                        catch (Exception)
+                        {
+                            MainThread.BeginInvokeOnMainThread(() =>
+                            {
+                                LA_Error.IsVisible = true;
+                                LA_Error.Text = "خطای سیستمی : دوباره تلاش کنید";
+                                Btn_SubmitIndicator.IsVisible = false;
+                                Btn_SubmitIndicator.IsBusy = false;
+                                Btn_Submit.IsEnabled = true;
+                                Btn_SubmitLabel.IsVisible = true;
+                            });
                         }
                     });
                     thread.Start();
