@@ -239,6 +239,8 @@ namespace SolvoVia.Views.IPG
                     if (TransferTokenObject.Token.Trim() == TokenEntry.Text.Trim())
                     {
                         LogoutTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(async () =>
+                        {
                          await Browser.OpenAsync(Config.PaymetURl + "/ipg/pay/" + TransferTokenObject.RequestCode.ToString());
                         LA_Error.IsVisible = false;
 
@@ -246,6 +248,7 @@ namespace SolvoVia.Views.IPG
                         Btn_SubmitIndicator.IsBusy = false;
                         Btn_Submit.IsEnabled = true;
                         Btn_SubmitLabel.IsVisible = true;
+                        });
                     }
                     else
                     {
