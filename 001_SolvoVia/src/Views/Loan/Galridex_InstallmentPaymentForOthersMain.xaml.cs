@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using SolvoVia.Helper;
 using FormsControls.Base;
 using Xamarin.Essentials;
@@ -23,9 +24,9 @@ namespace SolvoVia.Views.Loan
         async void btn_Submit_Clicked(object sender, EventArgs e)
         {
             
-                // The handler returns as soon as this work is queued. Errors thrown inside are
+                // This work runs on a background thread. Errors thrown inside are
                 // handled only by the try/catch within this lambda.
-                Device.BeginInvokeOnMainThread(async () => 
+                await Task.Run(() => 
                 {
 
                 try
