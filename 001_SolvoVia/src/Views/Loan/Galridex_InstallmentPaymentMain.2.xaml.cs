@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Resources;
+using System.Threading.Tasks;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -27,7 +28,7 @@ namespace SolvoVia.Views.Loan
             // including a PriceEntry value that long.Parse rejects, ends in the catch below.
             try
             {
-                Amount_To_Be_Bwithdrawn Amount = galridexWBS.Amount_To_Be_Bwithdrawn(Helper.Settings.Username, Helper.Settings.Password, Helper.Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.hesabID, HesabSourcemodel.CurrentHesab.HesabType);
+                Amount_To_Be_Bwithdrawn Amount = await Task.Run(() => galridexWBS.Amount_To_Be_Bwithdrawn(Helper.Settings.Username, Helper.Settings.Password, Helper.Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.hesabID, HesabSourcemodel.CurrentHesab.HesabType));
 
                 if (!Amount.Active)
                 {
@@ -61,7 +62,8 @@ namespace SolvoVia.Views.Loan
                     }
                     // The source is the account id and type, and the destination is the VamID.
                     // Guid.Empty is passed for the gateway because this path uses none.
-                    TransferToken transferToken = galridexWBS.GetTransferToken(Helper.Settings.Username, Helper.Settings.Password, Helper.Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture), (short)HesabSourcemodel.CurrentHesab.HesabType, long.Parse(PriceEntry.Value.ToString(), englishUSCulture), VamDestinationmodel.CurrentVam.VamID.ToString(englishUSCulture), false, Guid.Empty, Guid.Parse("E9B8084F-E590-4F34-8F43-7EBE0885CF3F"), "");
+                    long price = long.Parse(PriceEntry.Value.ToString(), englishUSCulture);
+                    TransferToken transferToken = await Task.Run(() => galridexWBS.GetTransferToken(Helper.Settings.Username, Helper.Settings.Password, Helper.Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.hesabID.ToString(englishUSCulture), (short)HesabSourcemodel.CurrentHesab.HesabType, price, VamDestinationmodel.CurrentVam.VamID.ToString(englishUSCulture), false, Guid.Empty, Guid.Parse("E9B8084F-E590-4F34-8F43-7EBE0885CF3F"), ""));
                     // A null or empty token means no transfer was prepared, so the token page is
                     // never opened.
                     if (string.IsNullOrEmpty(transferToken.Token))
