@@ -110,7 +110,7 @@ namespace SolvoVia.Views.Loan {
 						VamDestinationmodel.CurrentVam.VamID,
 						"پرداخت قسط از طریق موبایل بانک",
 						TransferTokenObject.RequestCode.ToString(),
-						TransferTokenObject.Token,
+						TokenEntry.Text.Trim(),
 						VamDestinationmodel.CurrentVam.Name,
 						0, SolvoVia.Helper.Settings.CustomerCode);
 
