@@ -84,6 +84,7 @@ namespace SolvoVia.Views.PassWord
                 {
                     LA_Error.IsVisible = true;
                     LA_Error.Text = "کلمه عبور فعلی صحیح نمی باشد";
+                    LogoutTimer.Start();
                     return;
                 }
                 //check if retyped new password is equal to new password
@@ -91,6 +92,7 @@ namespace SolvoVia.Views.PassWord
                 {
                     LA_Error.IsVisible = true;
                     LA_Error.Text = "کلمه عبور وارد شده تطابق ندارد";
+                    LogoutTimer.Start();
                     return;
                 }
                 //check new password complexity
@@ -98,6 +100,7 @@ namespace SolvoVia.Views.PassWord
                 {
                     LA_Error.IsVisible = true;
                     LA_Error.Text = "کلمه عبور  می بایست شامل یک حرف بزرگ ، کوچک ،  و طول آن حداقل  8 کاراکتر باشد";
+                    LogoutTimer.Start();
                     return;
                 }
                 Galridex_PasswordChangeToken tokenPage = new Galridex_PasswordChangeToken(wbs.GetChangeProfileToken(Settings.Username, Settings.Password, Settings.HashDeviceID, Settings.CustomerCode), UserUtility.GenerateMD5(NewPasswordEntry.Text));
@@ -106,6 +109,7 @@ namespace SolvoVia.Views.PassWord
             }
             catch
             {
+                LogoutTimer.Start();
                 await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
             }
         }
