@@ -106,7 +106,7 @@ namespace SolvoVia.Views.archive
             _MobileTransferLogRequest.Add(new MobileTransferLogRequest()
             {
                 Key = "Date",
-                Value = fromdate.Date.ToString("MM-dd-yyyy") + "," + todate.Date.ToString("MM-dd-yyyy")
+                Value = fromdate.Date.ToString("MM-dd-yyyy", englishUSCulture) + "," + todate.Date.ToString("MM-dd-yyyy", englishUSCulture)
             });
 
             // The type chosen in the combo box is passed along, so a new date or price search
@@ -142,29 +142,33 @@ namespace SolvoVia.Views.archive
         public void FillListArchive(Guid ArchiveTypeCode)
         {
             // archiveLists also feeds the type filter in the combo box handler. It is emptied here
-            // and refilled on the worker thread.
+            // and replaced on the main thread when the load finishes.
             archiveLists.Clear();
             ShimmerMain.IsActive = true;
+            var request = _MobileTransferLogRequest.ToList();
             // The web service call blocks, so it runs on its own thread and the shimmer stays
             // active until the results are shown.
             Thread thrFillPriceList = new Thread(() =>
             {
                 GalridexWBS WbsManadger = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
 
-                tblMobileTransferLogs = WbsManadger.Customer_MobileTransferLog(Settings.Username,
+                List<TblMobileTransferLog> transferLogs = WbsManadger.Customer_MobileTransferLog(Settings.Username,
                                                                 Settings.Password,
                                                                 Settings.HashDeviceID,
-                                                                Settings.CustomerCode, _MobileTransferLogRequest);
+                                                                Settings.CustomerCode, request);
+                List<ArchiveListItem> loadedList = new List<ArchiveListItem>();
+                Func<ArchiveListItem, bool> shownFilter = x => true;
 
                 if (ArchiveTypeCode != Guid.Empty)
                 {
-                    // The type filter is applied on the client after the service returns.
-                    tblMobileTransferLogs = tblMobileTransferLogs.Where(x => x.TokenTypeCode == ArchiveTypeCode).ToList();
+                    // The type filter is applied on the client after the service returns. The full
+                    // list is kept for the combo box filter.
+                    shownFilter = x => x.TokenTypeCode == ArchiveTypeCode;
                 }
 
-                foreach (var item in tblMobileTransferLogs)
+                foreach (var item in transferLogs)
                 {
-                    archiveLists.Add(new ArchiveListItem()
+                    loadedList.Add(new ArchiveListItem()
                     {
                         BankDbconfirm = item.BankDbconfirm,
                         BankDbconfirmDate = item.BankDbconfirmDate,
@@ -183,12 +187,15 @@ namespace SolvoVia.Views.archive
                 }
                 // A new collection is built rather than filling the bound one, so the list sees a
                 // single ItemsSource change.
-                ArchiveListItemModels = new ObservableCollection<ArchiveListItem>(archiveLists);
+                var shownItems = new ObservableCollection<ArchiveListItem>(loadedList.Where(shownFilter));
 
-                // The shimmer and ItemsSource are UI state and are only touched on the main
-                // thread.
+                // The shimmer, ItemsSource and the shared lists are UI state and are only touched
+                // on the main thread.
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
+                    tblMobileTransferLogs = transferLogs;
+                    archiveLists = loadedList;
+                    ArchiveListItemModels = shownItems;
                     ShimmerMain.IsActive = false;
                     ListArchiveCard.ItemsSource = ArchiveListItemModels;
                 });
