@@ -54,10 +54,20 @@ namespace SolvoVia.Views.archive
             CardBalenceModels cardBalence = new CardBalenceModels();
             var request = new RestRequest("api/Tokenize/CardBalenceforsartmoubadele", Method.GET);
             var restReponse = DataAccess.ApiCall(request);
+            if (string.IsNullOrEmpty(restReponse?.Content))
+            {
+                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                return;
+            }
             cardBalence = JsonConvert.DeserializeObject<CardBalenceModels>(restReponse.Content);
             // The balance response carries a second JSON document, a list of ComboBoxModel, inside
-            // its Desc string. So it is parsed twice. A null Desc throws here before any favourite
+            // its Desc string. So it is parsed twice. A null Desc stops here before any favourite
             // is added.
+            if (cardBalence?.Desc == null)
+            {
+                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                return;
+            }
             model =JsonConvert.DeserializeObject<List<ComboBoxModel>>(cardBalence.Desc.Trim());
 
         // Only the first item whose Type matches either label counts. The break stops the scan, so
@@ -260,10 +270,9 @@ namespace SolvoVia.Views.archive
                 if (popup.Parent == null)
                 {
 
-                    // The cast requires this page's Parent to be a Galridex_Archive_Local. Any
-                    // other parent throws InvalidCastException. The push is not awaited, so the
+                    // The notification page is pushed modally. The push is not awaited, so the
                     // handler returns before the navigation finishes.
-                    Navigation.PushModalAsync((Galridex_Archive_Local)this.Parent);
+                    Navigation.PushModalAsync(page);
                 }
             }
             #endregion
@@ -364,9 +373,8 @@ namespace SolvoVia.Views.archive
                 if (popup1.Parent == null)
                 {
 
-                    // The same parent cast and unawaited modal push as in the "added" branch apply
-                    // here.
-                    Navigation.PushModalAsync((Galridex_Archive_Local)this.Parent);
+                    // The same unawaited modal push as in the "added" branch applies here.
+                    Navigation.PushModalAsync(page);
                 }
             }
             #endregion
