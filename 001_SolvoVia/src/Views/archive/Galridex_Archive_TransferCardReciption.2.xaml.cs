@@ -4,6 +4,7 @@ using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -25,7 +26,7 @@ namespace SolvoVia.Views.archive
 			Btn_Getpic_LB1.IsVisible = false;
 			Btn_Getpic_LB2.IsVisible = false;
 
-			MainThread.BeginInvokeOnMainThread(async () =>
+			await Task.Run(() =>
 			{
 
 
