@@ -244,7 +244,7 @@ namespace SolvoVia.Views.Card
         {
             LogoutTimer.Stop();
             LogoutTimer.Start();
-            if (!string.IsNullOrWhiteSpace(e.Value.ToString()))
+            if (!string.IsNullOrWhiteSpace(e.Value?.ToString()))
             {
                 // The entered value is divided by 10 before being spelled out with the toman
                 // suffix. For example, 250000 becomes 25000, while 1 to 9 give 0 and clear the

@@ -259,7 +259,7 @@ namespace SolvoVia.Views.Sheba.Transfer
         {
             LogoutTimer.Stop();
             LogoutTimer.Start();
-            if (!string.IsNullOrWhiteSpace(e.Value.ToString()))
+            if (!string.IsNullOrWhiteSpace(e.Value?.ToString()))
             {
                 // The entered amount is in rials and is shown in toman, e.g. 125000 becomes 12500.
                 // Values below 10 give 0 and clear the label.

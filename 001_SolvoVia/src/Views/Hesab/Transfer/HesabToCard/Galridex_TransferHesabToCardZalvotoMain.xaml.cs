@@ -193,7 +193,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
         {
             LogoutTimer.Stop();
             LogoutTimer.Start();
-            if (!string.IsNullOrWhiteSpace(e.Value.ToString()))
+            if (!string.IsNullOrWhiteSpace(e.Value?.ToString()))
             {
                 // Same tenfold reduction as on submit, e.g. 125000 is spelled out as 12500. Values
                 // from 0 to 9 give 0 and clear the label.
