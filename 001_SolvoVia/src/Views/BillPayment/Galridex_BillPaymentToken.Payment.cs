@@ -136,7 +136,7 @@ namespace SolvoVia.Views.BillPayment
                     GalridexWBS WBSServiceClient = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
                     var Result = WBSServiceClient.BillPayment(Settings.Username, Settings.Password, Settings.HashDeviceID,
                         HesabSourcemodel.CurrentHesab.hesabID, HesabSourcemodel.CurrentHesab.HesabType, BillID, PaymentId, Bill.BillName,
-                        Bill.Amount.ToString(englishUSCulture), TransferTokenObject.RequestCode, TransferTokenObject.Token, Settings.CustomerCode);
+                        Bill.Amount.ToString(englishUSCulture), TransferTokenObject.RequestCode, Code.Trim(), Settings.CustomerCode);
                     if (Result.issuccess && Result.Rscode == 0)
                     {
                         var Info = JsonConvert.DeserializeObject<BillPaymentInfo>(Result.result.ToString());

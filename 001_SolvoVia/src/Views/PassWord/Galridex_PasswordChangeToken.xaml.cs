@@ -115,7 +115,7 @@ namespace SolvoVia.Views.PassWord
                 else
                 {
                     GalridexWBS WBSServiceClient = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-                    if (WBSServiceClient.UserChangePassword(Settings.Username, Settings.Password, Settings.HashDeviceID, Settings.CustomerCode, NewMd5Password, TransferTokenObject.Token, TransferTokenObject.RequestCode))
+                    if (WBSServiceClient.UserChangePassword(Settings.Username, Settings.Password, Settings.HashDeviceID, Settings.CustomerCode, NewMd5Password, Code.Trim(), TransferTokenObject.RequestCode))
                     {
                         // Every later call sends the new password.
                         Settings.Password = NewMd5Password;

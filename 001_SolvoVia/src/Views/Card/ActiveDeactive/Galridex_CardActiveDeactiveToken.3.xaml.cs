@@ -33,7 +33,7 @@ namespace SolvoVia.Views.Card.ActiveDeactive
                         GalridexWBS ws = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
 
 
-                        if (ws.CardDeactive(Settings.Username, Settings.Password, Settings.HashDeviceID, TransferTokenObject.RequestCode.ToString(), TransferTokenObject.Token, CardSourcemodel.CurrentCard.CardNumber.Replace("-",""), reason))
+                        if (ws.CardDeactive(Settings.Username, Settings.Password, Settings.HashDeviceID, TransferTokenObject.RequestCode.ToString(), TokenEntry.Text.Trim(), CardSourcemodel.CurrentCard.CardNumber.Replace("-",""), reason))
                         {
                             MainThread.BeginInvokeOnMainThread(async () =>
                             {

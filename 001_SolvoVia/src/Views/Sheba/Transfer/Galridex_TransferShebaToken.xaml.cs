@@ -154,7 +154,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                     // The transfer is the one the code was issued for (RequestCode), with the description that
                     // its code request sent; the body stays empty.
                     var Result = WBSServiceClient.Customer_Account_To_Shaba(Settings.Username, Settings.Password, Settings.HashDeviceID,
-                        TransferTokenObject.RequestCode.ToString(), TransferTokenObject.Token, new ShabaTransferRequest(), DestinationName, (int)Karmozd, Settings.CustomerCode,
+                        TransferTokenObject.RequestCode.ToString(), Code.Trim(), new ShabaTransferRequest(), DestinationName, (int)Karmozd, Settings.CustomerCode,
                         transferWage.PaymentAccountId, transferWage.PaymentAccountBankCode, transferWage.PayaContractingPartyCode, transferWage.PayaTranferType, transferWage.TransferWage);
                     if (Result.Result)
                     {

@@ -31,7 +31,7 @@ namespace SolvoVia.Views.Hesab.Transfer.Hesab
                 else if (TransferTokenObject.Token.Trim() == TokenEntry.Text.Trim())
                 {
                     GalridexWBS TransferProvider = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
-                    var RefID = TransferProvider.Account_Financial_Deposit_Document(SolvoVia.Helper.Settings.Username, SolvoVia.Helper.Settings.Password, SolvoVia.Helper.Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.HesabType, HesabSourcemodel.CurrentHesab.hesabID, Price, HesabDestination, Description, TransferTokenObject.RequestCode.ToString(), TransferTokenObject.Token, DestinationName, 0, SolvoVia.Helper.Settings.CustomerCode);
+                    var RefID = TransferProvider.Account_Financial_Deposit_Document(SolvoVia.Helper.Settings.Username, SolvoVia.Helper.Settings.Password, SolvoVia.Helper.Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.HesabType, HesabSourcemodel.CurrentHesab.hesabID, Price, HesabDestination, Description, TransferTokenObject.RequestCode.ToString(), TokenEntry.Text.Trim(), DestinationName, 0, SolvoVia.Helper.Settings.CustomerCode);
                     if (RefID > 0)
                     {
                         SolvoVia.Hesab hesabprop = TransferProvider.AccountBalance2(SolvoVia.Helper.Settings.Username, SolvoVia.Helper.Settings.Password, SolvoVia.Helper.Settings.HashDeviceID, HesabSourcemodel.CurrentHesab.hesabID, HesabSourcemodel.CurrentHesab.HesabType);

@@ -43,7 +43,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
 					ShabaTransferRequest t = new ShabaTransferRequest();
 					var RefID = WS.ZalvotoNovinCard_CardTransferFromHesab(Settings.Username, Settings.Password, Settings.HashDeviceID,
 					(short)HesabSourcemodel.CurrentHesab.HesabType, HesabSourcemodel.CurrentHesab.hesabID, Price, _CardNumber,
-					 Description, TransferTokenObject.RequestCode.ToString(), TransferTokenObject.Token, DestinationName, _BankCardInfo.TotalWage, Settings.CustomerCode);
+					 Description, TransferTokenObject.RequestCode.ToString(), TokenEntry.Text.Trim(), DestinationName, _BankCardInfo.TotalWage, Settings.CustomerCode);
 
 					if (RefID > 0)
 					{
