@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using SolvoVia.Helper;
 using Xamarin.Forms;
 using DNTPersianUtils.Core;
@@ -17,6 +18,8 @@ namespace SolvoVia.Views.archive
         /// </summary>
         private async void Btn_Getpic_Clicked(object sender, EventArgs e)
         {
+            await Task.Run(() =>
+            {
             try
             {
                 GalridexWBS wbs = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
@@ -69,6 +72,7 @@ namespace SolvoVia.Views.archive
                     Btn_Getpic_LB2.IsVisible = true;
                 });
             }
+            });
         }
         private async void Btn_GetText_Clicked(object sender, EventArgs e)
         {

@@ -21,10 +21,9 @@ namespace SolvoVia.Views.archive {
             Btn_Getpic.IsEnabled = false;
             Btn_Getpic_LB1.IsVisible = false;
             Btn_Getpic_LB2.IsVisible = false;
-            // The work is queued back onto the main thread, so this await finishes once the block
-            // is queued, not once the share ends.
+            // The service call and the file copy run on a worker thread. The controls and the
+            // share sheet are reached through the main thread.
             await Task.Run(() => {
-                        Device.BeginInvokeOnMainThread(async () => {
                                 try {
                                     GalridexWBS _wbs = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
                                     MobileTransferReception _model = new MobileTransferReception();
@@ -83,7 +82,6 @@ namespace SolvoVia.Views.archive {
                                             Btn_Getpic_LB2.IsVisible = true;
                                         });
                                 }
-                            });
                     });
         }
         
