@@ -91,6 +91,10 @@ namespace SolvoVia.Tests
             rows = p.Do("pick CMB_Type 7");
             Assert.Contains("ListArchiveCard ListView (1 items)", rows);
             Assert.Contains("#0 \"پرداخت قسط\" | \"مبدا\" | \"100245872\" | \"مقصد\" | \"5501877\"", rows);
+            // A search with a type chosen keeps the other types' rows for the type box.
+            p.Do("tap Btn_Search");
+            Assert.Contains("ListArchiveCard ListView (1 items)", p.Do("tap Btn_ShowFromToDate"));
+            Assert.Contains("ListArchiveCard ListView (2 items)", p.Do("pick CMB_Type 0"));
         }
 
         [Fact]

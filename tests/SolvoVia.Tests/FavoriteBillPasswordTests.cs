@@ -162,6 +162,9 @@ namespace SolvoVia.Tests
             p.Do("type CardDestinationEntry 6037991182450002");
             p.Do("type CardDescriptionEntry کارت");
             Assert.Contains("شماره کارت اشتباه است", p.Do("tap Btn_SubmitCard"));
+            p.Do("type CardDestinationEntry 6037991182456313");
+            Assert.Contains("خطای سیستمی لطفا دوباره تلاش کنید", p.Do("tap Btn_SubmitCard"));
+            p.Do("answer بستن");
             p.Do("type ShebaDestinationEntry 110170000000123456789001");
             Assert.Contains("وارد کردن شرح اجباری است", p.Do("tap Btn_SubmitSheba"));
             p.Do("type HesabDestinationEntry 999999999");

@@ -89,6 +89,7 @@ namespace SolvoVia.Tests
             phone.Do("type HesabDestinationEntry 100245872");
             phone.Do("type PriceEntry 180400001");
             Assert.Contains("موجودی حساب شما کافی نیست", phone.Do("tap Btn_Submit"));
+            Assert.DoesNotContain("the app threw", phone.Do("type PriceEntry"));
             phone.Do("type PriceEntry 180400000");
             phone.Do("tap Btn_Submit");
             phone.Do("type TokenEntry 000000");
@@ -103,7 +104,7 @@ namespace SolvoVia.Tests
             phone.Do("tap Btn_HesabToCard");
             phone.Do("type CardDestinationEntry 6219861330475822");
             phone.Do("type PriceEntry 20000000");
-            phone.Do("type DescriptionEntry kharid");
+            phone.Do("type DescriptionEntry kharid & ersal");
             phone.Do("tap Btn_Submit");
             Assert.Contains("Lbl_Karmozd Label \"33,200\"", phone.Screen);
             Assert.Contains("امیر نوروزی", phone.Screen);
@@ -113,6 +114,7 @@ namespace SolvoVia.Tests
             Assert.Contains($"Lbl_Rahgiri Label \"{sanad}\"", Shown(phone, "Galridex_TransferHesabToCardZalvotoReciption"));
             Assert.Contains("موجودی 165,366,800 ریال", phone.Screen);
             Assert.Equal(185400000 - 20033200, phone.Bank.Account(100245871).Balance);
+            Assert.EndsWith(" - kharid & ersal", phone.Bank.Data.TransferLog.Last().Description);
             phone.Do("tap Btn_GetText");
             Assert.Contains(phone.Host.Opened, o => o.StartsWith("share-text") && o.Contains("کد رهگیری: " + sanad));
             phone.Do("tap Btn_Favourite");
