@@ -120,6 +120,7 @@ namespace SolvoVia.Tests
             phone.Do("tap Btn_ConFirmExit");
             Wait(phone, "Galridex_LoginPage");
             Assert.Contains("Galridex_LoginPage", phone.Do("link solvovia://ipg?FinatialPaymentID=" + Guid.NewGuid()));
+            Assert.DoesNotContain("the app threw", phone.Do("link solvovia://ipg"));
         }
 
         [Fact]
