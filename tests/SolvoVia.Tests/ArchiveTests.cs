@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SolvoVia.Tests
 {
-    // Issue 15: the receipt archive, its filters, and the receipt of each kind with its picture and text.
+    // The receipt archive, its filters, and the receipt of each kind with its picture and text.
     public class ArchiveTests
     {
         static readonly PersianCalendar Pc = new PersianCalendar();

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SolvoVia.Tests
 {
-    // Issues 7 (card to card, PIN2), 9 (sheba transfer) and 13 (block a card), from the dashboard.
+    // Card to card, PIN2, the sheba transfer and blocking a card, from the dashboard.
     public class CardShebaTests
     {
         const string Mobile = "09121234567";

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SolvoVia.Tests
 {
-    // Issues 12 (bill payment), 14 (favourites) and 16 (password change).
+    // Bill payment, favourites and the password change.
     public class FavoriteBillPasswordTests
     {
         static void Wait(Phone p, string text) => Assert.True(p.Host.WaitFor(text, TimeSpan.FromSeconds(20)), p.Host.Screen());

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SolvoVia.Tests
 {
-    // Issues 5, 6 and 8: the account statement, account to account and account to card, from the dashboard.
+    // The account statement, account to account and account to card, from the dashboard.
     public class HesabTests
     {
         static Phone OnAccountsTab()

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace SolvoVia.Tests
 {
-    // Issue 10: the loan list and paying one's own installment from an account.
-    // Issue 11: the payment gateway (installments, own and for others, and account deposits) and the app link back.
+    // The loan list and paying one's own installment from an account.
+    // The payment gateway (installments, own and for others, and account deposits) and the app link back.
     public class LoanTests
     {
         static void Wait(Phone phone, string text) =>

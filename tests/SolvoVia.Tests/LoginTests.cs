@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SolvoVia.Tests
 {
-    // Issue 4: registration, login and the dashboard.
+    // Registration, login and the dashboard.
     public class LoginTests
     {
         [Fact]
