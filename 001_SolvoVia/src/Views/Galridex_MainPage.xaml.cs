@@ -69,8 +69,8 @@ namespace SolvoVia.Views
             rotatorCard.BindingContext = cardviewmodel;
             rotatorVam.BindingContext = VamsViewModel;
             rotatorHesab2.BindingContext = HesabviewModel;
-            rotatorCard.ItemTemplate = new DataTemplate(() => new cn().LoadDataTemplate());
-            rotatorHesab2.ItemTemplate = new DataTemplate(() => new cp().LoadDataTemplate());
+            rotatorCard.ItemTemplate = new DataTemplate(() => new CardTemplate().LoadDataTemplate());
+            rotatorHesab2.ItemTemplate = new DataTemplate(() => new HesabTemplate().LoadDataTemplate());
             rotatorVam.ItemTemplate = new DataTemplate(LoadLoanCardTemplate);
 
             // Keys without a case are ignored, and a feature missing from MenuAccess keeps its

@@ -1,5 +1,5 @@
 // The bill page's constructor and buttons, missing from its piece (which holds only the notice popup's
-// template, ty): the dashboard opens it with the selected account's index; BillValidate shows the bill,
+// template, HesabErrorTemplate): the dashboard opens it with the selected account's index; BillValidate shows the bill,
 // GetTransferToken (bill token type) sends the code and Galridex_BillPaymentToken pays it.
 using System;
 using System.Globalization;
@@ -25,7 +25,7 @@ namespace SolvoVia.Views.BillPayment
         string PaymentId;
         CultureInfo englishUSCulture = new CultureInfo("en-US");
 
-        private sealed partial class ty
+        private sealed partial class HesabErrorTemplate
         {
             internal object[] parentValues;
         }
@@ -40,7 +40,7 @@ namespace SolvoVia.Views.BillPayment
             LogoutTimer.Start();
             HesabSourcemodel.CurrentHesab = StaticModels.Hesabsource[SelectedHesab];
             CurentHesabView.BindingContext = HesabSourcemodel;
-            popupnotification_Hesab.PopupView.ContentTemplate = new DataTemplate(new ty { parentValues = new object[] { this } }.LoadDataTemplate);
+            popupnotification_Hesab.PopupView.ContentTemplate = new DataTemplate(new HesabErrorTemplate { parentValues = new object[] { this } }.LoadDataTemplate);
         }
 
         protected override bool OnBackButtonPressed()

@@ -6,7 +6,7 @@ namespace SolvoVia.Views.BillPayment
 {
     public partial class Galridex_BillPaymentMain : AnimationPage
     {
-        private sealed partial class ty
+        private sealed partial class HesabErrorTemplate
         {
             /// <summary>
             /// Builds one notification row: a fixed 50-unit column for the alert icon and a star

@@ -1,6 +1,6 @@
-// Moved unchanged out of SolvoVia.Views.Favorite.Galridex_FavoriteList.cs (InitializeComponent): the
+// Moved unchanged out of Galridex_FavoriteList.InitializeComponent.cs (InitializeComponent): the
 // popups' and lists' templates through the CachedTemplate_* loaders, found nowhere. The built layout sets
-// them from qr, LoadChooseActionTemplate, InitializePopupDelete and LoadFavoriteItemTemplate.
+// them from EditPopupTemplate, LoadChooseActionTemplate, InitializePopupDelete and LoadFavoriteItemTemplate.
 namespace SolvoVia.Views.Favorite
 {
     public partial class Galridex_FavoriteList

@@ -1,10 +1,10 @@
-// Moved unchanged out of Galridex_FavoriteList.2.xaml.cs, .4.xaml.cs and .7.xaml.cs: their repeats of the
+// Moved unchanged out of Galridex_FavoriteList.PropertyChanged.cs, .DeletePopup.cs and .RowTemplate.cs: their repeats of the
 // page's [XamlCompilation]/[XamlFilePath] and constructor (each only calling InitializeComponent). The page
-// is built once, by the constructor in Galridex_FavoriteList.xaml.cs; .4's popup setup after its
+// is built once, by the constructor in Galridex_FavoriteList.xaml.cs; .DeletePopup.cs's popup setup after its
 // InitializeComponent call is kept there as InitializePopupDelete.
 namespace SolvoVia.Views.Favorite
 {
-    // Galridex_FavoriteList.2.xaml.cs
+    // Galridex_FavoriteList.PropertyChanged.cs
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_FavoriteList : AnimationPage
     {
@@ -16,7 +16,7 @@ namespace SolvoVia.Views.Favorite
         }
     }
 
-    // Galridex_FavoriteList.4.xaml.cs
+    // Galridex_FavoriteList.DeletePopup.cs
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Galridex_FavoriteList : AnimationPage
     {
@@ -26,7 +26,7 @@ namespace SolvoVia.Views.Favorite
         }
     }
 
-    // Galridex_FavoriteList.7.xaml.cs
+    // Galridex_FavoriteList.RowTemplate.cs
     [XamlCompilation(XamlCompilationOptions.Compile)]
     [XamlFilePath("Views\\Favorite\\Galridex_FavoriteList.xaml")]
     public partial class Galridex_FavoriteList : AnimationPage

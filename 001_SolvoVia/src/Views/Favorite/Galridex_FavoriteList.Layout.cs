@@ -1,7 +1,7 @@
-// What the page's C# layout (SolvoVia.Views.Favorite.Galridex_FavoriteList.cs, InitializeComponent) needs
-// beside it: the fields of its named views, the page the edit popup's template (qr) reads its resources
+// What the page's C# layout (Galridex_FavoriteList.InitializeComponent.cs, InitializeComponent) needs
+// beside it: the fields of its named views, the page the edit popup's template (EditPopupTemplate) reads its resources
 // and handler from, and the choose-action popup's body (Edit / Delete), laid out as
-// Galridex_FavoriteList.2.xaml draws it.
+// Galridex_FavoriteList.ActionPopup.xaml draws it.
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.PopupLayout;
 using Syncfusion.XForms.Shimmer;
@@ -25,7 +25,7 @@ namespace SolvoVia.Views.Favorite
         private ListView ListHesabFavorite;
         private ListView ListShebaFavorite;
 
-        private sealed partial class qr
+        private sealed partial class EditPopupTemplate
         {
             internal Galridex_FavoriteList root;
         }

@@ -1,5 +1,5 @@
 // Left out of the build: the first-written submit of Galridex_IPGInstallmentPaymentMain through
-// Offer_Payment and Galridex_PeymentResult (found nowhere); the built one runs SubmitPayment (.2 piece:
+// Offer_Payment and Galridex_PeymentResult (found nowhere); the built one runs SubmitPayment (Galridex_IPGInstallmentPaymentMain.Payment.cs:
 // gateway limits, GetTransferToken, the gateway page).
 using SolvoVia.Helper;
 using SolvoVia.Views.Loan;

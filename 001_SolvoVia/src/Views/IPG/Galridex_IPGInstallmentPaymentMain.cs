@@ -6,7 +6,7 @@ namespace SolvoVia.Views.IPG
 	public partial class Galridex_IPGInstallmentPaymentMain : global::FormsControls.Base.AnimationPage
 	{
 		
-		private sealed partial class lb
+		private sealed partial class HesabErrorTemplate
 		{
 			internal object[] parentValues;
 
@@ -75,13 +75,13 @@ namespace SolvoVia.Views.IPG
 			}
 		}
 		
-		private sealed partial class lc
+		private sealed partial class BankRowTemplate
 		{
 			internal object[] parentValues;
 			
 			internal global::SolvoVia.Views.IPG.Galridex_IPGInstallmentPaymentMain root;
 			
-			public lc ()
+			public BankRowTemplate ()
 			{
 			}
 		}

@@ -1,6 +1,6 @@
 // Left out of the build: the first-written constructor of Galridex_InstallmentPaymentForOthersMain, which
 // calls MasterDetailPage_Main.CheckVersion, and its _AllClientFacilities field (found nowhere); the built
-// constructor (.2 piece) runs InitPage (source account, session timer).
+// constructor (Galridex_InstallmentPaymentForOthersMain.Constructor.cs) runs InitPage (source account, session timer).
 using SolvoVia.ViewModels.Loan;
 using NodaTime;
 using Plugin.DeviceInfo;

@@ -1,6 +1,6 @@
 // Left out of the build: the first-written handlers of Galridex_InstallmentPaymentMain, which pay through
 // VamPayment_Request (to Galridex_InstallmentPaymentReciept) and WithDrawRegistration (to PaymentWebView1),
-// all found nowhere; the buttons run Btn_SubmitIndicatorClick and Btn_Submit_IPG_Click (.2 piece, GalridexWBS).
+// all found nowhere; the buttons run Btn_SubmitIndicatorClick and Btn_Submit_IPG_Click (Galridex_InstallmentPaymentMain.Submit.cs, GalridexWBS).
 using SolvoVia.Helper;
 using SolvoVia.ViewModels;
 using SolvoVia.ViewModels.Loan;

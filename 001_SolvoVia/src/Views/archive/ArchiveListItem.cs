@@ -31,7 +31,7 @@ namespace SolvoVia.Views.archive
         /// <summary>The date the bank confirmed the transfer (else the request date), e.g. 1402/07/05 14:30.</summary>
         public string PersianDate => (BankDbconfirmDate ?? RequestDate)?.ToPersianDateString(DateTimeExtension.PersianDateType.ShortDateTime);
 
-        // What the list row (Galridex_Archive.6.xaml.cs) binds besides the log's own fields.
+        // What the list row (Galridex_Archive.ItemTemplate.cs) binds besides the log's own fields.
         static readonly List<ArchiveType> ArchiveTypes = new ArchiveSearchViewModel().ListArchiveType;
 
         public string TokenTypeCodeName => ArchiveTypes.FirstOrDefault(x => Guid.Parse(x.ID) == TokenTypeCode)?.Title;

@@ -1,4 +1,4 @@
-// Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive.4.xaml.cs. A variant of the
+// Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive.FilterTemplate.cs. A variant of the
 // archive page through BaseServices and the local tables of Models.MobileDataBase (found nowhere); the page loads and
 // filters its list through GalridexWBS.Customer_MobileTransferLog (Galridex_Archive.xaml.cs).
 using System;

@@ -7,8 +7,8 @@ using Xamarin.Forms;
 namespace SolvoVia.Views.archive
 {
     /// <summary>
-    /// The views that InitializeComponent (Galridex_Archive.2.xaml.cs) builds, and the template
-    /// loaders it and the filter card (vb) create.
+    /// The views that InitializeComponent (Galridex_Archive.Layout.cs) builds, and the template
+    /// loaders it and the filter card (FilterCardTemplate) create.
     /// </summary>
     public partial class Galridex_Archive
     {
@@ -22,23 +22,23 @@ namespace SolvoVia.Views.archive
         private SfShimmer ShimmerMain;
         private ListView ListArchiveCard;
 
-        /// <summary>The search popup's content: the date and amount filter card that vb builds.</summary>
+        /// <summary>The search popup's content: the date and amount filter card that FilterCardTemplate builds.</summary>
         private sealed class SearchPopupTemplate
         {
             internal Galridex_Archive root;
             internal object[] parentValues;
 
-            internal object LoadDataTemplate() => new vb { root = root, parentValues = parentValues }.LoadDataTemplate();
+            internal object LoadDataTemplate() => new FilterCardTemplate { root = root, parentValues = parentValues }.LoadDataTemplate();
         }
 
-        private sealed partial class vb
+        private sealed partial class FilterCardTemplate
         {
             internal Galridex_Archive root;
             internal object[] parentValues;
         }
 
-        /// <summary>The look of the "from" date picker (Galridex_Archive.5.xaml.cs).</summary>
-        private sealed class vc
+        /// <summary>The look of the "from" date picker (Galridex_Archive.SelectorTemplates.cs).</summary>
+        private sealed class FromDateSelectorTemplate
         {
             internal Galridex_Archive root;
             internal object[] parentValues;
@@ -47,7 +47,7 @@ namespace SolvoVia.Views.archive
         }
 
         /// <summary>The look of the "to" date picker.</summary>
-        private sealed class vd
+        private sealed class ToDateSelectorTemplate
         {
             internal Galridex_Archive root;
             internal object[] parentValues;
@@ -55,7 +55,7 @@ namespace SolvoVia.Views.archive
             internal object LoadDataTemplate() => BuildSelectorFrame();
         }
 
-        /// <summary>One row of the archive list (Galridex_Archive.6.xaml.cs).</summary>
+        /// <summary>One row of the archive list (Galridex_Archive.ItemTemplate.cs).</summary>
         private sealed class ArchiveCardTemplate
         {
             internal Galridex_Archive root;

@@ -1,6 +1,6 @@
 // Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive_BillReciption.xaml.cs. The
 // picture and text receipt through LQ_GetThumbnail and LQ_GetReceiptText (found nowhere); the page shares both receipts
-// through GalridexWBS.Report_BillPayment (Galridex_Archive_BillReciption.2.xaml.cs).
+// through GalridexWBS.Report_BillPayment (Galridex_Archive_BillReciption.Share.cs).
 using System;
 using System.IO;
 using SolvoVia.Models;

@@ -1,7 +1,7 @@
 // Left out of the build (SolvoVia.csproj, Repeats): the picture and text receipt as Galridex_Archive_IPGLocalReciption.xaml.cs
 // first had them, through API.Instance, GetKarmozd, BankAccountsViewModel, TextFromImage and the Galridex_Archive*_IPG_new
 // pages (found nowhere). The page's handlers now run SharePictureReception/ShareTextReception (GalridexWBS.Report_Transfer,
-// Galridex_Archive_IPGLocalReciption.2.xaml.cs).
+// Galridex_Archive_IPGLocalReciption.Share.cs).
 using System;
 using System.IO;
 using System.Linq;

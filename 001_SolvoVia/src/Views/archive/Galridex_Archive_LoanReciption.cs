@@ -3,7 +3,7 @@ using Xamarin.Forms;
 namespace SolvoVia.Views.archive {
     public partial class Galridex_Archive_LoanReciption : global::FormsControls.Base.AnimationPage {
 
-        private sealed partial class ws {
+        private sealed partial class NotificationTemplate {
 
             /// <summary>
             /// Builds a fresh view tree on every call, so each row that uses this template gets its

@@ -1,6 +1,6 @@
 // Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive_LocalReciption.xaml.cs. The
 // picture and text receipt through SignalRClient, GlobalVariables, CryptoHelper, ViewPage and RecieptPopup (found
-// nowhere); the page shares both receipts through GalridexWBS.Report_Transfer (Galridex_Archive_LocalReciption.2.xaml.cs).
+// nowhere); the page shares both receipts through GalridexWBS.Report_Transfer (Galridex_Archive_LocalReciption.Share.cs).
 using SolvoVia.ServiceRefrence;
 using SolvoVia.Utilities;
 using SolvoVia.ViewModels;

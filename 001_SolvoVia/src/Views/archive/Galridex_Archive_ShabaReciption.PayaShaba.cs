@@ -1,7 +1,7 @@
 // Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive_ShabaReciption.xaml.cs. The
 // picture and text receipt drawn on the phone through bank.PayaShaba, UserUtility.shabaInformation, SaveImage and
 // ISaveWindows (found nowhere); the page shares both receipts through GalridexWBS.Report_Shaba_Transfer
-// (Btn_Getpic_ClickedAsync and Btn_GetText_ClickedAsync in Galridex_Archive_ShabaReciption.2.xaml.cs).
+// (Btn_Getpic_ClickedAsync and Btn_GetText_ClickedAsync in Galridex_Archive_ShabaReciption.Share.cs).
 using DNTPersianUtils.Core;
 using Syncfusion.SfNumericTextBox.XForms;
 using Syncfusion.XForms.Buttons;

@@ -2,7 +2,7 @@
 // The picture and text receipt through the phone's local userdata.db (UserCard, UserAccount), FileServices, ImagingService,
 // LoadingPage, PrintService and ApplicationLocalization (found nowhere); the page shares both receipts through
 // GalridexWBS.Report_CardTransfer (Btn_Getpic_ClickedAsync and Btn_GetText_ClickedAsync in
-// Galridex_Archive_TransferCardReciption.2.xaml.cs).
+// Galridex_Archive_TransferCardReciption.Share.cs).
 using System;
 using System.Linq;
 

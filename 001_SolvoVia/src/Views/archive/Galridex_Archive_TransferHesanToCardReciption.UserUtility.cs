@@ -2,7 +2,7 @@
 // Galridex_Archive_TransferHesanToCardReciption.xaml.cs first had them, through UserUtility.GetReceiptImage, SaveReceipt,
 // GetTransferMessage, MobileNumberUser and Help.ToLatinNumbers (found nowhere). The page's handlers now run
 // Btn_Getpic_ClickAsync/Btn_GetText_ClickAsync (GalridexWBS.ZalvotoNovin_Report_Hesab_To_CardTransfer,
-// Galridex_Archive_TransferHesanToCardReciption.2.xaml.cs).
+// Galridex_Archive_TransferHesanToCardReciption.Share.cs).
 using Syncfusion.SfBusyIndicator.XForms;
 using Syncfusion.XForms.Buttons;
 using System;

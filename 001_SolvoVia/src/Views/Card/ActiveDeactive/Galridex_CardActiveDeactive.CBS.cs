@@ -1,7 +1,7 @@
 // Left out of the build: the first-written submit of Galridex_CardActiveDeactive, which fetched a device token
 // through Connections.CBSPostRequest (/api/Auth/GetDeviceToken, UoW, finotechAPI) on a thread and blocked the card in
 // CardDeactive through the CBS routes /api/Card/DeactiveCustomerCard and /api/Card/BlockCustomerCard (all found
-// nowhere). The built submit keeps the reason check and runs OnDeficiencyReportingPageClickedAsync (.3 piece).
+// nowhere). The built submit keeps the reason check and runs OnDeficiencyReportingPageClickedAsync (Galridex_CardActiveDeactive.DeficiencyReporting.cs).
 using SolvoVia.ViewModels;
 using Newtonsoft.Json;
 using System;

@@ -1,4 +1,4 @@
-// Left out of the build: the .2 piece's repeat Home, Back and reason handlers and its submit through
+// Left out of the build: Galridex_CardActiveDeactive.Layout.cs's repeat Home, Back and reason handlers and its submit through
 // CardService.BlockCard and Galridex_MessageBox (found nowhere). The built handlers are those of the .xaml.cs piece.
 using SolvoVia.Converters;
 using FormsControls.Base;

@@ -1,5 +1,5 @@
 // Left out of the build: the first-written submit of Galridex_CardActiveDeactiveToken through
-// AddTransactionInfoAsync, TransActionType and WBSRes (found nowhere). The built submit (.3 piece) checks the code
+// AddTransactionInfoAsync, TransActionType and WBSRes (found nowhere). The built submit (Galridex_CardActiveDeactiveToken.Submit.cs) checks the code
 // and calls CardDeactive (GalridexWBS).
 using System;
 using System.Linq;

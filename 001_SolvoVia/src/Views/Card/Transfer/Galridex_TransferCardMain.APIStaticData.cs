@@ -1,5 +1,5 @@
 // Left out of the build: the first-written submit of Galridex_TransferCardMain through APIStaticData (Postlogin,
-// Transaction_VaridCard, RsaBASE64) and Galridex_TransferConfirm (found nowhere). The built submit is the .2 piece's
+// Transaction_VaridCard, RsaBASE64) and Galridex_TransferConfirm (found nowhere). The built submit is Galridex_TransferCardMain.Submit.cs's
 // (GalridexWBS).
 using SolvoVia.ViewModels;
 using System;

@@ -7,7 +7,7 @@ using Xamarin.Forms.Xaml;
 
 namespace SolvoVia.Views.Card.Transfer {
     public partial class Galridex_TransferCardMain : global::FormsControls.Base.AnimationPage {
-        private sealed partial class rn
+        private sealed partial class HesabErrorTemplate
         {
             internal object[] parentValues = new object[0];
             internal object LoadDataTemplate()

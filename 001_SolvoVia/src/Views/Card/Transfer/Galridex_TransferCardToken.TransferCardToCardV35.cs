@@ -1,6 +1,6 @@
 // Left out of the build: the first-written submit of Galridex_TransferCardToken through Config.DecriptPin,
 // TransferCardToCardV35Async, GalridexAlert, Receipt and Galridex_TransferCardReport (found nowhere). The built
-// submit runs SubmitTransfer (.2 piece, Galridex_Sadad_CardTransfer) on its thread.
+// submit runs SubmitTransfer (Galridex_TransferCardToken.Submit.cs, Galridex_Sadad_CardTransfer) on its thread.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 // Left out of the build: the first-written Show and PDF handlers of Galridex_GardeshMain. They send
 // CommModel.ReqRes requests through APIServices.BusinessLogicServices (found nowhere) and open result and
 // PDF-viewer pages found nowhere; the built handlers (.xaml.cs) call ShowTopN, ShowFromToDate, GetTopNPdf and
-// GetFromToDatePdf (.2 piece, GalridexWBS).
+// GetFromToDatePdf (Galridex_GardeshMain.Show.cs, GalridexWBS).
 using SolvoVia.Basemodel;
 using SolvoVia.ViewModels;
 using CommModel.Response;

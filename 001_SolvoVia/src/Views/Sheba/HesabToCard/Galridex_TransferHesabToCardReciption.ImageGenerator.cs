@@ -1,6 +1,6 @@
 // Left out of the build: the first-written picture and text receipt handlers of
 // Galridex_TransferHesabToCardReciption through ImageGenerator.GenerateTransfer and Services.SaveImage (found
-// nowhere). The built handlers run GenerateReceptionPictureMethod and Btn_GetTextMethod (.2 piece) on their threads.
+// nowhere). The built handlers run GenerateReceptionPictureMethod and Btn_GetTextMethod (Galridex_TransferHesabToCardReciption.Share.cs) on their threads.
 using SolvoVia.Helper;
 using SolvoVia.ViewModels;
 using System;

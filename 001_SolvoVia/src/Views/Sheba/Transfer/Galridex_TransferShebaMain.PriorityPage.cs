@@ -1,6 +1,6 @@
 // Left out of the build: the first-written submit of Galridex_TransferShebaMain, whose checks end in a Bill model
 // and Galridex_PriorityPage / Galridex_TransferShebaConfirm (found nowhere). The built submit keeps the same checks
-// and then runs Submit (.2 piece, GalridexWBS).
+// and then runs Submit (Galridex_TransferShebaMain.Submit.cs, GalridexWBS).
 using SolvoVia.ViewModels;
 using DNTPersianUtils.Core;
 using System;

@@ -1,6 +1,6 @@
 // Left out of the build: the first-written picture and text receipt handlers of Galridex_TransferShebaReciption
 // through GalridexRecipt, IMedia and Shared.Notification (found nowhere). The built handlers run BackgroundWork
-// (Report_Shaba_Transfer) and BackgroundWork2 (.2 piece) on their threads.
+// (Report_Shaba_Transfer) and BackgroundWork2 (Galridex_TransferShebaReciption.Share.cs) on their threads.
 using SolvoVia.Helper;
 using SolvoVia.ViewModels;
 using DNTPersianUtils.Core;

@@ -1,7 +1,7 @@
 // Left out of the build: the first-written submit of Galridex_TransferHesabMain, which opens
 // Galridex_TransferHesabConfrim (found nowhere), and the constructor that hung the GalridexWBS chain on the
 // button and looked checking accounts up through GetCustomerAccountByCheckingAccount, TypeHesab and
-// CheckingAccountNumber (found nowhere). The built submit runs the chain as SubmitTransfer (.2 piece).
+// CheckingAccountNumber (found nowhere). The built submit runs the chain as SubmitTransfer (Galridex_TransferHesabMain.Submit.cs).
 using System;
 using RestSharp;
 using SolvoVia.Models.HesabSource;

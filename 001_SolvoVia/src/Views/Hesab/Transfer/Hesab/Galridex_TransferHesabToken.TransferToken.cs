@@ -1,6 +1,6 @@
 // Left out of the build: the first-written submit of Galridex_TransferHesabToken, which calls
 // wbs.TransferToken and opens Galridex_TransferHesabResult (both found nowhere); the built submit runs
-// Btn_Submit_ClickedAsync (.2 piece, Account_Financial_Deposit_Document).
+// Btn_Submit_ClickedAsync (Galridex_TransferHesabToken.Submit.cs, Account_Financial_Deposit_Document).
 using SolvoVia.Events;
 using SolvoVia.Helper;
 using SolvoVia.Models;

@@ -1,8 +1,8 @@
 // Left out of the build: the first-written submit of Galridex_TransferHesabToCardZalvotoMain, which opens
 // Galridex_TransferValidationPage with UserUtility.TransferDepositRequiest after UserUtility.CheckInternetConnection
-// (all found nowhere), and the .2 piece's repeats of the page's account, bank list and constructor (typed
+// (all found nowhere), and Galridex_TransferHesabToCardZalvotoMain.Submit.cs's repeats of the page's account, bank list and constructor (typed
 // Galridex_Hesabs_Models, Galridex_Hesabs_ViewModel, BankImages, found nowhere). The button runs
-// Btn_Submit_OnClicked (.2 piece, GalridexWBS).
+// Btn_Submit_OnClicked (Galridex_TransferHesabToCardZalvotoMain.Submit.cs, GalridexWBS).
 using SolvoVia.ViewModels;
 using System;
 using System.Globalization;

@@ -40,7 +40,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
             // a full interval without activity logs the user out.
             LogoutTimer.AutoReset = false;
             LogoutTimer.Start();
-            popupnotification.PopupView.ContentTemplate = new DataTemplate(new oj().LoadDataTemplate);
+            popupnotification.PopupView.ContentTemplate = new DataTemplate(new NotificationTemplate().LoadDataTemplate);
             try
             {
                 _BankCardInfo = BankCardInfo;

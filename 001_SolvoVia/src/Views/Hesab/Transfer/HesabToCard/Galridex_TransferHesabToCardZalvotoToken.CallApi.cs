@@ -1,6 +1,6 @@
 // Left out of the build: the first-written submit of Galridex_TransferHesabToCardZalvotoToken, which calls
 // CallApi_TransferHesabToHesabAsync and opens Galridex_TransferHesabToCardResult2 (both found nowhere); the
-// built submit runs Checkt (.2 piece, ZalvotoNovinCard_CardTransferFromHesab).
+// built submit runs Checkt (Galridex_TransferHesabToCardZalvotoToken.Submit.cs, ZalvotoNovinCard_CardTransferFromHesab).
 using SolvoVia.Events;
 using SolvoVia.Helper;
 using SolvoVia.ViewModels;

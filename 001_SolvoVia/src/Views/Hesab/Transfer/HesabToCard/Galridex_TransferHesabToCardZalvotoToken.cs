@@ -7,7 +7,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
 {
     public partial class Galridex_TransferHesabToCardZalvotoToken : AnimationPage {
 
-        private sealed partial class oy {
+        private sealed partial class NotificationTemplate {
             internal object[] parentValues;
 
             /// <summary>

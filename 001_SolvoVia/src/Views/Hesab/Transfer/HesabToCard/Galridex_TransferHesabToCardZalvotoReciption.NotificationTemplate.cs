@@ -7,7 +7,7 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
 {
     public partial class Galridex_TransferHesabToCardZalvotoReciption : FormsControls.Base.AnimationPage
     {
-        private sealed partial class oj
+        private sealed partial class NotificationTemplate
         {
             internal object[] parentValues;
 

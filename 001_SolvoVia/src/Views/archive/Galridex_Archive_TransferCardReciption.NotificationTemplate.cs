@@ -18,7 +18,7 @@ namespace SolvoVia.Views.archive {
 	
 	public partial class Galridex_Archive_TransferCardReciption : global::FormsControls.Base.AnimationPage {
 
-		private sealed partial class xy {
+		private sealed partial class NotificationTemplate {
 
 			internal object[] parentValues;
 			/// <summary>

@@ -14,7 +14,7 @@ namespace SolvoVia.Views
 {
     public partial class Galridex_MainPage : ContentPage
     {
-        private sealed partial class cp
+        private sealed partial class HesabTemplate
         {
             /// <summary>
             /// Builds a fresh view tree on every call and returns it as object, so each card shown

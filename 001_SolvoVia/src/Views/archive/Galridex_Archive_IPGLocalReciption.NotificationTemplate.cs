@@ -6,7 +6,7 @@ namespace SolvoVia.Views.archive
 {
     public partial class Galridex_Archive_IPGLocalReciption : FormsControls.Base.AnimationPage
     {
-        private sealed partial class wi
+        private sealed partial class NotificationTemplate
         {
             internal object[] parentValues;
             internal object LoadDataTemplate()

@@ -6,7 +6,7 @@ namespace SolvoVia.Views.Sheba.Transfer
 {
     public partial class Galridex_TransferShebaReciption : global::FormsControls.Base.AnimationPage
     {
-        private sealed partial class ek
+        private sealed partial class NotificationTemplate
         {
             internal object[] parentValues;
             /// <summary>

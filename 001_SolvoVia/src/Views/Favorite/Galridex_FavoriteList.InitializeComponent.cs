@@ -157,7 +157,7 @@ namespace SolvoVia.Views.Favorite
             editView.ShowHeader = false;
             editView.ShowFooter = false;
             editView.AutoSizeMode = Syncfusion.XForms.PopupLayout.AutoSizeMode.Height;
-            editView.ContentTemplate = new DataTemplate(new qr { root = this }.LoadDataTemplate);
+            editView.ContentTemplate = new DataTemplate(new EditPopupTemplate { root = this }.LoadDataTemplate);
             editPopup.PopupView = editView;
             rootGrid.Children.Add(editPopup);
 

@@ -5,7 +5,7 @@ using Xamarin.Forms.Internals;
 
 namespace SolvoVia.Views.Sheba.HesabToCard {
     public partial class Galridex_TransferHesabToCardReciption : FormsControls.Base.AnimationPage {
-        private sealed partial class fz {
+        private sealed partial class NotificationTemplate {
             internal object[] parentValues;
             /// <summary>
             /// Builds the notice row each time the template is used: a 50-unit icon column beside a

@@ -5,7 +5,7 @@ namespace SolvoVia.Views
 {
     public partial class Galridex_MainPage : ContentPage
     {
-        private sealed partial class cn
+        private sealed partial class CardTemplate
         {
             /// <summary>
             /// Builds a fresh visual tree for one card on every call, so each list item gets its

@@ -6,7 +6,7 @@ namespace SolvoVia.Views.Favorite {
     public partial class Galridex_FavoriteList : global::FormsControls.Base.AnimationPage {
         
         
-        private sealed partial class qr
+        private sealed partial class EditPopupTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -20,7 +20,7 @@ namespace SolvoVia.Views.archive
 {
     public partial class Galridex_Archive : AnimationPage
     {
-        private sealed partial class vb
+        private sealed partial class FilterCardTemplate
         {
             /// <summary>
             /// This builds the filter card in code: a tab view with a date tab and an amount tab.
@@ -59,7 +59,7 @@ namespace SolvoVia.Views.archive
                 var fromDatePicker = CreateDatePicker("FromDate", "از تاریخ");
                 // Each picker gets its own template loader. Its parent chain lists the picker's
                 // ancestors, innermost first, followed by this loader's own parents.
-                var fromDateLoader = new vc { root = root };
+                var fromDateLoader = new FromDateSelectorTemplate { root = root };
                 var fromDateTemplate = new ControlTemplate(fromDateLoader.LoadDataTemplate);
                 fromDateLoader.parentValues = WithParents(fromDateTemplate, fromDatePicker, dateStack, dateTab, tabView, frameGrid, fromToDateFrame);
                 fromDatePicker.SetValue(TemplatedView.ControlTemplateProperty, fromDateTemplate);
@@ -67,7 +67,7 @@ namespace SolvoVia.Views.archive
 
                 dateStack.Children.Add(CreateCaption("تا تاریخ"));
                 var toDatePicker = CreateDatePicker("ToDate", "تا تاریخ");
-                var toDateLoader = new vd { root = root };
+                var toDateLoader = new ToDateSelectorTemplate { root = root };
                 var toDateTemplate = new ControlTemplate(toDateLoader.LoadDataTemplate);
                 toDateLoader.parentValues = WithParents(toDateTemplate, toDatePicker, dateStack, dateTab, tabView, frameGrid, fromToDateFrame);
                 toDatePicker.SetValue(TemplatedView.ControlTemplateProperty, toDateTemplate);

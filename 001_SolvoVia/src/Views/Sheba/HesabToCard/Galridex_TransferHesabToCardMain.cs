@@ -6,7 +6,7 @@ namespace SolvoVia.Views.Sheba.HesabToCard
 {
     public partial class Galridex_TransferHesabToCardMain
     {
-        private sealed partial class fm
+        private sealed partial class HesabErrorTemplate
         {
             internal object[] parentValues;
             /// <summary>
