@@ -275,26 +275,38 @@ namespace SolvoVia.Views.Loan
                         }
                         catch
                         {
-                            DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                            MainThread.BeginInvokeOnMainThread(() =>
+                            {
+                                DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                            });
                         }
                         finally
                         {
-                            Btn_SubmitIndicator.IsVisible = false;
-                            Btn_SubmitIndicator.IsBusy = false;
-                            Btn_Submit.IsEnabled = true;
-                            Btn_SubmitLabel.IsVisible = true;
+                            MainThread.BeginInvokeOnMainThread(() =>
+                            {
+                                Btn_SubmitIndicator.IsVisible = false;
+                                Btn_SubmitIndicator.IsBusy = false;
+                                Btn_Submit.IsEnabled = true;
+                                Btn_SubmitLabel.IsVisible = true;
+                            });
                         }
                     }
                 }
                 catch
                 {
-                    await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                    MainThread.BeginInvokeOnMainThread(async () =>
+                    {
+                        await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                    });
                 }
 
-                Btn_SubmitIndicator.IsVisible = false;
-                Btn_SubmitIndicator.IsBusy = false;
-                Btn_Submit.IsEnabled = true;
-                Btn_SubmitLabel.IsVisible = true;
+                MainThread.BeginInvokeOnMainThread(() =>
+                {
+                    Btn_SubmitIndicator.IsVisible = false;
+                    Btn_SubmitIndicator.IsBusy = false;
+                    Btn_Submit.IsEnabled = true;
+                    Btn_SubmitLabel.IsVisible = true;
+                });
             });
             th.Start();
         }

@@ -39,8 +39,18 @@ namespace SolvoVia.Views.archive
                 // source, and each lookup gives null when nothing matches.
                 Uri url = await API.Instance.GetLocalReceiptUrlAsync(SourceId, CardDestination, Price, RefID,      Karmozd > 0 && Price > 0? Karmozd: (int)GetKarmozd(BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == CardDestination), BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == SourceId), Price, TransferType.IPG));
                 byte[] picBytes = await API.Instance.GetImageAsync(url);
-                this.Shake();
-                await Navigation.PushModalAsync(new Galridex_ArchiveImage_IPG_new(picBytes));
+                // The receipt page is shown on the main thread, and the button is usable again
+                // when the user closes it.
+                MainThread.BeginInvokeOnMainThread(async () =>
+                {
+                    this.Shake();
+                    await Navigation.PushModalAsync(new Galridex_ArchiveImage_IPG_new(picBytes));
+                    Btn_GetpicIndicator.IsVisible = false;
+                    Btn_GetpicIndicator.IsBusy = false;
+                    Btn_Getpic.IsEnabled = true;
+                    Btn_Getpic_LB1.IsVisible = true;
+                    Btn_Getpic_LB2.IsVisible = true;
+                });
             });
             th.Start();
         }
@@ -57,8 +67,18 @@ namespace SolvoVia.Views.archive
                 byte[] byteArray = await API.Instance.GetByteArrayAsync(url);
                 MemoryStream stream = new MemoryStream(byteArray);
                 string Text =  await new TextFromImage().TextFromImageAsync(stream,"recignition");
-                this.Shake();
-                await Navigation.PushModalAsync(new Galridex_ArchiveText_IPG_new(Text));
+                // The receipt page is shown on the main thread, and the button is usable again
+                // when the user closes it.
+                MainThread.BeginInvokeOnMainThread(async () =>
+                {
+                    this.Shake();
+                    await Navigation.PushModalAsync(new Galridex_ArchiveText_IPG_new(Text));
+                    Btn_GetTextIndicator.IsVisible = false;
+                    Btn_GetTextIndicator.IsBusy = false;
+                    Btn_GetText.IsEnabled = true;
+                    Btn_GetText_LB1.IsVisible = true;
+                    Btn_GetText_LB2.IsVisible = true;
+                });
             });
             th.Start();
         }

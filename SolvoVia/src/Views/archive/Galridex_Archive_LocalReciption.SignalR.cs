@@ -1,4 +1,4 @@
-// Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive_LocalReciption.xaml.cs. The
+// Left out of the build (SolvoVia.csproj, Repeats): moved from Galridex_Archive_LocalReciption.xaml.cs. The
 // picture and text receipt through SignalRClient, GlobalVariables, CryptoHelper, ViewPage and RecieptPopup (found
 // nowhere); the page shares both receipts through GalridexWBS.Report_Transfer (Galridex_Archive_LocalReciption.Share.cs).
 using SolvoVia.ServiceRefrence;
@@ -28,7 +28,8 @@ namespace SolvoVia.Views.archive
         private void Btn_Getpic_Clicked(object sender, EventArgs e)
         {
             // The session timer is stopped for the duration of the request, so a slow server reply
-            // cannot log the user out mid-fetch. The finally blocks start it again.
+            // cannot log the user out mid-fetch. The finally blocks start it again. Controls are
+            // changed and pages pushed on the main thread only.
             LogoutTimer.Stop();
             Btn_GetpicIndicator.IsVisible = true;
             Btn_GetpicIndicator.IsBusy = true;
@@ -72,13 +73,16 @@ namespace SolvoVia.Views.archive
 
                             if (Wait_Result == false)
                             {
-                                App.Current.MainPage.DisplayErrorMessage("زمان خواندن پیام برای شما به پایان رسیده است، لطفا گزینه پیدا کردن رسید را اجرا نمایید");
+                                MainThread.BeginInvokeOnMainThread(() =>
+                                {
+                                    App.Current.MainPage.DisplayErrorMessage("زمان خواندن پیام برای شما به پایان رسیده است، لطفا گزینه پیدا کردن رسید را اجرا نمایید");
 
-                                Btn_GetpicIndicator.IsVisible = false;
-                                Btn_GetpicIndicator.IsBusy = false;
-                                Btn_Getpic.IsEnabled = true;
-                                Btn_Getpic_LB1.IsVisible = true;
-                                Btn_Getpic_LB2.IsVisible = true;
+                                    Btn_GetpicIndicator.IsVisible = false;
+                                    Btn_GetpicIndicator.IsBusy = false;
+                                    Btn_Getpic.IsEnabled = true;
+                                    Btn_Getpic_LB1.IsVisible = true;
+                                    Btn_Getpic_LB2.IsVisible = true;
+                                });
 
                                 // After a failed wait, the server is told to close its timer for
                                 // this request.
@@ -97,12 +101,15 @@ namespace SolvoVia.Views.archive
 
                             if (Wait_Result == false)
                             {
-                                App.Current.MainCustomToast(Title: "هشدار : ", message: "امکان دریافت اطلاعات حسابی که این تراکنش به آن واریز شده، وجود ندارد لطفا بعدا تلاش مجدد خود را امتحان نمایید", infoStatus: 2, contentHight: 130);
-                                Btn_GetpicIndicator.IsVisible = false;
-                                Btn_GetpicIndicator.IsBusy = false;
-                                Btn_Getpic.IsEnabled = true;
-                                Btn_Getpic_LB1.IsVisible = true;
-                                Btn_Getpic_LB2.IsVisible = true;
+                                MainThread.BeginInvokeOnMainThread(() =>
+                                {
+                                    App.Current.MainCustomToast(Title: "هشدار : ", message: "امکان دریافت اطلاعات حسابی که این تراکنش به آن واریز شده، وجود ندارد لطفا بعدا تلاش مجدد خود را امتحان نمایید", infoStatus: 2, contentHight: 130);
+                                    Btn_GetpicIndicator.IsVisible = false;
+                                    Btn_GetpicIndicator.IsBusy = false;
+                                    Btn_Getpic.IsEnabled = true;
+                                    Btn_Getpic_LB1.IsVisible = true;
+                                    Btn_Getpic_LB2.IsVisible = true;
+                                });
                                 await SignalRClient.Hello("", "Pos_CloseSignalRTimer");
                                 return;
                             }
@@ -133,13 +140,16 @@ namespace SolvoVia.Views.archive
 
                                 var url = baseUri + @"reciption/reciption.html";
 
-                                await App.Current.MainPage.Navigation.PushAsync(new ViewPage(url));
+                                await MainThread.InvokeOnMainThreadAsync(() => App.Current.MainPage.Navigation.PushAsync(new ViewPage(url)));
 
-                                Btn_GetpicIndicator.IsVisible = false;
-                                Btn_GetpicIndicator.IsBusy = false;
-                                Btn_Getpic.IsEnabled = true;
-                                Btn_Getpic_LB1.IsVisible = true;
-                                Btn_Getpic_LB2.IsVisible = true;
+                                MainThread.BeginInvokeOnMainThread(() =>
+                                {
+                                    Btn_GetpicIndicator.IsVisible = false;
+                                    Btn_GetpicIndicator.IsBusy = false;
+                                    Btn_Getpic.IsEnabled = true;
+                                    Btn_Getpic_LB1.IsVisible = true;
+                                    Btn_Getpic_LB2.IsVisible = true;
+                                });
                             }
                             else
                             {
@@ -152,13 +162,16 @@ namespace SolvoVia.Views.archive
                                 IFileSystem fileSystem = DependencyService.Get<IFileSystem>();
                                 string filePath = System.IO.Path.Combine(fileSystem.GetAppDataDirectory(), "receipt.htm");
 
-                                await App.Current.MainPage.Navigation.PushAsync(new ViewPage(@"file://" + filePath));
+                                await MainThread.InvokeOnMainThreadAsync(() => App.Current.MainPage.Navigation.PushAsync(new ViewPage(@"file://" + filePath)));
 
-                                Btn_GetpicIndicator.IsVisible = false;
-                                Btn_GetpicIndicator.IsBusy = false;
-                                Btn_Getpic.IsEnabled = true;
-                                Btn_Getpic_LB1.IsVisible = true;
-                                Btn_Getpic_LB2.IsVisible = true;
+                                MainThread.BeginInvokeOnMainThread(() =>
+                                {
+                                    Btn_GetpicIndicator.IsVisible = false;
+                                    Btn_GetpicIndicator.IsBusy = false;
+                                    Btn_Getpic.IsEnabled = true;
+                                    Btn_Getpic_LB1.IsVisible = true;
+                                    Btn_Getpic_LB2.IsVisible = true;
+                                });
                             }
                         }
                         else
@@ -167,25 +180,39 @@ namespace SolvoVia.Views.archive
                             {
                                 using (StreamReader sr = new StreamReader(stream))
                                 {
-                                    ImageSource MyImageSource = ImageSource.FromStream(() => sr.BaseStream);
-                                    ImagePopup imagePicturePopUp = new ImagePopup(MyImageSource);
+                                    await MainThread.InvokeOnMainThreadAsync(async () =>
+                                    {
+                                        ImageSource MyImageSource = ImageSource.FromStream(() => sr.BaseStream);
+                                        ImagePopup imagePicturePopUp = new ImagePopup(MyImageSource);
 
-                                    Label LblImageNo = (Label)imagePicturePopUp.FindByName("LblImageNo");
-                                    LblImageNo.Text = imageName;
+                                        Label LblImageNo = (Label)imagePicturePopUp.FindByName("LblImageNo");
+                                        LblImageNo.Text = imageName;
 
-                                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PushPopupAsync(imagePicturePopUp);
+                                        await Xamarin.Forms.Application.Current.MainPage.Navigation.PushPopupAsync(imagePicturePopUp);
+                                    });
                                 }
                             }
-                            Btn_GetpicIndicator.IsVisible = false;
-                            Btn_GetpicIndicator.IsBusy = false;
-                            Btn_Getpic.IsEnabled = true;
-                            Btn_Getpic_LB1.IsVisible = true;
-                            Btn_Getpic_LB2.IsVisible = true;
+                            MainThread.BeginInvokeOnMainThread(() =>
+                            {
+                                Btn_GetpicIndicator.IsVisible = false;
+                                Btn_GetpicIndicator.IsBusy = false;
+                                Btn_Getpic.IsEnabled = true;
+                                Btn_Getpic_LB1.IsVisible = true;
+                                Btn_Getpic_LB2.IsVisible = true;
+                            });
                         }
                     }
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex);
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            Btn_GetpicIndicator.IsVisible = false;
+                            Btn_GetpicIndicator.IsBusy = false;
+                            Btn_Getpic.IsEnabled = true;
+                            Btn_Getpic_LB1.IsVisible = true;
+                            Btn_Getpic_LB2.IsVisible = true;
+                        });
                     }
                     finally
                     {
@@ -195,11 +222,14 @@ namespace SolvoVia.Views.archive
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
-                    Btn_GetpicIndicator.IsVisible = false;
-                    Btn_GetpicIndicator.IsBusy = false;
-                    Btn_Getpic.IsEnabled = true;
-                    Btn_Getpic_LB1.IsVisible = true;
-                    Btn_Getpic_LB2.IsVisible = true;
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        Btn_GetpicIndicator.IsVisible = false;
+                        Btn_GetpicIndicator.IsBusy = false;
+                        Btn_Getpic.IsEnabled = true;
+                        Btn_Getpic_LB1.IsVisible = true;
+                        Btn_Getpic_LB2.IsVisible = true;
+                    });
                     LogoutTimer.Start();
                 }
                 finally { LogoutTimer.Start(); }
@@ -244,13 +274,16 @@ namespace SolvoVia.Views.archive
                         // The timer is restarted before the error is shown, so the session
                         // countdown continues while the message is on screen.
                         LogoutTimer.Start();
-                        App.Current.MainPage.DisplayErrorMessage("زمان خواندن پیام برای شما به پایان رسیده است، لطفا گزینه پیدا کردن رسید را اجرا نمایید");
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            App.Current.MainPage.DisplayErrorMessage("زمان خواندن پیام برای شما به پایان رسیده است، لطفا گزینه پیدا کردن رسید را اجرا نمایید");
 
-                        Btn_GetTextIndicator.IsVisible = false;
-                        Btn_GetTextIndicator.IsBusy = false;
-                        Btn_GetText.IsEnabled = true;
-                        Btn_GetText_LB1.IsVisible = true;
-                        Btn_GetText_LB2.IsVisible = true;
+                            Btn_GetTextIndicator.IsVisible = false;
+                            Btn_GetTextIndicator.IsBusy = false;
+                            Btn_GetText.IsEnabled = true;
+                            Btn_GetText_LB1.IsVisible = true;
+                            Btn_GetText_LB2.IsVisible = true;
+                        });
 
                         await SignalRClient.Hello("", "Pos_CloseSignalRTimer");
                         return;
@@ -265,12 +298,15 @@ namespace SolvoVia.Views.archive
                     if (Wait_Result == false)
                     {
                         LogoutTimer.Start();
-                        App.Current.MainCustomToast(Title: "هشدار : ", message: "امکان دریافت اطلاعات حسابی که این تراکنش به آن واریز شده، وجود ندارد لطفا بعدا تلاش مجدد خود را امتحان نمایید", infoStatus: 2, contentHight: 130);
-                        Btn_GetTextIndicator.IsVisible = false;
-                        Btn_GetTextIndicator.IsBusy = false;
-                        Btn_GetText.IsEnabled = true;
-                        Btn_GetText_LB1.IsVisible = true;
-                        Btn_GetText_LB2.IsVisible = true;
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            App.Current.MainCustomToast(Title: "هشدار : ", message: "امکان دریافت اطلاعات حسابی که این تراکنش به آن واریز شده، وجود ندارد لطفا بعدا تلاش مجدد خود را امتحان نمایید", infoStatus: 2, contentHight: 130);
+                            Btn_GetTextIndicator.IsVisible = false;
+                            Btn_GetTextIndicator.IsBusy = false;
+                            Btn_GetText.IsEnabled = true;
+                            Btn_GetText_LB1.IsVisible = true;
+                            Btn_GetText_LB2.IsVisible = true;
+                        });
                         await SignalRClient.Hello("", "Pos_CloseSignalRTimer");
                         return;
                     }
@@ -291,21 +327,30 @@ namespace SolvoVia.Views.archive
                     MainThread.BeginInvokeOnMainThread(() =>
                     {
 
-                        RecieptPopup popup = new RecieptPopup(
-                            Galridex_SanadContent[1],
-                            DestinationName,
-                            Convert.ToInt64(CardDestination),
-                            Description,
-                            Date,
-                            Convert.ToInt64(RefID),
-                            Karmozd,
-                            BankName,
-                            Convert.ToInt64(SourceId),
-                            cinfo.NumberFormat.CurrencyGroupSeparator
-                            );
-                        // The push is not awaited, so the button is re-enabled as soon as the
-                        // popup is requested.
-                        Xamarin.Forms.Application.Current.MainPage.Navigation.PushPopupAsync(popup);
+                        try
+                        {
+                            RecieptPopup popup = new RecieptPopup(
+                                Galridex_SanadContent[1],
+                                DestinationName,
+                                Convert.ToInt64(CardDestination),
+                                Description,
+                                Date,
+                                Convert.ToInt64(RefID),
+                                Karmozd,
+                                BankName,
+                                Convert.ToInt64(SourceId),
+                                cinfo.NumberFormat.CurrencyGroupSeparator
+                                );
+                            // The push is not awaited, so the button is re-enabled as soon as the
+                            // popup is requested.
+                            Xamarin.Forms.Application.Current.MainPage.Navigation.PushPopupAsync(popup);
+                        }
+                        catch (Exception ex)
+                        {
+                            // A reply with fewer than two fields or a non-numeric number ends here, and
+                            // the button is restored below.
+                            Console.WriteLine(ex);
+                        }
                         Btn_GetTextIndicator.IsVisible = false;
                         Btn_GetTextIndicator.IsBusy = false;
                         Btn_GetText.IsEnabled = true;
@@ -316,11 +361,14 @@ namespace SolvoVia.Views.archive
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
-                    Btn_GetTextIndicator.IsVisible = false;
-                    Btn_GetTextIndicator.IsBusy = false;
-                    Btn_GetText.IsEnabled = true;
-                    Btn_GetText_LB1.IsVisible = true;
-                    Btn_GetText_LB2.IsVisible = true;
+                    MainThread.BeginInvokeOnMainThread(() =>
+                    {
+                        Btn_GetTextIndicator.IsVisible = false;
+                        Btn_GetTextIndicator.IsBusy = false;
+                        Btn_GetText.IsEnabled = true;
+                        Btn_GetText_LB1.IsVisible = true;
+                        Btn_GetText_LB2.IsVisible = true;
+                    });
                     LogoutTimer.Start();
                 }
                 finally { LogoutTimer.Start(); }

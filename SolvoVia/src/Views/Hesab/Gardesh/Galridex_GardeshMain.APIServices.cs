@@ -49,7 +49,8 @@ namespace SolvoVia.Views.Hesab.Gardesh
             // BeginInvokeOnMainThread for this reason.
             System.Threading.Thread th = new System.Threading.Thread(async () =>
             {
-
+              try
+              {
                 CommModel.ReqRes.TopNGardeshHesabRequest request = new CommModel.ReqRes.TopNGardeshHesabRequest();
                 request.AccountID = model.CurrentHesab.AccountId;
                 request.NId = SolvoVia.ViewModels.StaticModels.NationalIdCode;
@@ -111,13 +112,13 @@ namespace SolvoVia.Views.Hesab.Gardesh
                         // popup. Every other failure code gets the generic alert.
                         if(Deserialized.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataBaseSourceDataWithCount))
                         {
-                            ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Deserialized.ResponseHeader.ResLongDesc;
-                            ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
-                            // The label text is set above and only the popup and button states are
-                            // handled on the main thread.
+                            // The label, the popup and the button states are all set on the main
+                            // thread.
                             MainThread.BeginInvokeOnMainThread(
                                   () =>
                                   {
+                                      ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Deserialized.ResponseHeader.ResLongDesc;
+                                      ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
                                       popupnotification.IsOpen = true;
                                       Btn_Hesab.IsEnabled = true;
                                       Btn_ShowIndicator.IsVisible = false;
@@ -155,6 +156,21 @@ namespace SolvoVia.Views.Hesab.Gardesh
                                   Btn_ShowLabel.IsVisible = true;
                               });
                 }
+              }
+              catch
+              {
+                    // A failed request or a null or malformed response ends here with the
+                    // generic alert, as in the date-range handler.
+                    MainThread.BeginInvokeOnMainThread(
+                  () =>
+                  {
+                      DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                      Btn_Hesab.IsEnabled = true;
+                      Btn_ShowIndicator.IsVisible = false;
+                      Btn_ShowIndicator.IsBusy = false;
+                      Btn_ShowLabel.IsVisible = true;
+                  });
+              }
             });
 
             th.Start();
@@ -259,12 +275,12 @@ namespace SolvoVia.Views.Hesab.Gardesh
                                 // count-based code.
                                 if (Deserialized.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataWithAccountID))
                                 {
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = "";
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Deserialized.ResponseHeader.ResLongDesc;
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
                                     MainThread.BeginInvokeOnMainThread(
                                         () =>
                                         {
+                                            ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = "";
+                                            ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Deserialized.ResponseHeader.ResLongDesc;
+                                            ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
                                             popupnotification.IsOpen = true;
                                             Btn_ShowFromToDate.IsEnabled = true;
                                             Btn_ShowFromToDateIndicator.IsVisible = false;
@@ -415,12 +431,12 @@ namespace SolvoVia.Views.Hesab.Gardesh
                             {
                                 if (Response.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataWithAccountID))
                                 {
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = "";
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Response.ResponseHeader.ResLongDesc;
-                                    ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
                                     MainThread.BeginInvokeOnMainThread(
                                          () =>
                                          {
+                                             ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = "";
+                                             ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Response.ResponseHeader.ResLongDesc;
+                                             ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
                                              popupnotification.IsOpen = true;
                                              Btn_ShowFromToDateGetPdf.IsEnabled = true;
                                              Btn_ShowFromToDateGetPdfIndicator.IsVisible = false;
@@ -590,11 +606,11 @@ namespace SolvoVia.Views.Hesab.Gardesh
                             // actions show the server's text for it.
                             if (Response.ResponseHeader.ResCode == Convert.ToInt32(CommModel.Type.EnumClass.ResCode.NotMatchDataBaseSourceDataWithCount))
                             {
-                                ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Response.ResponseHeader.ResLongDesc;
-                                ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
                                 MainThread.BeginInvokeOnMainThread(
                                      () =>
                                      {
+                                         ((Label)this.FindByName<Label>("emptyGardeshMessage")).Text = Response.ResponseHeader.ResLongDesc;
+                                         ((Label)this.FindByName<Label>("emptyGardeshMessage")).HorizontalTextAlignment = TextAlignment.Center;
                                          popupnotification.IsOpen = true;
                                          Btn_ShowTopNGetPdf.IsEnabled = true;
                                          Btn_ShowTopNGetPdfIndicator.IsVisible = false;
