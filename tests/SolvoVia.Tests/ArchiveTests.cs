@@ -121,6 +121,11 @@ namespace SolvoVia.Tests
                 Assert.Contains("\"STATUS\":\"CONFIRMED\"", pic);
                 Assert.Contains("کد رهگیری: " + sanad, text);
             }
+            // After a shared receipt the session countdown runs again.
+            Config.SessionTimeOut = 5000;
+            p.Do($"tap ListArchiveCard#{Row(list, "\"100245872\" | \"مبلغ\"")}");
+            p.Do("tap Btn_Getpic");
+            Assert.True(p.Host.WaitFor("Galridex_LoginPage", TimeSpan.FromSeconds(20)), p.Host.Screen());
         }
     }
 }

@@ -1,4 +1,4 @@
-// Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive_BillReciption.xaml.cs. The
+// Left out of the build (SolvoVia.csproj, Repeats): moved from Galridex_Archive_BillReciption.xaml.cs. The
 // picture and text receipt through LQ_GetThumbnail and LQ_GetReceiptText (found nowhere); the page shares both receipts
 // through GalridexWBS.Report_BillPayment (Galridex_Archive_BillReciption.Share.cs).
 using System;
@@ -29,8 +29,8 @@ namespace SolvoVia.Views.archive
 	{
         private void Btn_Getpic_Clicked(object sender, EventArgs e)
         {
-            // The session countdown is stopped while the receipt is fetched. It is not restarted
-            // here; only the Appearing handler starts it again.
+            // The session countdown is stopped while the receipt is fetched, and starts again when
+            // the result is shown: closing the popup does not raise Appearing.
             LogoutTimer.Stop();
             Btn_GetpicIndicator.IsVisible = true;
             Btn_GetpicIndicator.IsBusy = true;
@@ -125,6 +125,7 @@ namespace SolvoVia.Views.archive
                         // before the popup opens, so the page is usable again when the popup
                         // closes.
                         Btn_Getpic.IsEnabled = true;
+                        LogoutTimer.Start();
                         Btn_GetpicIndicator.IsBusy = false;
                         Btn_GetpicIndicator.IsVisible = false;
                         Btn_Getpic_LB1.IsVisible = true;
@@ -137,28 +138,29 @@ namespace SolvoVia.Views.archive
                 }
                 catch (Exception ex)
                 {
-                    popupnotification.PopupView.AppearanceMode =
-                        Syncfusion.XForms.PopupLayout.AppearanceMode.TwoButton;
-                    popupnotification.PopupView.AnimationMode =
-                        Syncfusion.XForms.PopupLayout.AnimationMode.SlideOnTop;
-                    popupnotification.PopupView.AcceptButtonText = "بازگشت";
-                    popupnotification.PopupView.ShowCloseButton = true;
-                    // This fallback message is prepared for any exception raised while building or
-                    // awaiting the request.
-                    popupnotification.PopupView.ContentTemplate = new DataTemplate(() =>
-                        {
-                            Label lbl = new Label();
-                            lbl.Text = "لطفا طبق چک لیست مراحل ثبت را انجام داده و مجددا تلاش فرمایید";
-                            lbl.FontSize = 17;
-                            lbl.TextColor = Color.Black;
-                            lbl.HorizontalTextAlignment = TextAlignment.Center;
-                            return lbl;
-                        }
-                    );
-
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        popupnotification.PopupView.AppearanceMode =
+                            Syncfusion.XForms.PopupLayout.AppearanceMode.TwoButton;
+                        popupnotification.PopupView.AnimationMode =
+                            Syncfusion.XForms.PopupLayout.AnimationMode.SlideOnTop;
+                        popupnotification.PopupView.AcceptButtonText = "بازگشت";
+                        popupnotification.PopupView.ShowCloseButton = true;
+                        // This fallback message is prepared for any exception raised while building or
+                        // awaiting the request.
+                        popupnotification.PopupView.ContentTemplate = new DataTemplate(() =>
+                            {
+                                Label lbl = new Label();
+                                lbl.Text = "لطفا طبق چک لیست مراحل ثبت را انجام داده و مجددا تلاش فرمایید";
+                                lbl.FontSize = 17;
+                                lbl.TextColor = Color.Black;
+                                lbl.HorizontalTextAlignment = TextAlignment.Center;
+                                return lbl;
+                            }
+                        );
+
                         Btn_Getpic.IsEnabled = true;
+                        LogoutTimer.Start();
                         Btn_GetpicIndicator.IsBusy = false;
                         Btn_GetpicIndicator.IsVisible = false;
                         Btn_Getpic_LB1.IsVisible = true;
@@ -258,6 +260,7 @@ namespace SolvoVia.Views.archive
                         }
 
                         Btn_GetText.IsEnabled = true;
+                        LogoutTimer.Start();
                         Btn_GetTextIndicator.IsBusy = false;
                         Btn_GetTextIndicator.IsVisible = false;
                         Btn_GetText_LB1.IsVisible = true;
@@ -268,26 +271,27 @@ namespace SolvoVia.Views.archive
                 }
                 catch (Exception ex)
                 {
-                    popupnotification.PopupView.AppearanceMode =
-                        Syncfusion.XForms.PopupLayout.AppearanceMode.TwoButton;
-                    popupnotification.PopupView.AnimationMode =
-                        Syncfusion.XForms.PopupLayout.AnimationMode.SlideOnTop;
-                    popupnotification.PopupView.AcceptButtonText = "بازگشت";
-                    popupnotification.PopupView.ShowCloseButton = true;
-                    popupnotification.PopupView.ContentTemplate = new DataTemplate(() =>
-                        {
-                            Label lbl = new Label();
-                            lbl.Text = "لطفا طبق چک لیست مراحل ثبت را انجام داده و مجددا تلاش فرمایید";
-                            lbl.FontSize = 17;
-                            lbl.TextColor = Color.Black;
-                            lbl.HorizontalTextAlignment = TextAlignment.Center;
-                            return lbl;
-                        }
-                    );
-
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        popupnotification.PopupView.AppearanceMode =
+                            Syncfusion.XForms.PopupLayout.AppearanceMode.TwoButton;
+                        popupnotification.PopupView.AnimationMode =
+                            Syncfusion.XForms.PopupLayout.AnimationMode.SlideOnTop;
+                        popupnotification.PopupView.AcceptButtonText = "بازگشت";
+                        popupnotification.PopupView.ShowCloseButton = true;
+                        popupnotification.PopupView.ContentTemplate = new DataTemplate(() =>
+                            {
+                                Label lbl = new Label();
+                                lbl.Text = "لطفا طبق چک لیست مراحل ثبت را انجام داده و مجددا تلاش فرمایید";
+                                lbl.FontSize = 17;
+                                lbl.TextColor = Color.Black;
+                                lbl.HorizontalTextAlignment = TextAlignment.Center;
+                                return lbl;
+                            }
+                        );
+
                         Btn_GetText.IsEnabled = true;
+                        LogoutTimer.Start();
                         Btn_GetTextIndicator.IsBusy = false;
                         Btn_GetTextIndicator.IsVisible = false;
                         Btn_GetText_LB1.IsVisible = true;

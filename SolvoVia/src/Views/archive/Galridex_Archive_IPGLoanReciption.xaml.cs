@@ -128,6 +128,7 @@ namespace SolvoVia.Views.archive
                     Btn_GetpicIndicator.IsVisible = false;
                     Btn_GetpicIndicator.IsBusy = false;
                     Btn_Getpic.IsEnabled = true;
+                    LogoutTimer.Start();
                     Btn_Getpic_LB1.IsVisible = true;
                     Btn_Getpic_LB2.IsVisible = true;
                 });

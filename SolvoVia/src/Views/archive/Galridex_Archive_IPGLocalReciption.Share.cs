@@ -24,6 +24,7 @@ namespace SolvoVia.Views.archive
 			Btn_GetpicIndicator.IsVisible = false;
 			Btn_GetpicIndicator.IsBusy = false;
 			Btn_Getpic.IsEnabled = true;
+			LogoutTimer.Start();
 			Btn_Getpic_LB1.IsVisible = true;
 			Btn_Getpic_LB2.IsVisible = true;
 		}
@@ -35,6 +36,7 @@ namespace SolvoVia.Views.archive
 			Btn_GetpicIndicator.IsVisible = false;
 			Btn_GetpicIndicator.IsBusy = false;
 			Btn_Getpic.IsEnabled = true;
+			LogoutTimer.Start();
 			Btn_Getpic_LB1.IsVisible = true;
 			Btn_Getpic_LB2.IsVisible = true;
 		}
@@ -98,6 +100,7 @@ namespace SolvoVia.Views.archive
 			Btn_GetTextIndicator.IsVisible = false;
 			Btn_GetTextIndicator.IsBusy = false;
 			Btn_GetText.IsEnabled = true;
+			LogoutTimer.Start();
 			Btn_GetText_LB1.IsVisible = true;
 			Btn_GetText_LB2.IsVisible = true;
 		}
@@ -107,6 +110,7 @@ namespace SolvoVia.Views.archive
 			Btn_GetTextIndicator.IsVisible = false;
 			Btn_GetTextIndicator.IsBusy = false;
 			Btn_GetText.IsEnabled = true;
+			LogoutTimer.Start();
 			Btn_GetText_LB1.IsVisible = true;
 			Btn_GetText_LB2.IsVisible = true;
 		}

@@ -1,4 +1,4 @@
-// Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive_ShabaReciption.xaml.cs. The
+// Left out of the build (SolvoVia.csproj, Repeats): moved from Galridex_Archive_ShabaReciption.xaml.cs. The
 // picture and text receipt drawn on the phone through bank.PayaShaba, UserUtility.shabaInformation, SaveImage and
 // ISaveWindows (found nowhere); the page shares both receipts through GalridexWBS.Report_Shaba_Transfer
 // (Btn_Getpic_ClickedAsync and Btn_GetText_ClickedAsync in Galridex_Archive_ShabaReciption.Share.cs).
@@ -72,7 +72,7 @@ namespace SolvoVia.Views.archive
                         SourceMask1 = Price_.Length > 0 && Price_.Length > mablagh_mamniat_start ? true : false;
                         digitdPosition = mablagh_mamniat_start;
 
-                        Price_ = Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : Price_.Substring(0, mablagh_mamniat_start - 1) + "*" + nahve_namayesh + "*" + Price_.Substring(mablagh_mamniat_end + 1);
+                        Price_ = Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : Price_.Substring(0, mablagh_mamniat_start - 1) + "*" + nahve_namayesh + "*" + Price_.Substring(Math.Min(mablagh_mamniat_end + 1, Price_.Length));
 
                         // The length is taken from Price again because Price_ has already been
                         // replaced by the masked text.
@@ -93,9 +93,9 @@ namespace SolvoVia.Views.archive
                     // error popup.
                     var stream = Convert.FromBase64String(result);
 
-                    File.WriteAllBytes("image.jpg", stream);
+                    File.WriteAllBytes(Path.Combine(FileSystem.CacheDirectory, "image.jpg"), stream);
 
-                    var blobImage = File.ReadAllBytes("image.jpg");
+                    var blobImage = File.ReadAllBytes(Path.Combine(FileSystem.CacheDirectory, "image.jpg"));
 
                     Stream screenshotStream = new MemoryStream(blobImage);
                     string documentsPath = FileSystem.AppDataDirectory;
@@ -188,7 +188,7 @@ namespace SolvoVia.Views.archive
                         SourceMask1 = Price_.Length > 0 && Price_.Length > mablagh_mamniat_start ? true : false;
                         digitdPosition = mablagh_mamniat_start;
 
-                        Price_ = Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : Price_.Substring(0, mablagh_mamniat_start - 1) + "*" + nahve_namayesh + "*" + Price_.Substring(mablagh_mamniat_end + 1);
+                        Price_ = Price_.Length > mablagh_mamniat_end - mablagh_mamniat_start ? "******" : Price_.Substring(0, mablagh_mamniat_start - 1) + "*" + nahve_namayesh + "*" + Price_.Substring(Math.Min(mablagh_mamniat_end + 1, Price_.Length));
 
                         isValueTedad = Price.ToString().Length > mablagh_mamniat_end - mablagh_mamniat_start ? false : true;
                     }
@@ -198,9 +198,9 @@ namespace SolvoVia.Views.archive
 
                     var stream = Convert.FromBase64String(result);
 
-                    File.WriteAllBytes("image.jpg", stream);
+                    File.WriteAllBytes(Path.Combine(FileSystem.CacheDirectory, "image.jpg"), stream);
 
-                    var blobImage = File.ReadAllBytes("image.jpg");
+                    var blobImage = File.ReadAllBytes(Path.Combine(FileSystem.CacheDirectory, "image.jpg"));
 
                     Stream screenshotStream = new MemoryStream(blobImage);
                     string documentsPath = FileSystem.AppDataDirectory;

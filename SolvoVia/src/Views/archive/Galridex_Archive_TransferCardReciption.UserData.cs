@@ -1,4 +1,4 @@
-// Left out of the build (SolvoVia.csproj, Repeats): moved unchanged from Galridex_Archive_TransferCardReciption.xaml.cs.
+// Left out of the build (SolvoVia.csproj, Repeats): moved from Galridex_Archive_TransferCardReciption.xaml.cs.
 // The picture and text receipt through the phone's local userdata.db (UserCard, UserAccount), FileServices, ImagingService,
 // LoadingPage, PrintService and ApplicationLocalization (found nowhere); the page shares both receipts through
 // GalridexWBS.Report_CardTransfer (Btn_Getpic_ClickedAsync and Btn_GetText_ClickedAsync in
@@ -37,7 +37,7 @@ namespace SolvoVia.Views.archive
         {
             // The timer is stopped while the receipt is produced. The button is disabled and its
             // labels are hidden so a second tap cannot start another thread; every alert path
-            // restores them.
+            // restores them and starts the timer again.
             LogoutTimer.Stop();
             this.Btn_GetpicIndicator.IsVisible = true;
             this.Btn_GetpicIndicator.IsBusy = true;
@@ -61,19 +61,20 @@ namespace SolvoVia.Views.archive
                         sQLiteCon.CreateTable<UserCard>();
                         sQLiteCon.CreateTable<UserAccount>();
 
-                        // Every argument is evaluated before SQLite runs, so CardDestination must
-                        // be at least 24 characters long with numeric prefixes of 6, 9 and 10
-                        // characters. Otherwise Substring or int.Parse throws, and the catch below
-                        // shows the message. A 10-digit prefix above 2147483647, such as
-                        // 3000000000, overflows int.Parse. The second alternative pads CardNumber
+                        // Every argument is evaluated before SQLite runs. The slices of the
+                        // second and third alternatives are taken from CardDestination padded
+                        // with zeros to 24 characters, and the 10-digit prefix is parsed as a
+                        // long, so an ordinary 16-digit card number is matched by the first
+                        // alternative without throwing. The second alternative pads CardNumber
                         // with zeros and keeps its last nine characters, so "12345" becomes
                         // "000012345", then compares slices of that with slices of
                         // CardDestination.
+                        string Padded = CardDestination.PadRight(24, '0');
                         var cards = sQLiteCon.Query<UserCard>
-                            ("select * from UserCard where   Active=1 and Verify=1 and  ((IIN=? and CardNumber=?) or (IIN=? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),4,6) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),5,4) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),1,3) =? ) or   (IIN=? and substr(CardNumber, 8, 15).substr(1, 3)=?  and substr(CardNumber,9, 15).substr(1, 4)=? and substr(CardNumber,10, 15).substr(1, 3)=?))  ",
+                            ("select * from UserCard where   Active=1 and Verify=1 and  ((IIN=? and CardNumber=?) or (IIN=? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),4,6) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),5,4) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),1,3) =? ) or   (IIN=? and substr(substr(CardNumber, 8, 15), 1, 3)=?  and substr(substr(CardNumber,9, 15), 1, 4)=? and substr(substr(CardNumber,10, 15), 1, 3)=?))  ",
                             int.Parse(CardDestination.Substring(0, 6)), CardDestination,
-                            int.Parse(CardDestination.Substring(0, 9)), CardDestination.Substring(9, 6), CardDestination.Substring(15, 4), CardDestination.Substring(21, 3),
-                            int.Parse(CardDestination.Substring(0, 10)), CardDestination.Substring(10, 2), CardDestination.Substring(13, 3), CardDestination.Substring(17, 5)
+                            int.Parse(Padded.Substring(0, 9)), Padded.Substring(9, 6), Padded.Substring(15, 4), Padded.Substring(21, 3),
+                            long.Parse(Padded.Substring(0, 10)), Padded.Substring(10, 2), Padded.Substring(13, 3), Padded.Substring(17, 5)
                             
                             ).ToList();
 
@@ -88,6 +89,7 @@ namespace SolvoVia.Views.archive
                                 Btn_GetpicIndicator.IsVisible = false;
                                 Btn_GetpicIndicator.IsBusy = false;
                                 Btn_Getpic.IsEnabled = true;
+                                LogoutTimer.Start();
                                 Btn_Getpic_LB1.IsVisible = true;
                                 Btn_Getpic_LB2.IsVisible = true;
                             });
@@ -125,6 +127,7 @@ namespace SolvoVia.Views.archive
                                         Btn_GetpicIndicator.IsVisible = false;
                                         Btn_GetpicIndicator.IsBusy = false;
                                         Btn_Getpic.IsEnabled = true;
+                                        LogoutTimer.Start();
                                         Btn_Getpic_LB1.IsVisible = true;
                                         Btn_Getpic_LB2.IsVisible = true;
                                     });
@@ -141,6 +144,7 @@ namespace SolvoVia.Views.archive
                                 Btn_GetpicIndicator.IsVisible = false;
                                 Btn_GetpicIndicator.IsBusy = false;
                                 Btn_Getpic.IsEnabled = true;
+                                LogoutTimer.Start();
                                 Btn_Getpic_LB1.IsVisible = true;
                                 Btn_Getpic_LB2.IsVisible = true;
                             });
@@ -181,6 +185,7 @@ namespace SolvoVia.Views.archive
                         Btn_GetpicIndicator.IsVisible = false;
                         Btn_GetpicIndicator.IsBusy = false;
                         Btn_Getpic.IsEnabled = true;
+                        LogoutTimer.Start();
                         Btn_Getpic_LB1.IsVisible = true;
                         Btn_Getpic_LB2.IsVisible = true;
                     });
@@ -212,13 +217,13 @@ namespace SolvoVia.Views.archive
                         sQLiteCon.CreateTable<UserCard>();
                         sQLiteCon.CreateTable<UserAccount>();
 
-                        // Same query and argument rules as in Btn_Getpic_Clicked, so
-                        // CardDestination needs at least 24 characters here too.
+                        // Same query and argument rules as in Btn_Getpic_Clicked.
+                        string Padded = CardDestination.PadRight(24, '0');
                         var cards = sQLiteCon.Query<UserCard>
-                            ("select * from UserCard where   Active=1 and Verify=1 and  ((IIN=? and CardNumber=?) or (IIN=? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),4,6) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),5,4) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),1,3) =? ) or   (IIN=? and substr(CardNumber, 8, 15).substr(1, 3)=?  and substr(CardNumber,9, 15).substr(1, 4)=? and substr(CardNumber,10, 15).substr(1, 3)=?))  ",
+                            ("select * from UserCard where   Active=1 and Verify=1 and  ((IIN=? and CardNumber=?) or (IIN=? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),4,6) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),5,4) =? and substr(SUBSTR('000000000'||CardNumber,1+LENGTH('000000000'||CardNumber) - 9,9),1,3) =? ) or   (IIN=? and substr(substr(CardNumber, 8, 15), 1, 3)=?  and substr(substr(CardNumber,9, 15), 1, 4)=? and substr(substr(CardNumber,10, 15), 1, 3)=?))  ",
                             int.Parse(CardDestination.Substring(0, 6)), CardDestination,
-                            int.Parse(CardDestination.Substring(0, 9)), CardDestination.Substring(9, 6), CardDestination.Substring(15, 4), CardDestination.Substring(21, 3),
-                            int.Parse(CardDestination.Substring(0, 10)), CardDestination.Substring(10, 2), CardDestination.Substring(13, 3), CardDestination.Substring(17, 5)
+                            int.Parse(Padded.Substring(0, 9)), Padded.Substring(9, 6), Padded.Substring(15, 4), Padded.Substring(21, 3),
+                            long.Parse(Padded.Substring(0, 10)), Padded.Substring(10, 2), Padded.Substring(13, 3), Padded.Substring(17, 5)
 
                             ).ToList();
 
@@ -231,6 +236,7 @@ namespace SolvoVia.Views.archive
                                 Btn_GetTextIndicator.IsVisible = false;
                                 Btn_GetTextIndicator.IsBusy = false;
                                 Btn_GetText.IsEnabled = true;
+                                LogoutTimer.Start();
                                 Btn_GetText_LB1.IsVisible = true;
                                 Btn_GetText_LB2.IsVisible = true;
                             });
@@ -260,6 +266,7 @@ namespace SolvoVia.Views.archive
                                         Btn_GetTextIndicator.IsVisible = false;
                                         Btn_GetTextIndicator.IsBusy = false;
                                         Btn_GetText.IsEnabled = true;
+                                        LogoutTimer.Start();
                                         Btn_GetText_LB1.IsVisible = true;
                                         Btn_GetText_LB2.IsVisible = true;
                                     });
@@ -276,6 +283,7 @@ namespace SolvoVia.Views.archive
                                 Btn_GetTextIndicator.IsVisible = false;
                                 Btn_GetTextIndicator.IsBusy = false;
                                 Btn_GetText.IsEnabled = true;
+                                LogoutTimer.Start();
                                 Btn_GetText_LB1.IsVisible = true;
                                 Btn_GetText_LB2.IsVisible = true;
                             });
@@ -354,6 +362,7 @@ namespace SolvoVia.Views.archive
                         Btn_GetTextIndicator.IsVisible = false;
                         Btn_GetTextIndicator.IsBusy = false;
                         Btn_GetText.IsEnabled = true;
+                        LogoutTimer.Start();
                         Btn_GetText_LB1.IsVisible = true;
                         Btn_GetText_LB2.IsVisible = true;
                     });

@@ -18,13 +18,15 @@ namespace SolvoVia.Views.archive
         {
             Btn_GetTextIndicator.IsVisible = false; Btn_GetTextIndicator.IsBusy = false;
             Btn_GetText.IsEnabled = true;
+            LogoutTimer.Start();
             Btn_GetText_LB1.IsVisible = true; Btn_GetText_LB2.IsVisible = true;
         }
-        private async void ShowGetTextError() { await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن"); Btn_GetTextIndicator.IsVisible = false; Btn_GetTextIndicator.IsBusy = false; Btn_GetText.IsEnabled = true; Btn_GetText_LB1.IsVisible = true; Btn_GetText_LB2.IsVisible = true; }
+        private async void ShowGetTextError() { await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن"); Btn_GetTextIndicator.IsVisible = false; Btn_GetTextIndicator.IsBusy = false; Btn_GetText.IsEnabled = true; LogoutTimer.Start(); Btn_GetText_LB1.IsVisible = true; Btn_GetText_LB2.IsVisible = true; }
         private void ResetGetpicButton()
         {
             Btn_GetpicIndicator.IsVisible = false; Btn_GetpicIndicator.IsBusy = false;
             Btn_Getpic.IsEnabled = true;
+            LogoutTimer.Start();
             Btn_Getpic_LB1.IsVisible = true; Btn_Getpic_LB2.IsVisible = true;
         }
 
@@ -38,6 +40,7 @@ namespace SolvoVia.Views.archive
             Btn_GetpicIndicator.IsVisible = false; 
             Btn_GetpicIndicator.IsBusy = false; 
             Btn_Getpic.IsEnabled = true; 
+            LogoutTimer.Start();
             Btn_Getpic_LB1.IsVisible = true; 
             Btn_Getpic_LB2.IsVisible = true; 
         }
