@@ -50,6 +50,9 @@ namespace SolvoVia.Tests
             p.Do("type CardDestinationEntry 6037990000000006");
             Assert.Contains("شماره کارت وارد شده صحیح نمی باشد", p.Do("tap Btn_Submit"));
             p.Do("type CardDestinationEntry 6037991182456313");
+            p.Do("type PriceEntry 40000");
+            Assert.Contains("حداقل مبلغ باید 50000 باشد", p.Do("tap Btn_Submit"));
+            p.Do("type PriceEntry 1000000");
             Assert.Contains("Galridex_TransferCardToken", p.Do("tap Btn_Submit"));
             p.Do("type TokenEntry " + Wrong(Code(p)));
             Assert.Contains("رمز یکبارمصرف اشتباه است", p.Do("tap Btn_Submit"));
@@ -123,6 +126,13 @@ namespace SolvoVia.Tests
             p.Do("type TokenEntry " + Wrong(Code(p)));
             Assert.Contains("رمز یکبارمصرف اشتباه است", p.Do("tap Btn_Submit"));
             Assert.Equal(185400000, p.Bank.Account(Savings).Balance);
+            // A refused submit leaves the session countdown running.
+            p.Do("back");
+            p.Do("back");
+            Config.SessionTimeOut = 5000;
+            Sheba(p, "IR2201700000001088342650");
+            Assert.Contains("شماره شبا وارد شده نادرست است!", p.Screen);
+            Assert.True(p.Host.WaitFor("Galridex_LoginPage", TimeSpan.FromSeconds(20)), p.Host.Screen());
         }
 
         [Fact]

@@ -102,6 +102,21 @@ namespace SolvoVia.Views.Card.Transfer
                                     });
                                     return;
                                 }
+                                // Amounts below 50000 show this error and restore the button,
+                                // before the card lookup and the code request.
+                                if (long.Parse(PriceEntry.Value.ToString()) < 50000)
+                                {
+                                    MainThread.BeginInvokeOnMainThread(async() =>
+                                    {
+                                        LA_Error.IsVisible = true;
+                                        LA_Error.Text = "حداقل مبلغ باید 50000 باشد ";
+                                        Btn_SubmitIndicator.IsVisible = false;
+                                        Btn_SubmitIndicator.IsBusy = false;
+                                        Btn_Submit.IsEnabled = true;
+                                        Btn_SubmitLabel.IsVisible = true;
+                                      });
+                                    return;
+                                }
                                 // Dashes are stripped from the source card before it is sent. The
                                 // destination number is sent exactly as typed.
                                 var Cardinfo = galridexWBS.Galridex_Sadad_GetCardInfo(Settings.Username, Settings.Password, Settings.HashDeviceID, CardSourcemodel.CurrentCard.CardNumber.Replace("-", ""), CardNumber.ToString());
@@ -144,6 +159,9 @@ namespace SolvoVia.Views.Card.Transfer
                                         MainThread.BeginInvokeOnMainThread(async () =>
                                         {
                                             var h = new Galridex_TransferCardToken(CardSourcemodel, Cardinfo.cardHolderName, CardNumber.ToString(), Cardinfo.BankName, long.Parse(PriceEntry.Value.ToString()), karmozd, DescriptionEntry.Text, transferToken, Cardinfo, bankImages);
+                                            // The code page has its own countdown; this one starts
+                                            // again on Appearing when the user comes back.
+                                            LogoutTimer.Stop();
                                             await Navigation.PushAsync(h);
                                         });
                                     }
@@ -165,20 +183,6 @@ namespace SolvoVia.Views.Card.Transfer
                                         Btn_Submit.IsEnabled = true;
                                         Btn_SubmitLabel.IsVisible = true;
                                     });
-                                    return;
-                                }
-                                // Amounts below 50000 show this error and restore the button.
-                                if (long.Parse(PriceEntry.Value.ToString()) < 50000)
-                                {
-                                    MainThread.BeginInvokeOnMainThread(async() =>
-                                    {
-                                        LA_Error.IsVisible = true;
-                                        LA_Error.Text = "حداقل مبلغ باید 50000 باشد ";
-                                        Btn_SubmitIndicator.IsVisible = false;
-                                        Btn_SubmitIndicator.IsBusy = false;
-                                        Btn_Submit.IsEnabled = true;
-                                        Btn_SubmitLabel.IsVisible = true;
-                                      });
                                     return;
                                 }
                                 // Every path that gets this far ends by restoring the button, so

@@ -17,29 +17,33 @@ namespace SolvoVia.Views.Sheba.Transfer
         /// </summary>
         private async void Submit(object sender, EventArgs e)
         {
-            // The logout timer is stopped for the whole submit and is not restarted anywhere in
-            // this method, on success or on any error path.
+            // The logout timer is stopped while the submit runs. Every error path starts it again;
+            // after a successful request Appearing does, when the user comes back.
             LogoutTimer.Stop();
 
             if (string.IsNullOrWhiteSpace(CardDestinationEntry.Text))
             {
                 LA_Error.IsVisible = true;
                 LA_Error.Text = "شماره شبا  درست نیست";
+                LogoutTimer.Start();
             }
             else if (PriceEntry.Value == null)
             {
                 LA_Error.IsVisible = true;
                 LA_Error.Text = "مبلغ وارد شده صحیح نمی باشد";
+                LogoutTimer.Start();
             }
             else if (Int64.Parse(PriceEntry.Value.ToString()) < Config.MinShabaTransfer)
             {
                 LA_Error.IsVisible = true;
                 LA_Error.Text = " حداقل مبلغ وارد شده " + Config.MinShabaTransfer + "  ریال می باشد ";
+                LogoutTimer.Start();
             }
             else if (string.IsNullOrEmpty(DescriptionEntry.Text))
             {
                 LA_Error.IsVisible = true;
                 LA_Error.Text = "وارد کردن شرح اجباری است";
+                LogoutTimer.Start();
             }
             else
             {
@@ -74,6 +78,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                             Btn_SubmitIndicator.IsVisible = false;
                             Btn_SubmitIndicator.IsBusy = false;
                             Btn_Submit.IsEnabled = true;
+                            LogoutTimer.Start();
                             Btn_SubmitLabel.IsVisible = true;
                         });
                         return ;
@@ -91,6 +96,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                             Btn_SubmitIndicator.IsVisible = false;
                             Btn_SubmitIndicator.IsBusy = false;
                             Btn_Submit.IsEnabled = true;
+                            LogoutTimer.Start();
                             Btn_SubmitLabel.IsVisible = true;
                         });
                         return;
@@ -112,6 +118,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                             Btn_SubmitIndicator.IsVisible = false;
                             Btn_SubmitIndicator.IsBusy = false;
                             Btn_Submit.IsEnabled = true;
+                            LogoutTimer.Start();
                             Btn_SubmitLabel.IsVisible = true;
                         });
                     }
@@ -124,6 +131,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                             Btn_SubmitIndicator.IsVisible = false;
                             Btn_SubmitIndicator.IsBusy = false;
                             Btn_Submit.IsEnabled = true;
+                            LogoutTimer.Start();
                             Btn_SubmitLabel.IsVisible = true;
 
                         });
@@ -137,6 +145,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                             Btn_SubmitIndicator.IsVisible = false;
                             Btn_SubmitIndicator.IsBusy = false;
                             Btn_Submit.IsEnabled = true;
+                            LogoutTimer.Start();
                             Btn_SubmitLabel.IsVisible = true;
                         });
                     }
@@ -161,6 +170,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                                 Btn_SubmitIndicator.IsVisible = false;
                                 Btn_SubmitIndicator.IsBusy = false;
                                 Btn_Submit.IsEnabled = true;
+                                LogoutTimer.Start();
                                 Btn_SubmitLabel.IsVisible = true;
                             });
                         }
@@ -179,6 +189,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                                     Btn_SubmitIndicator.IsVisible = false;
                                     Btn_SubmitIndicator.IsBusy = false;
                                     Btn_Submit.IsEnabled = true;
+                                    LogoutTimer.Start();
                                     Btn_SubmitLabel.IsVisible = true;
                                 });
                             }
@@ -199,6 +210,7 @@ namespace SolvoVia.Views.Sheba.Transfer
                                         Btn_SubmitIndicator.IsVisible = false;
                                         Btn_SubmitIndicator.IsBusy = false;
                                         Btn_Submit.IsEnabled = true;
+                                        LogoutTimer.Start();
                                         Btn_SubmitLabel.IsVisible = true;
                                     });
                                 }

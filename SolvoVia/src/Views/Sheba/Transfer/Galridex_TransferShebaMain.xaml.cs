@@ -136,6 +136,7 @@ namespace SolvoVia.Views.Sheba.Transfer
         private async void Btn_Submit_Clicked(object sender, EventArgs e)
         {
             LogoutTimer.Stop();
+            LogoutTimer.Start();
 
             if (HesabSourcemodel.CurrentHesab == null)
             {
@@ -240,6 +241,7 @@ namespace SolvoVia.Views.Sheba.Transfer
             else
             {
                 await DisplayAlert("", "شما هیچگونه شماره شبا دلخواهی ندارید", "بستن");
+                LogoutTimer.Start();
             }
         }
 
