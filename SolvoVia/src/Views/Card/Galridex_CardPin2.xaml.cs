@@ -73,21 +73,21 @@ namespace SolvoVia.Views.Card
                        // Formats the remaining seconds as mm:ss with ASCII digits, e.g. 119 gives
                        // "01:59" and 5 gives "00:05".
                        GagTimer.Value = ((TokenRemainTime / 60).ToString("D2", englishUSCulture)) + ":" + ((TokenRemainTime % 60).ToString("D2", englishUSCulture));
-                   });
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-                    MainThread.BeginInvokeOnMainThread(() =>
+                    if (TokenRemainTime == 0)
                     {
-                        Grd_BtnSubmit.IsVisible = true;
-                        Grd_OtpNumbers.IsVisible = false;
+                        TokenTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            Grd_BtnSubmit.IsVisible = true;
+                            Grd_OtpNumbers.IsVisible = false;
 
-                        Btn_Copy.IsVisible = false;
-                        Btn_Clear.IsVisible = false;
-                        GagTimer.IsVisible = false;
-                    });
+                            Btn_Copy.IsVisible = false;
+                            Btn_Clear.IsVisible = false;
+                            GagTimer.IsVisible = false;
+                        });
 
-                }
+                    }
+                   });
 
             }
             catch

@@ -61,6 +61,7 @@ namespace SolvoVia.Views.IPG
             {
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
+                    ShimmerMain.IsActive = false;
                     await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
                 });
             }

@@ -64,6 +64,8 @@ namespace SolvoVia.Views.IPG
         {
             System.Threading.Thread thrd = new System.Threading.Thread(delegate ()
             {
+              try
+              {
                 GalridexWBS galridexWBS = new GalridexWBS(Config.WbsUsername, Config.WbsPassword, Config.WbsUrl);
                 ipgLists = galridexWBS.GetIPG(
                     Settings.Username,
@@ -93,6 +95,16 @@ namespace SolvoVia.Views.IPG
                         LA_Error.IsVisible = true;
                     }
                 }));
+              }
+              catch
+              {
+                    // A failed or refused gateway request ends here instead of on the worker
+                    // thread.
+                    MainThread.BeginInvokeOnMainThread(async () =>
+                    {
+                        await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
+                    });
+              }
             });
             thrd.Start();
 

@@ -124,19 +124,19 @@ namespace SolvoVia.Views.IPG
                 {
                     TokenRemainTime--;
                     GagTimer.Value = ((TokenRemainTime / 60).ToString("D2", englishUSCulture) + ":" + (TokenRemainTime % 60).ToString("D2", englishUSCulture)).ToString();
-                });
 
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-                    MainThread.BeginInvokeOnMainThread(() =>
+                    if (TokenRemainTime == 0)
                     {
-                        TokenEntry.IsReadOnly = true;
-                        Btn_Refresh.IsVisible = true;
-                        Btn_Submit.IsVisible = false;
-                        GagTimer.IsVisible = false;
-                    });
-                }
+                        TokenTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            TokenEntry.IsReadOnly = true;
+                            Btn_Refresh.IsVisible = true;
+                            Btn_Submit.IsVisible = false;
+                            GagTimer.IsVisible = false;
+                        });
+                    }
+                });
             }
             catch
             {

@@ -68,6 +68,7 @@ namespace SolvoVia.Views.Loan
 					// A failure in either service call ends here with one generic alert.
 					MainThread.BeginInvokeOnMainThread(async () =>
 					{
+						ShimmerMain.IsActive = false;
 						await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
 					});
 				}

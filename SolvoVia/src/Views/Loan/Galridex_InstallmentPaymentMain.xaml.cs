@@ -150,6 +150,7 @@ namespace SolvoVia.Views.Loan
                     {
                         MainThread.BeginInvokeOnMainThread(() =>
                         {
+                            ShimmerMain.IsActive = false;
                             DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
                         });
                     }

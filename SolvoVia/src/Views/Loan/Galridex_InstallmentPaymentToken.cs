@@ -105,20 +105,20 @@ namespace SolvoVia.Views.Loan
                 {
                     TokenRemainTime--;
                     GagTimer.Value = (TokenRemainTime / 60).ToString("D2", englishUSCulture) + ":" + (TokenRemainTime % 60).ToString("D2", englishUSCulture);
+                    if (TokenRemainTime == 0)
+                    {
+                        TokenTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            TokenEntry.IsReadOnly = true;
+                            Btn_Refresh.IsVisible = true;
+                            Btn_Submit.IsVisible = false;
+                            GagTimer.IsVisible = false;
+                            return;
+                        });
+                    }
                     return;
                 });
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-                    MainThread.BeginInvokeOnMainThread(() =>
-                    {
-                        TokenEntry.IsReadOnly = true;
-                        Btn_Refresh.IsVisible = true;
-                        Btn_Submit.IsVisible = false;
-                        GagTimer.IsVisible = false;
-                        return;
-                    });
-                }
             }
             catch
             {

@@ -123,18 +123,18 @@ namespace SolvoVia.Views.Card.ActiveDeactive
 
                     TokenRemainTime -= 1;
                     GagTimer.Value = ($"{TokenRemainTime / 60:D2}") + ":" + ($"{TokenRemainTime % 60:D2}");
-                });
-                // At zero the ticker stops and the refresh button replaces the countdown, letting
-                // the user ask for a new code.
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-                    MainThread.BeginInvokeOnMainThread(() =>
+                    // At zero the ticker stops and the refresh button replaces the countdown, letting
+                    // the user ask for a new code.
+                    if (TokenRemainTime == 0)
                     {
-                        Btn_Refresh.IsVisible = true;
-                        GagTimer.IsVisible = false;
-                    });
-                }
+                        TokenTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            Btn_Refresh.IsVisible = true;
+                            GagTimer.IsVisible = false;
+                        });
+                    }
+                });
             }
             catch
             {

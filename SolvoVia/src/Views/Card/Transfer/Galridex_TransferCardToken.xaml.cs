@@ -156,21 +156,21 @@ namespace SolvoVia.Views.Card.Transfer
                 {
                     TokenRemainTime = TokenRemainTime - 1;
                     GagTimer.Value = (TokenRemainTime / 60).ToString("D2", englishUSCulture) + ":" + (TokenRemainTime % 60).ToString("D2", englishUSCulture);
+                    // At zero the countdown stops and Submit is swapped for Refresh, so a new code has
+                    // to be requested before submitting.
+                    if (TokenRemainTime == 0)
+                    {
+                        TokenTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            Btn_Submit.IsVisible = false;
+                            Btn_Refresh.IsVisible = true;
+                            GagTimer.IsVisible = false;
+                            return;
+                        });
+                    }
                     return;
                 });
-                // At zero the countdown stops and Submit is swapped for Refresh, so a new code has
-                // to be requested before submitting.
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-                    MainThread.BeginInvokeOnMainThread(() =>
-                    {
-                        Btn_Submit.IsVisible = false;
-                        Btn_Refresh.IsVisible = true;
-                        GagTimer.IsVisible = false;
-                        return;
-                    });
-                }
             }
             catch
             {

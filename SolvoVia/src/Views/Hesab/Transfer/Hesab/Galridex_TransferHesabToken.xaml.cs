@@ -134,21 +134,21 @@ namespace SolvoVia.Views.Hesab.Transfer.Hesab
 
 
 
-                });
-                // At zero the code can no longer be entered or submitted. Only a new code request
-                // through the refresh button reopens the form.
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-                    MainThread.BeginInvokeOnMainThread(() =>
+                    // At zero the code can no longer be entered or submitted. Only a new code request
+                    // through the refresh button reopens the form.
+                    if (TokenRemainTime == 0)
                     {
-                        TokenEntry.IsReadOnly = true;
-                        Btn_Submit.IsVisible = false;
-                        Btn_Refresh.IsVisible = true;
-                        GagTimer.IsVisible = false;
+                        TokenTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            TokenEntry.IsReadOnly = true;
+                            Btn_Submit.IsVisible = false;
+                            Btn_Refresh.IsVisible = true;
+                            GagTimer.IsVisible = false;
 
-                    });
-                }
+                        });
+                    }
+                });
 
             }
             catch (Exception ex)

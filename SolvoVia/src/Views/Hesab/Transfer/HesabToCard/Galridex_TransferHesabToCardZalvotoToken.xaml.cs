@@ -134,17 +134,17 @@ namespace SolvoVia.Views.Hesab.Transfer.HesabToCard
                 {
                     TokenRemainTime--;
                     GagTimer.Value = (TokenRemainTime / 60).ToString("D2", englishUSCulture) + ":" + (TokenRemainTime % 60).ToString("D2", englishUSCulture);
-                });
-                if (TokenRemainTime == 0)
-                {
-                    TokenTimer.Stop();
-                    MainThread.BeginInvokeOnMainThread(() =>
+                    if (TokenRemainTime == 0)
                     {
-                        Btn_Submit.IsVisible = false;
-                        Btn_Refresh.IsVisible = true;
-                        GagTimer.IsVisible = false;
-                    });
-                }
+                        TokenTimer.Stop();
+                        MainThread.BeginInvokeOnMainThread(() =>
+                        {
+                            Btn_Submit.IsVisible = false;
+                            Btn_Refresh.IsVisible = true;
+                            GagTimer.IsVisible = false;
+                        });
+                    }
+                });
             }
             catch
             {
