@@ -40,7 +40,7 @@ namespace SolvoVia.Views.archive
                 Uri url = await API.Instance.GetLocalReceiptUrlAsync(SourceId, CardDestination, Price, RefID,      Karmozd > 0 && Price > 0? Karmozd: (int)GetKarmozd(BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == CardDestination), BankAccountsViewModel.Accounts.FirstOrDefault(BA => BA.AccountNumber == SourceId), Price, TransferType.IPG));
                 byte[] picBytes = await API.Instance.GetImageAsync(url);
                 // The receipt page is shown on the main thread, and the button is usable again
-                // when the user closes it.
+                // once it is shown.
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
                     this.Shake();
@@ -68,7 +68,7 @@ namespace SolvoVia.Views.archive
                 MemoryStream stream = new MemoryStream(byteArray);
                 string Text =  await new TextFromImage().TextFromImageAsync(stream,"recignition");
                 // The receipt page is shown on the main thread, and the button is usable again
-                // when the user closes it.
+                // once it is shown.
                 MainThread.BeginInvokeOnMainThread(async () =>
                 {
                     this.Shake();
