@@ -205,6 +205,7 @@ namespace SolvoVia.Views.IPG
 
                         MainThread.BeginInvokeOnMainThread(new Action(() =>
                         {
+                            ShimmerMain.IsActive = false;
                             DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
                         }));
                     }

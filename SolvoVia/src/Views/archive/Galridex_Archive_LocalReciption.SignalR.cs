@@ -205,8 +205,9 @@ namespace SolvoVia.Views.archive
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex);
-                        MainThread.BeginInvokeOnMainThread(() =>
+                        MainThread.BeginInvokeOnMainThread(async () =>
                         {
+                            await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
                             Btn_GetpicIndicator.IsVisible = false;
                             Btn_GetpicIndicator.IsBusy = false;
                             Btn_Getpic.IsEnabled = true;
@@ -222,8 +223,9 @@ namespace SolvoVia.Views.archive
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
-                    MainThread.BeginInvokeOnMainThread(() =>
+                    MainThread.BeginInvokeOnMainThread(async () =>
                     {
+                        await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
                         Btn_GetpicIndicator.IsVisible = false;
                         Btn_GetpicIndicator.IsBusy = false;
                         Btn_Getpic.IsEnabled = true;
@@ -347,9 +349,10 @@ namespace SolvoVia.Views.archive
                         }
                         catch (Exception ex)
                         {
-                            // A reply with fewer than two fields or a non-numeric number ends here, and
-                            // the button is restored below.
+                            // A reply with fewer than two fields or a non-numeric number ends here with
+                            // the error alert, and the button is restored below.
                             Console.WriteLine(ex);
+                            DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
                         }
                         Btn_GetTextIndicator.IsVisible = false;
                         Btn_GetTextIndicator.IsBusy = false;
@@ -361,8 +364,9 @@ namespace SolvoVia.Views.archive
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex);
-                    MainThread.BeginInvokeOnMainThread(() =>
+                    MainThread.BeginInvokeOnMainThread(async () =>
                     {
+                        await DisplayAlert("", "خطای سیستمی لطفا دوباره تلاش کنید", "بستن");
                         Btn_GetTextIndicator.IsVisible = false;
                         Btn_GetTextIndicator.IsBusy = false;
                         Btn_GetText.IsEnabled = true;

@@ -193,11 +193,11 @@ namespace SolvoVia.Views.Hesab.Gardesh
                     if (CheckFromDate && CheckToDate)
                     {
                         PersianDate PfromDate = gardeshFromToDateViewModel.FromDate;
-                        // The start bound sent is the day after the chosen from date, at 00:00:00.
-                        // The end bound is the chosen to date at 23:59:59, so the to date's whole
-                        // day is included. The PDF request below builds the same two strings and
+                        // The start bound sent is the chosen from date at 00:00:00, and the end
+                        // bound is the chosen to date at 23:59:59, so both dates' whole days are
+                        // included. The PDF request below builds the same two strings and
                         // must stay in step with this.
-                        string EnglishDateFrom = PfromDate.AddDays(1).ToQuranDate() + "-" + "00:00:00";
+                        string EnglishDateFrom = PfromDate.ToQuranDate() + "-" + "00:00:00";
                         PersianDate PtoDate = gardeshFromToDateViewModel.ToDate;
                         string EnglishDateTo = PtoDate.ToQuranDate() + "-" + "23:59:59";
 
@@ -373,8 +373,8 @@ namespace SolvoVia.Views.Hesab.Gardesh
                     {
                         PersianDate PfromDate = gardeshFromToDateViewModel.FromDate;
                         // This must match the bounds used in Btn_ShowFromToDate_Clicked: from date
-                        // plus one day at 00:00:00, and to date at 23:59:59.
-                        string EnglishDateFrom = PfromDate.AddDays(1).ToQuranDate() + "-" + "00:00:00";
+                        // at 00:00:00, and to date at 23:59:59.
+                        string EnglishDateFrom = PfromDate.ToQuranDate() + "-" + "00:00:00";
                         PersianDate PtoDate = gardeshFromToDateViewModel.ToDate;
                         string EnglishDateTo = PtoDate.ToQuranDate() + "-" + "23:59:59";
 
